@@ -1,0 +1,83 @@
+// Engine stand-in (not Unity): Host.Click, a tap on a UI object sent as Unity's input module would (pointer down, up, click, then Button/Toggle).
+using System;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace UnityEngine
+{
+    public static partial class Host
+    {
+        /// <summary>Taps an active object at its screen position: pointer down on the first object from it upward that
+        /// takes a press, pointer up on that object, then, if it also takes the click, IPointerClickHandler there and
+        /// its Button's onClick (when interactable) or Toggle flip. Disabled components get nothing.</summary>
+        public static void Click(GameObject go)
+        {
+            if (go == null || !go.activeInHierarchy) return;
+            Vector2 pos = ScreenPosition(go);
+            PointerEventData data = new PointerEventData(EventSystem.current);
+            data.position = pos;
+            data.pressPosition = pos;
+            data.eligibleForClick = true;
+            data.clickCount = 1;
+            data.clickTime = Time.unscaledTime;
+            data.rawPointerPress = go;
+            data.pointerEnter = go;
+
+            GameObject down = Handler(go, c => c is IPointerDownHandler || c is Selectable);
+            if (down != null) Send<IPointerDownHandler>(down, h => h.OnPointerDown(data));
+            GameObject press = down != null ? down : Handler(go, IsClickTarget);
+            data.pointerPress = press;
+            if (press == null) return;
+            Send<IPointerUpHandler>(press, h => h.OnPointerUp(data));
+            if (press != Handler(go, IsClickTarget)) return;
+            Send<IPointerClickHandler>(press, h => h.OnPointerClick(data));
+            foreach (Button b in press.GetComponents<Button>())
+                if (Receives(b) && b.IsInteractable()) b.onClick.Invoke();
+            foreach (Toggle t in press.GetComponents<Toggle>())
+                if (Receives(t) && t.IsInteractable()) t.isOn = !t.isOn;
+        }
+
+        static bool IsClickTarget(Component c) { return c is IPointerClickHandler || c is Button || c is Toggle; }
+
+        // Behaviours take events only while active and enabled, as in Unity.
+        static bool Receives(Component c)
+        {
+            Behaviour b = c as Behaviour;
+            return c != null && (b == null || (b.enabled && b.gameObject.activeInHierarchy));
+        }
+
+        // The first object from go upward with a receiving component that matches.
+        static GameObject Handler(GameObject go, Func<Component, bool> match)
+        {
+            for (Transform t = go.transform; t != null; t = t.parent)
+                foreach (Component c in t.GetComponents<Component>())
+                    if (Receives(c) && match(c)) return t.gameObject;
+            return null;
+        }
+
+        static void Send<T>(GameObject go, Action<T> call) where T : class
+        {
+            foreach (Component c in go.GetComponents<Component>())
+            {
+                T h = c as T;
+                if (h != null && Receives(c)) call(h);
+            }
+        }
+
+        /// <summary>Screen pixels of the object's centre: a UI rect on an overlay canvas is already in pixels;
+        /// otherwise it goes through its canvas camera or the main camera.</summary>
+        static Vector2 ScreenPosition(GameObject go)
+        {
+            RectTransform rt = go.transform as RectTransform;
+            Vector3 world = rt != null ? rt.TransformPoint(rt.rect.center) : go.transform.position;
+            Camera cam;
+            if (rt != null)
+            {
+                Canvas canvas = go.GetComponentInParent<Canvas>();
+                cam = canvas != null && canvas.renderMode != RenderMode.ScreenSpaceOverlay ? canvas.worldCamera : null;
+            }
+            else cam = Camera.main;
+            return RectTransformUtility.WorldToScreenPoint(cam, world);
+        }
+    }
+}
