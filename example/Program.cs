@@ -43,7 +43,7 @@ namespace AlbeVex.Example
 		static void Show()
 		{
 			Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
-			foreach (UnityEngine.UI.Text t in Object.FindObjectsOfType<UnityEngine.UI.Text>())
+			foreach (UnityEngine.UI.Text t in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
 				if (!string.IsNullOrEmpty(t.text)) Console.WriteLine("  text " + t.name + ": " + t.text.Replace("\n", " "));
 			Scenes.ShowState();
 		}

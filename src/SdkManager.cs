@@ -118,7 +118,7 @@ public class SdkManager : MonoBehaviour
             GameManager.GetGameManager().cswidth * x,
             GameManager.GetGameManager().csheight * y, 
             GameManager.GetGameManager().cswidth * width, 
-            GameManager.GetGameManager().cswidth * height });
+            GameManager.GetGameManager().csheight * height });
     }
 
 

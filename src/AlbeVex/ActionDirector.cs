@@ -65,6 +65,8 @@ namespace AlbeVex
 			InitGame ();
 
 			LoadHeadquarter ();	
+			// After the hub is built: a Headquarter in it clears actDirector in its Awake.
+			AutoGameControl.GetIns().actDirector = this.gameObject;
 
 			StartCoroutine ("LoadHero");
 		}

@@ -261,11 +261,11 @@ namespace AlbeVex
         /// </summary>
         public void LocalCubeTrans(Transform cube, int index, bool isShow,float delay)
         {
-            if ((cubeShowType & ((int)CubeShowType.Scale)) > 0)
+            if ((cubeShowType & ((int)MapCubeShowType.MCST_SCALE)) > 0)
             {
                 LocalScaleMapCube(cube, isShow, delay);
             }
-            if ((cubeShowType & ((int)CubeShowType.Move)) > 0)
+            if ((cubeShowType & ((int)MapCubeShowType.MCST_MOVE)) > 0)
             {
                 LocalMoveMapCube(cube,index,isShow,delay);
             }

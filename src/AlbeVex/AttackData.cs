@@ -138,6 +138,7 @@ namespace AlbeVex
         Room,
         Rect,
         RoomRect,
+        None = Lookat,
     }
 
     public enum CameraType
@@ -210,6 +211,7 @@ namespace AlbeVex
         Archor,
         Level,
         Challenge,
+        Test,
     }
 
     /// <summary>
@@ -330,7 +332,8 @@ namespace AlbeVex
         Random,
         Point,
         Center,
-        Corner
+        Corner,
+        Normal = Random
     }
     public enum MonsterTriggerType
     {
@@ -422,7 +425,8 @@ namespace AlbeVex
     public enum RoundMoveType
     {
         RoundTarget,
-        MoveCube
+        MoveCube,
+        MovewithTarget = RoundTarget
     }
     public enum SettingType
     {
@@ -472,6 +476,7 @@ namespace AlbeVex
         Fly,
         Scale,
         Show,
+        Idle = Fly,
     }
     public enum SwitchActionType
     {
@@ -585,7 +590,8 @@ namespace AlbeVex
         UI_CHARACTOR,
         UI_ATTRIBUTE,
         UI_WEAPON,
-        UI_SHOP
+        UI_SHOP,
+        ACTOR = UI_CHOOSE, ACTORSTAR = UI_CHARACTOR, ATTRIBUTE = UI_ATTRIBUTE, GWEAPON = UI_WEAPON, SHOP = UI_SHOP
     }
 
     public enum UI_SHOW
@@ -593,6 +599,7 @@ namespace AlbeVex
         Move,
         Show,
         Scale,
+        FlyIn = Move,
     }
     public enum WeaponAnchor
     {

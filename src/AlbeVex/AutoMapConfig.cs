@@ -295,7 +295,8 @@ namespace AlbeVex
 
 		public int GetActionSize ()
 		{
-			return 1;
+			// Cells per room side: ActionInfor centres its 7..13-cell play areas and wall pictures in 21-cell tiles.
+			return 21;
 		}
 
 		/// <summary>

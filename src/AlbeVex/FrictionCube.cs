@@ -12,21 +12,19 @@ namespace AlbeVex
         private void OnTriggerEnter(Collider other)
         {
             ActorBuff buff = new ActorBuff();
-            // Each entry creates a buff with a fresh ID from the game manager.
-            buff.buffsid = GameManager.GetGameManager().GetInsID();
+            // The buff ID is this cube's instance ID, so the exit below removes the same buff.
+            buff.buffsid = base.GetInstanceID();
             buff.buffType = BuffType.Move;
             buff.addtype = AddType.Mul;
             buff.value = this.friction;
             // DontRequireReceiver lets objects without a handler, such as props, pass through
             // without an error.
-            other.gameObject.SendMessage("AddMoveBuff", buff, SendMessageOptions.DontRequireReceiver);
+            other.gameObject.SendMessage("AddActorBuff", buff, SendMessageOptions.DontRequireReceiver);
         }
 
         private void OnTriggerExit(Collider other)
         {
-            // The removal request sends this component's instance ID, which is not the ID given to
-            // the buff on entry.
-            other.gameObject.SendMessage("RemoveMoveBuff", base.GetInstanceID(), SendMessageOptions.DontRequireReceiver);
+            other.gameObject.SendMessage("RemoveActorBuff", base.GetInstanceID(), SendMessageOptions.DontRequireReceiver);
         }
     }
 }

@@ -72,7 +72,7 @@ namespace AlbeVex
                 m_gunType = value;
                 // The same value is also set as a float in ChangeWeapon and every ShootUpdate, so
                 // the animator parameter stays in sync.
-                m_animator.SetInteger("gunType", m_gunType);
+                m_animator.SetFloat("gunType", m_gunType);
             }
         }
         private int m_weaponShowFlag;
@@ -473,6 +473,7 @@ namespace AlbeVex
         /// <param name="value"></param>
         public void CollectEnergy(int value)
         {
+            BroadcastMessage("AddEnergy", (float)value, SendMessageOptions.DontRequireReceiver);
         }
 
         /// <summary>

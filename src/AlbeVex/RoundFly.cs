@@ -37,7 +37,7 @@ namespace AlbeVex
             {
                 m_delay -= m_delayTime;
                 // Reported on every period, including when the animator stays in this state.
-                aibase.GotoNextState(ActorState.ToFollow);
+                aibase.GotoNextState(ActorState.RoundMove);
             }
 
             // Only the horizontal distance is compared, so a height difference can't stop the

@@ -20,7 +20,7 @@ namespace AlbeVex
 		private int index = 0;
 
 		// Use this for initialization
-		public void SetArrow (Transform sourse,Transform target,float removedes) {
+		public void SetArrow (Transform sourse,Transform target,float removedes = 2) {
 			this.obj = sourse;
 			this.targettrans = target;
 			this.stopdes = removedes;

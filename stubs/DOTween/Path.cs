@@ -69,7 +69,7 @@ namespace DG.Tweening.Plugins.Options
 
         static float Cr(float p0, float p1, float p2, float p3, float u, float u2, float u3)
         {
-            return 0.5f * (2 * p1 + (p2 - p0) * u + (2 * p0 - 5 * p1 + 4 * p2 - p3) * u2 + (3 * p1 - p0 - p2 + p3) * u3);
+            return 0.5f * (2 * p1 + (p2 - p0) * u + (2 * p0 - 5 * p1 + 4 * p2 - p3) * u2 + (3 * p1 - p0 - 3 * p2 + p3) * u3);
         }
 
         static float Dist(Vector3 a, Vector3 b)

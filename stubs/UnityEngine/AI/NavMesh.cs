@@ -46,14 +46,10 @@ namespace UnityEngine.AI
             return inst;
         }
 
-        public static void RemoveNavMeshData(NavMeshDataInstance handle) { handle.Remove(); }
-
         public static NavMeshBuildSettings GetSettingsByID(int agentTypeID)
         {
             var s = new NavMeshBuildSettings();
             s.agentTypeID = agentTypeID;
-            s.agentRadius = 0.5f;
-            s.agentHeight = 2f;
             return s;
         }
     }
