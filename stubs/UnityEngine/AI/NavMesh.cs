@@ -1,22 +1,17 @@
 // Engine stand-in (not Unity): NavMesh queries over an open, flat world: a point samples to itself and every path is straight.
 namespace UnityEngine.AI
 {
-    public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
-
     public struct NavMeshHit
     {
         public Vector3 position;
-        public float distance;
         public bool hit;
     }
 
     public class NavMeshPath
     {
         internal Vector3[] m_Corners = new Vector3[0];
-        internal NavMeshPathStatus m_Status = NavMeshPathStatus.PathInvalid;
 
         public Vector3[] corners { get { return m_Corners; } }
-        public NavMeshPathStatus status { get { return m_Status; } }
     }
 
     public static class NavMesh
@@ -34,7 +29,6 @@ namespace UnityEngine.AI
         public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
         {
             path.m_Corners = new[] { sourcePosition, targetPosition };
-            path.m_Status = NavMeshPathStatus.PathComplete;
             return true;
         }
 

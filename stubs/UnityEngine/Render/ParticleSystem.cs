@@ -18,12 +18,13 @@ namespace UnityEngine
 
         public float constant { get { return constantMax; } set { constantMax = value; } }
 
-        /// <summary>The longest value it can give (for lifetimes).</summary>
+        /// <summary>The largest value it can give (for lifetimes).</summary>
         internal float Max
         {
             get
             {
-                if (mode == ParticleSystemCurveMode.Curve && curve != null) return curve.Evaluate(1f) * curveMultiplier;
+                // Curves are normalised (0..1) and scaled by the multiplier.
+                if (mode == ParticleSystemCurveMode.Curve || mode == ParticleSystemCurveMode.TwoCurves) return curveMultiplier;
                 return mode == ParticleSystemCurveMode.TwoConstants ? Mathf.Max(constantMin, constantMax) : constantMax;
             }
         }
@@ -51,14 +52,20 @@ namespace UnityEngine
         public float duration = 5f;
         public bool loop = true;
         public bool playOnAwake = true;
-        public MinMaxCurve startLifetime = 5f;
-        public MinMaxCurve startSpeed = 5f;
-        public MinMaxCurve startSize = 1f;
-        public MinMaxGradient startColor = Color.white;
+        [SerializeField] MinMaxCurve m_StartLifetime = 5f;
+        [SerializeField] MinMaxCurve m_StartSpeed = 5f;
+        [SerializeField] MinMaxCurve m_StartSize = 1f;
+        [SerializeField] MinMaxGradient m_StartColor = Color.white;
         public float simulationSpeed = 1f;
         public int maxParticles = 1000;
         public bool emissionEnabled = true;
-        public MinMaxCurve rateOverTime = 10f;
+        [SerializeField] MinMaxCurve m_RateOverTime = 10f;
+
+        // Unity's older single-value forms (also what prefab data sets with plain numbers/colours).
+        public float startLifetime { get { return m_StartLifetime.constant; } set { m_StartLifetime = value; } }
+        public float startSpeed { get { return m_StartSpeed.constant; } set { m_StartSpeed = value; } }
+        public float startSize { get { return m_StartSize.constant; } set { m_StartSize = value; } }
+        public Color startColor { get { return m_StartColor.color; } set { m_StartColor = value; } }
 
         enum State { Unstarted, Playing, Paused, Stopped }
         State m_state;
@@ -73,10 +80,10 @@ namespace UnityEngine
             public float duration { get { return m_ps.duration; } set { m_ps.duration = value; } }
             public bool loop { get { return m_ps.loop; } set { m_ps.loop = value; } }
             public bool playOnAwake { get { return m_ps.playOnAwake; } set { m_ps.playOnAwake = value; } }
-            public MinMaxCurve startLifetime { get { return m_ps.startLifetime; } set { m_ps.startLifetime = value; } }
-            public MinMaxCurve startSpeed { get { return m_ps.startSpeed; } set { m_ps.startSpeed = value; } }
-            public MinMaxCurve startSize { get { return m_ps.startSize; } set { m_ps.startSize = value; } }
-            public MinMaxGradient startColor { get { return m_ps.startColor; } set { m_ps.startColor = value; } }
+            public MinMaxCurve startLifetime { get { return m_ps.m_StartLifetime; } set { m_ps.m_StartLifetime = value; } }
+            public MinMaxCurve startSpeed { get { return m_ps.m_StartSpeed; } set { m_ps.m_StartSpeed = value; } }
+            public MinMaxCurve startSize { get { return m_ps.m_StartSize; } set { m_ps.m_StartSize = value; } }
+            public MinMaxGradient startColor { get { return m_ps.m_StartColor; } set { m_ps.m_StartColor = value; } }
             public float simulationSpeed { get { return m_ps.simulationSpeed; } set { m_ps.simulationSpeed = value; } }
             public int maxParticles { get { return m_ps.maxParticles; } set { m_ps.maxParticles = value; } }
         }
@@ -86,7 +93,7 @@ namespace UnityEngine
             readonly ParticleSystem m_ps;
             internal EmissionModule(ParticleSystem ps) { m_ps = ps; }
             public bool enabled { get { return m_ps.emissionEnabled; } set { m_ps.emissionEnabled = value; } }
-            public MinMaxCurve rateOverTime { get { return m_ps.rateOverTime; } set { m_ps.rateOverTime = value; } }
+            public MinMaxCurve rateOverTime { get { return m_ps.m_RateOverTime; } set { m_ps.m_RateOverTime = value; } }
         }
 
         public MainModule main { get { return new MainModule(this); } }
@@ -106,7 +113,7 @@ namespace UnityEngine
         float SimTime { get { return m_acc + (m_state == State.Playing ? (Time.time - m_t0) * simulationSpeed : 0f); } }
 
         // Simulated time at which the last particle dies.
-        float End { get { return m_stopAt >= 0f ? m_stopAt + startLifetime.Max : (loop ? float.PositiveInfinity : duration + startLifetime.Max); } }
+        float End { get { return m_stopAt >= 0f ? m_stopAt + m_StartLifetime.Max : (loop ? float.PositiveInfinity : duration + m_StartLifetime.Max); } }
 
         public bool isPlaying { get { Touch(); return m_state == State.Playing && SimTime < End; } }
         public bool isPaused { get { Touch(); return m_state == State.Paused; } }

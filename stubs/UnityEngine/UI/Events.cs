@@ -11,7 +11,8 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     /// <summary>A call set up in prefab/scene data: a method by name on an object, with an optional fixed argument.
-    /// A one-parameter method whose type matches the event's argument gets that argument instead.</summary>
+    /// A one-parameter method whose type matches the event's argument gets that argument instead.
+    /// In prefab JSON: "onClick": { "persistentCalls": [ { "target": "./Panel", "methodName": "OnClickStart" } ] }.</summary>
     [Serializable]
     public class PersistentCall
     {
@@ -26,12 +27,20 @@ namespace UnityEngine.Events
         internal void Invoke(object[] args)
         {
             if (target == null || string.IsNullOrEmpty(methodName)) return;
+            // A GameObject target (a path in prefab data) means the first of its components with that method.
+            GameObject go = target as GameObject;
+            if (go == null) { TryCall(target, args); return; }
+            foreach (Component c in go.GetComponents<Component>()) if (TryCall(c, args)) return;
+        }
+
+        bool TryCall(object obj, object[] args)
+        {
             const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-            foreach (MethodInfo m in target.GetType().GetMethods(all))
+            foreach (MethodInfo m in obj.GetType().GetMethods(all))
             {
                 if (m.Name != methodName) continue;
                 ParameterInfo[] ps = m.GetParameters();
-                if (ps.Length == 0) { Run(m, null); return; }
+                if (ps.Length == 0) { Run(obj, m, null); return true; }
                 if (ps.Length != 1) continue;
                 Type t = ps[0].ParameterType;
                 object arg;
@@ -42,15 +51,16 @@ namespace UnityEngine.Events
                 else if (t == typeof(bool)) arg = boolArgument;
                 else if (typeof(Object).IsAssignableFrom(t)) arg = objectArgument;
                 else continue;
-                Run(m, new[] { arg });
-                return;
+                Run(obj, m, new[] { arg });
+                return true;
             }
+            return false;
         }
 
         // Rethrows what the method threw, not the reflection wrapper.
-        void Run(MethodInfo m, object[] args)
+        static void Run(object obj, MethodInfo m, object[] args)
         {
-            try { m.Invoke(target, args); }
+            try { m.Invoke(obj, args); }
             catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
         }
     }
@@ -59,9 +69,11 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         public List<PersistentCall> persistentCalls = new List<PersistentCall>();
-        [NonSerialized] List<Delegate> m_listeners;
+        // Runtime listeners live outside the event, so a copy made by Instantiate starts without them, as in Unity.
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<UnityEventBase, List<Delegate>> s_listeners =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<UnityEventBase, List<Delegate>>();
 
-        List<Delegate> Listeners { get { return m_listeners ?? (m_listeners = new List<Delegate>()); } }
+        List<Delegate> Listeners { get { return s_listeners.GetValue(this, e => new List<Delegate>()); } }
 
         protected void Add(Delegate d) { Listeners.Add(d); }
         protected void Remove(Delegate d) { Listeners.Remove(d); }

@@ -33,6 +33,7 @@ namespace UnityEngine.UI
         public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = m_verts[i]; }
     }
 
+    [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] Color m_Color = Color.white;
