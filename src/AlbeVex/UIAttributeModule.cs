@@ -46,7 +46,7 @@ namespace AlbeVex
             this.nextlv.text = "/" + attributedata.maxLevel;
             this.currectValue.text = attributedata.ValueDes;
             this.lvGem.gameObject.SetActive(true);
-            this.lvGem.text = string.Empty + attributedata.gemprice;
+            this.lvGem.text = string.Empty + this.m_config.gemBasePrice[this.m_uitalent.attbd.index];
             this.next.SetActive(true);
             this.nextValue.gameObject.SetActive(true);
             this.nextValue.text = nextdata.ValueDes;

@@ -188,6 +188,8 @@ namespace AlbeVex
                 // Reparenting under a scaled canvas can change the clone's scale, so it is reset
                 // to 1.
                 actorbtn.transform.localScale = new Vector3(1f, 1f, 1f);
+                int index = i;
+                actorbtn.GetComponent<Button>().onClick.AddListener(() => ChangeActor(index));
                 actorBtnList.Add(actorbtn);
             }
             // Selects the hero whose actorID matches the stored current hero; if none matches,

@@ -204,7 +204,7 @@ namespace AlbeVex
             // The panel is deactivated only after the slide finishes, then the level choose UI is
             // shown again.
             gameObject.SetActive(false);
-            uilvsc.ShowLevelChooseUI();
+            uilvsc.levelChooseui.GetComponent<UIBase>().ShowUI();
             currectCor = null;
 
         }

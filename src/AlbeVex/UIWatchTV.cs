@@ -28,7 +28,7 @@ namespace AlbeVex
             m_reward = ActorAttributeConfig.GetIns().GetVideoReward(GameManager.GetGameManager().GetPlayerLevel() + 1);
             rewardtext.text = "+" + m_reward;
             m_canshowvideo = false;
-            ResetWatch(true);
+            ResetWatch(false);
         }
 
         public void ResetWatch(bool showvideo)
