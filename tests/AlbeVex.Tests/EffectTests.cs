@@ -4,9 +4,8 @@ using Xunit;
 namespace AlbeVex.Tests
 {
 	// Small scene effects, each driven through its own component by the host's frames.
-	public class EffectTests
+	public class EffectTests : GameTest
 	{
-		public EffectTests() { Host.Reset(); }
 
 		[Fact]
 		public void MoveXyzSlidesAndRepeats()
