@@ -4,7 +4,8 @@ namespace AlbeVex
 {
     /// <summary>
     /// Curve-driven move of one object: over totleTime seconds it sits at
-    /// basePos + dir * curve(t / totleTime) * maxLength.
+    /// start + dir * curve(t / totleTime) * maxLength, start being where the move found it (the
+    /// lobby's show moves pass base minus current, its hide moves an offset from the base).
     /// </summary>
     public class CubeMoveAnim
     {
@@ -14,6 +15,8 @@ namespace AlbeVex
         public float totleTime;
         public float maxLength;
         private float m_time;
+        private bool m_started;
+        private Vector3 m_start;
 
         /// <summary>
         /// Advances one frame; returns true once the move has ended (the object is left at the
@@ -21,9 +24,14 @@ namespace AlbeVex
         /// </summary>
         public bool Update()
         {
+            if (!m_started)
+            {
+                m_started = true;
+                m_start = cubeinfor.cube.transform.position;
+            }
             m_time += Time.deltaTime;
             float t = totleTime > 0 ? Mathf.Clamp01(m_time / totleTime) : 1;
-            cubeinfor.cube.transform.position = cubeinfor.basePos + dir * curve.Evaluate(t) * maxLength;
+            cubeinfor.cube.transform.position = m_start + dir * curve.Evaluate(t) * maxLength;
             return t >= 1;
         }
     }

@@ -84,8 +84,7 @@ namespace AlbeVex
         public void LevelUpAttrbute()
         {
             int gemnum = GameManager.GetGameManager().GetCurrencyByType(CurrencyType.Gem);
-            // The price checked and charged is gemBasePrice per attribute. It can differ from the
-            // gemprice shown in lvGem.
+            // The price checked and charged is gemBasePrice per attribute, the one lvGem shows.
             if (gemnum < this.m_config.gemBasePrice[this.m_uitalent.attbd.index])
             {
                 AutoGameControl.GetIns().uigame.ShowGemShop();

@@ -104,11 +104,10 @@ namespace AlbeVex
             if (weight > 0)
             {
                 // HeroCamera follows this point; it is made on first use, as a target may be set
-                // before this camera wakes.
+                // before this camera wakes. It is not a child of the camera, which moves after it.
                 if (m_lookPoint == null)
                 {
                     m_lookPoint = new GameObject("lookpoint").transform;
-                    m_lookPoint.SetParent(transform, false);
                 }
                 m_lookPoint.position = pos / weight;
                 m_target = m_lookPoint.gameObject;

@@ -181,6 +181,7 @@ namespace UnityEngine
             float prev = l.fresh ? -1e-6f : l.time;
             l.fresh = false;
             l.time += dt * speed * s.speed / len;
+            if (s.rootMotion != Vector3.zero) transform.position += transform.rotation * s.rootMotion * (dt * speed * s.speed);
             FireEvents(s, prev, l.time, len);
             if (this == null || l.state != s) return;
 
@@ -267,9 +268,28 @@ namespace UnityEngine
             {
                 if (e == null || string.IsNullOrEmpty(e.functionName)) continue;
                 if (!Crossed(e.time / len, prev, now, s.loop)) continue;
-                gameObject.SendMessage(e.functionName, e, SendMessageOptions.DontRequireReceiver);
+                gameObject.SendMessage(e.functionName, EventArgument(e), SendMessageOptions.DontRequireReceiver);
                 if (this == null || !isActiveAndEnabled) return;
             }
+        }
+
+        // As in Unity, the receiver's parameter type picks what the event passes: its float, int, string, object or itself.
+        object EventArgument(AnimationEvent e)
+        {
+            foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
+                for (System.Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                    foreach (System.Reflection.MethodInfo m in t.GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                    {
+                        System.Reflection.ParameterInfo[] ps = m.GetParameters();
+                        if (m.Name != e.functionName || ps.Length != 1) continue;
+                        System.Type p = ps[0].ParameterType;
+                        if (p == typeof(float)) return e.floatParameter;
+                        if (p == typeof(int)) return e.intParameter;
+                        if (p == typeof(string)) return e.stringParameter;
+                        if (typeof(Object).IsAssignableFrom(p)) return e.objectReferenceParameter;
+                        return e;
+                    }
+            return e;
         }
 
         // The state's behaviours, copied once per Animator so each object has its own.

@@ -14,6 +14,8 @@ namespace UnityEngine
         public float length = 1f;
         public bool loop;
         public float speed = 1f;
+        /// <summary>The clip's root motion: a velocity in the object's own space (units per second) moving it while the state plays.</summary>
+        public Vector3 rootMotion;
         public StateMachineBehaviour[] behaviours;
         public AnimatorTransition[] transitions;
         /// <summary>Clip events: at `time` seconds into the clip, functionName is sent to the Animator's object with the event.</summary>

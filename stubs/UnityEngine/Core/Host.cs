@@ -373,7 +373,10 @@ namespace UnityEngine
         static bool Accepts(Type p, object v)
         {
             if (v == null) return !p.IsValueType || Nullable.GetUnderlyingType(p) != null;
-            return p.IsInstanceOfType(v);
+            if (p.IsInstanceOfType(v)) return true;
+            // Reflection widens numbers as Unity's messages do: an int value reaches a float parameter.
+            TypeCode from = Type.GetTypeCode(v.GetType()), to = Type.GetTypeCode(p);
+            return from >= TypeCode.Char && from <= TypeCode.Single && (to == TypeCode.Single || to == TypeCode.Double) && from < to;
         }
 
         /// <summary>SendMessage: calls the method on every MonoBehaviour of go. True when someone received it.</summary>
