@@ -11,7 +11,8 @@ namespace AlbeVex
         [HideInInspector]
         public Vector3 loadPos;
 
-        void Awake()
+        // Taken each time it comes in: a monster trigger places its monsters while they are off.
+        void OnEnable()
         {
             loadPos = transform.position;
         }

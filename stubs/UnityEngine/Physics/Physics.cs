@@ -12,6 +12,18 @@ namespace UnityEngine
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         public static bool queriesHitTriggers = true;
 
+        // The project's layer collision matrix: the map's trigger layers ("Trigger": room triggers and
+        // loot, "Transpoint": end pads) meet only the hero's layers, so monsters and drifting loot do not
+        // set them off. Every other pair of layers meets. Queries (Raycast...) go by their own masks.
+        internal static bool LayersMeet(int a, int b)
+        {
+            return !(OnlyHero(a) && !IsHero(b) || OnlyHero(b) && !IsHero(a));
+        }
+        static readonly int s_trigger = LayerMask.NameToLayer("Trigger"), s_transpoint = LayerMask.NameToLayer("Transpoint");
+        static readonly int s_hero = LayerMask.NameToLayer("Hero"), s_virHero = LayerMask.NameToLayer("Vir_hero");
+        static bool OnlyHero(int layer) { return layer == s_trigger || layer == s_transpoint; }
+        static bool IsHero(int layer) { return layer == s_hero || layer == s_virHero; }
+
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {

@@ -49,6 +49,7 @@ namespace UnityEngine
                 for (int j = 0; j < all.Count; j++)
                 {
                     if (j == i || owner[j] == owner[i]) continue;
+                    if (!Physics.LayersMeet(all[i].gameObject.layer, all[j].gameObject.layer)) continue;
                     if (owner[j] != null && order[j] < mi) continue;
                     bool trigger = all[i].isTrigger || all[j].isTrigger;
                     bool dynI = !owner[i].isKinematic, dynJ = owner[j] != null && !owner[j].isKinematic;
