@@ -10,7 +10,7 @@ namespace AlbeVex.Example
 
 		static partial void RegisterTitle()
 		{
-			Host.AddScene(First, () => Object.Instantiate(Resources.Load<GameObject>("prefeb/ui/StartScene")).name = "StartScene");
+			Host.AddScene(First, () => Object.Instantiate(Resources.Load<GameObject>("prefeb/ui/StartScene")).name = First);
 			Host.AddScene(Lobby, BuildLobby);
 		}
 

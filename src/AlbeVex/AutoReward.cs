@@ -182,6 +182,7 @@ namespace AlbeVex
 
         public virtual void CollectItem()
         {
+            AutoGameControl.GetIns().uigame.collectItem.AddCollectItem(gameObject, itemtype, rewardValue);
             switch (itemtype)
             {
                 case ItemType.Gold:

@@ -32,6 +32,7 @@ namespace AlbeVex
         public Image flashpic;//受击闪屏
         public Image buffpic;//buff计时
         public RectTransform infoboard;//伤害数字和小怪血条的父节点
+        public UICollectItem collectItem;
         //prefebs
         public UIDamageText damagetext;
         public UIAttackLifeBar monsterLifeBar;

@@ -239,6 +239,19 @@ namespace AlbeVex.Tests
 		}
 
 		[Fact]
+		public void ACollectedPickupShowsItsLabelOnTheHud()
+		{
+			BuildFight();
+			AutoReward gold = Object.Instantiate(RewardConfig.GetIns().lootGold, new Vector3(1, 0, 0), new Quaternion()).GetComponent<AutoReward>();
+			gold.SetRewardData(ItemType.Gold, 7);
+			for (int i = 0; i < 120 && gold != null; i++) Host.Frame();
+			Host.Frame();
+			UIAddItem label = AutoGameControl.GetIns().uigame.collectItem.GetComponentInChildren<UIAddItem>();
+			Assert.True(label != null && label.gameObject.activeInHierarchy);
+			Assert.Equal("+7", label.valuetext.text);
+		}
+
+		[Fact]
 		public void ARoomChestSpillsItsEnergyWhenTheHeroTouchesIt()
 		{
 			Hero hero = BuildFight();

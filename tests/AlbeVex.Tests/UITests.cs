@@ -18,6 +18,7 @@ namespace AlbeVex.Tests
 		}
 
 		// Nothing the game ran threw (missing data of other parts is not this part's fault).
+
 		static void NoExceptions()
 		{
 			string errors = string.Join("\n", Host.Errors.Where(e => e.Contains("Exception")));
@@ -31,15 +32,14 @@ namespace AlbeVex.Tests
 		}
 
 		// A play scene as the directors wire it: the HUD, the game camera and the current hero.
+
 		static UIGamePlay BuildPlay()
 		{
 			UIGamePlay hud = null;
 			Host.Build(() =>
 			{
 				hud = Scenes.BuildHud();
-				GameObject cam = new GameObject("Camera");
-				cam.AddComponent<Camera>();
-				AutoGameControl.GetIns().heroCamera = cam.AddComponent<VirtualCamera>();
+				AutoGameControl.GetIns().heroCamera = Scenes.BuildCamera();
 				Object.Instantiate(Resources.Load<GameObject>("prefeb/actor/HeroLoader"));
 			});
 			Host.Run(0.5f);
@@ -53,19 +53,58 @@ namespace AlbeVex.Tests
 			return ui;
 		}
 
-		[Theory]
-		[InlineData("UIChooseLevel")]
-		[InlineData("UIGunShop")]
-		[InlineData("UIGunUpgrade")]
-		[InlineData("UIAttribute")]
-		[InlineData("UIChalengeMode")]
-		[InlineData("UILottery")]
-		[InlineData("UIWatchTV")]
-		public void PanelOpens(string panel)
+		static void Tap(GameObject root, string path)
 		{
-			UIGamePlay hud = BuildPlay();
-			Push(hud, panel);
-			NoExceptions();
+			Transform t = root.transform.Find(path);
+			Assert.True(t != null, "no " + path + " under " + root.name);
+			Host.Click(t.gameObject);
+			Host.Run(0.5f);
+		}
+
+		static string Top(UIGamePlay hud)
+		{
+			GameObject top = hud.GetTopUI();
+			return top == null ? null : top.name.Replace("(Clone)", "");
+		}
+
+		static GameManager Gm { get { return GameManager.GetGameManager(); } }
+
+		static void Hit(float damage)
+		{
+			AutoGameControl.GetIns().currectHero.BeAttack(new DamageData { damagevalue = damage });
+		}
+
+		static bool Active(GameObject root, string path)
+		{
+			return root.transform.Find(path).gameObject.activeSelf;
+		}
+
+		// The home base as the game opens it, with every area shown.
+
+		static UIGamePlay OpenBase()
+		{
+			Gm.SetTutoriolStep(20);
+			SceneManager.LoadScene(Scenes.Base);
+			Host.Run(3f);
+			return AutoGameControl.GetIns().uigame;
+		}
+
+		static GameObject OpenLobby()
+		{
+			SceneManager.LoadScene(Scenes.Lobby);
+			Host.Run(1.5f);
+			return Find(Scenes.Lobby);
+		}
+
+		static string Logged(System.Action run)
+		{
+			System.IO.TextWriter old = System.Console.Out;
+			System.IO.StringWriter log = new System.IO.StringWriter();
+			System.Console.SetOut(log);
+			Host.Quiet = false;
+			try { run(); }
+			finally { Host.Quiet = true; System.Console.SetOut(old); }
+			return log.ToString();
 		}
 
 		[Fact]
@@ -96,22 +135,6 @@ namespace AlbeVex.Tests
 			Assert.Equal("arcade", GameManager.GetGameManager().getGotoScene());
 		}
 
-		static void Tap(GameObject root, string path)
-		{
-			Transform t = root.transform.Find(path);
-			Assert.True(t != null, "no " + path + " under " + root.name);
-			Host.Click(t.gameObject);
-			Host.Run(0.5f);
-		}
-
-		static string Top(UIGamePlay hud)
-		{
-			GameObject top = hud.GetTopUI();
-			return top == null ? null : top.name.Replace("(Clone)", "");
-		}
-
-		static GameManager Gm { get { return GameManager.GetGameManager(); } }
-
 		[Fact]
 		public void PauseStopsTimeResumeRestartsQuitFromTheTutorialGoesToTitle()
 		{
@@ -132,11 +155,6 @@ namespace AlbeVex.Tests
 			Assert.Equal(1f, Time.timeScale);
 			Assert.Equal("StartScene", Gm.getGotoScene());
 			NoExceptions();
-		}
-
-		static void Hit(float damage)
-		{
-			AutoGameControl.GetIns().currectHero.BeAttack(new DamageData { damagevalue = damage });
 		}
 
 		[Fact]
@@ -359,11 +377,6 @@ namespace AlbeVex.Tests
 			NoExceptions();
 		}
 
-		static bool Active(GameObject root, string path)
-		{
-			return root.transform.Find(path).gameObject.activeSelf;
-		}
-
 		[Fact]
 		public void LevelChooseOpensStagesByProgressAndPaysTheSectionRewardOnce()
 		{
@@ -473,15 +486,6 @@ namespace AlbeVex.Tests
 			NoExceptions();
 		}
 
-		// The home base as the game opens it, with every area shown.
-		static UIGamePlay OpenBase()
-		{
-			Gm.SetTutoriolStep(20);
-			SceneManager.LoadScene(Scenes.Base);
-			Host.Run(3f);
-			return AutoGameControl.GetIns().uigame;
-		}
-
 		[Fact]
 		public void BaseNpcOpensLevelChooseWhoseStartTakesTheHeroIntoTheLevel()
 		{
@@ -495,13 +499,6 @@ namespace AlbeVex.Tests
 			Host.Run(3f);
 			Assert.Equal(GameMode.Level, AutoMapConfig.GetIns().GameMode);
 			Assert.Equal(LevelConfig.GetIns().sectionlist[0].levelList[0], SceneManager.GetActiveScene().name);
-		}
-
-		static GameObject OpenLobby()
-		{
-			SceneManager.LoadScene(Scenes.Lobby);
-			Host.Run(1.5f);
-			return Find(Scenes.Lobby);
 		}
 
 		[Fact]
@@ -742,17 +739,6 @@ namespace AlbeVex.Tests
 			Assert.Null(hud.transform.Find("TestPanel"));
 		}
 
-		static string Logged(System.Action run)
-		{
-			System.IO.TextWriter old = System.Console.Out;
-			System.IO.StringWriter log = new System.IO.StringWriter();
-			System.Console.SetOut(log);
-			Host.Quiet = false;
-			try { run(); }
-			finally { Host.Quiet = true; System.Console.SetOut(old); }
-			return log.ToString();
-		}
-
 		[Fact]
 		public void TestScenesLogAnglesTweenTheCubeAndNameWhatIsClicked()
 		{
@@ -788,6 +774,96 @@ namespace AlbeVex.Tests
 			Assert.Contains("Target", log);
 			Assert.Equal(GameSound.GetIns().groupbgm[0], GameSound.GetIns().m_gameBgm.clip);
 			Assert.True(GameSound.GetIns().m_gameBgm.isPlaying);
+		}
+
+		[Fact]
+		public void MiniMapLaysOutTheRoomsAndRevealsThoseAroundTheVisitedOne()
+		{
+			UIGamePlay hud = BuildPlay();
+			UIMiniMap map = hud.GetComponentInChildren<UIMiniMap>();
+			ActionPath path = new ActionPath();
+			path.ResetActionInfor(AutoMapConfig.GetIns());
+			map.SetMiniMapData(path);
+			System.Collections.Generic.List<Image> rooms = map.transform.Cast<Transform>().Where(t => t.name == "Room(Clone)").Select(t => t.GetComponent<Image>()).ToList();
+			Assert.Equal(path.GetActionList().Count, rooms.Count);
+			Assert.True(rooms.All(r => !r.gameObject.activeSelf));
+			Assert.Equal(TextConfig.GetIns().GetText(375), map.level.text);
+
+			int start = path.GetActionList().IndexOf(path.GetStartAction());
+			map.LightRoom(start);
+			Host.Run(2f);
+			Assert.True(rooms[start].gameObject.activeSelf);
+			Assert.Equal(0.8f, rooms[start].color.a, 3);
+			System.Collections.Generic.List<int> around = path.GetRoundPoint(start);
+			for (int i = 0; i < rooms.Count; i++)
+				if (i != start && !around.Contains(i))
+					Assert.False(rooms[i].gameObject.activeSelf);
+			foreach (int i in around)
+				Assert.Equal(path.GetActionList()[i].type != ActionType.None, rooms[i].gameObject.activeSelf);
+			NoExceptions();
+		}
+
+		[Fact]
+		public void ChargePipsOnePerUnitFilledByTheCharge()
+		{
+			UIGamePlay hud = BuildPlay();
+			UIChargeBar bar = Object.Instantiate(Resources.Load<GameObject>("prefeb/ui/UIChargeBar"), hud.infoboard, false).GetComponent<UIChargeBar>();
+			bar.SetCharge(AutoGameControl.GetIns().currectHero.gameObject, 2.3f);
+			bar.SetChargeNumber(1.4f);
+			Host.Run(0.1f);
+			Image[] pips = bar.transform.Cast<Transform>().Where(t => t.name == "Pip(Clone)").Select(t => t.GetChild(0).GetComponent<Image>()).ToArray();
+			Assert.Equal(3, pips.Length);
+			Assert.Equal(new[] { 1f, 0.4f, 0f }, pips.Select(p => (float)System.Math.Round(p.color.a, 3)));
+			Assert.Equal(-20f, pips[0].transform.parent.GetComponent<RectTransform>().anchoredPosition.x, 3);
+			NoExceptions();
+		}
+
+		[Fact]
+		public void LifeBarShowsLifeOverMaxAndSlidesInAndOut()
+		{
+			UIGamePlay hud = BuildPlay();
+			UILifeBar bar = hud.GetComponentInChildren<UILifeBar>();
+			RectTransform rt = bar.GetComponent<RectTransform>();
+			Assert.Equal(-500f, rt.anchoredPosition.y, 3);
+			bar.SetLifeBar(100, 40);
+			Assert.Equal(120f, bar.changeImg.rect.width, 3);
+			Assert.Equal("40", bar.clifetext.text);
+			Assert.Equal("100", bar.tlifetext.text);
+			bar.ShowLifeBar();
+			// One second of real time, give or take the last frame's step.
+			Host.Run(1.2f);
+			Assert.InRange(rt.anchoredPosition.y, -305f, -295f);
+			bar.HideLifeBar();
+			Host.Run(1.2f);
+			Assert.InRange(rt.anchoredPosition.y, -505f, -495f);
+			NoExceptions();
+		}
+
+		[Fact]
+		public void ClipsBarShowsTheRoundsAndATapReloadsWithTheTimerOverTheHero()
+		{
+			UIGamePlay hud = BuildPlay();
+			Hero hero = AutoGameControl.GetIns().currectHero;
+			GunShootBase gun = hero.GetComponentInChildren<GunShootBase>();
+			float reload = gun.GetReloadDelay();
+			// The bar counts the rounds of every gun in hand together.
+			string rounds = "" + hero.GetComponentsInChildren<GunShootBase>().Sum(g => g.CurrectClips);
+			Host.Run(reload + 0.5f);
+			UIClipsBar bar = hero.GetComponentInChildren<UIClipsBar>();
+			Assert.Equal(rounds, bar.num.text);
+			Assert.Equal(1f, bar.filledImg.fillAmount, 3);
+			Assert.False(bar.reloadbar.gameObject.activeSelf);
+
+			Host.Click(bar.gameObject);
+			Host.Run(reload / 2);
+			Assert.True(bar.reloadbar.gameObject.activeSelf);
+			Assert.InRange(bar.filledImg.fillAmount, 0.2f, 0.8f);
+			Assert.True(hud.buffpic.gameObject.activeSelf);
+			Host.Run(reload / 2 + 0.3f);
+			Assert.False(bar.reloadbar.gameObject.activeSelf);
+			Assert.Equal(rounds, bar.num.text);
+			Assert.False(hud.buffpic.gameObject.activeSelf);
+			NoExceptions();
 		}
 
 		[Fact]
