@@ -19,8 +19,9 @@ namespace AlbeVex.Example
 			foreach (SectionConfig section in levels.sectionlist)
 				for (int i = 0; i < section.levelList.Length; i++)
 				{
-					// Each level walks a small room, a fight room and, as its last level, the boss room.
-					string[] rooms = i == section.levelList.Length - 1 ? new[] { "Little_0", "Mid_0", "Boss_0" } : new[] { "Little_0", "Mid_0" };
+					// Each level walks a small room, a fight room and, as its last level, the boss room; the
+					// second level opens in the gated room.
+					string[] rooms = i == section.levelList.Length - 1 ? new[] { "Little_0", "Mid_0", "Boss_0" } : new[] { i == 1 ? "Gate_0" : "Little_0", "Mid_0" };
 					Host.AddScene(section.levelList[i], () => BuildLevel(rooms));
 				}
 		}

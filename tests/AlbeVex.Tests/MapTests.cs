@@ -65,6 +65,7 @@ namespace AlbeVex.Tests
 			SceneManager.LoadScene("group0");
 			Host.Run(6f, 0.05f);
 			Assert.True(HeroNow.gameObject.activeSelf);
+			HeroNow.SetWudiAdd();
 			Assert.Equal(-1, LocalNavMeshBuilder.updateWeight);
 			// The room's cubes were shown and the first wave is out; the second waits.
 			ActionCreater room = Object.FindObjectOfType<ActionCreater>();
@@ -99,6 +100,7 @@ namespace AlbeVex.Tests
 			SceneManager.LoadScene("sc1_lv1");
 			Host.Run(6f, 0.05f);
 			Assert.True(HeroNow.gameObject.activeSelf);
+			HeroNow.SetWudiAdd();
 			MapModule[] modules = Object.FindObjectOfType<LevelDirector>().mapmodue;
 			Assert.Equal(2, modules.Length);
 			// The hero starts on the first module's launch point and walks the modules in order.
@@ -173,7 +175,11 @@ namespace AlbeVex.Tests
 			Host.Click(AutoGameControl.GetIns().uigame.enterBar.gameObject);
 			Host.Run(1f, 0.05f);
 			Tap(Object.FindObjectOfType<UIChalengeMode>(), "StartGame");
-			Host.Run(12f, 0.05f);
+			// The run's hero (made as the map scene loads) cannot die while the test plays its rooms.
+			for (int i = 0; i < 100 && !SceneManager.GetActiveScene().name.StartsWith("group"); i++)
+				Host.Run(0.1f, 0.05f);
+			HeroNow.SetWudiAdd();
+			Host.Run(9f, 0.05f);
 			// Level 18 plays one group past the saved one, in a big room (level+1 ends in 9).
 			int group = (gm.GetChallengeModeGroup() + 1) % 5;
 			Assert.Equal("group" + group, SceneManager.GetActiveScene().name);
@@ -244,27 +250,312 @@ namespace AlbeVex.Tests
 		}
 
 		[Fact]
-		public void TutorialRoomTeachesMovingThenSavesTheStep()
+		public void TutorialRoomsTeachMovingShootingAndLootThenSaveTheStep()
 		{
 			// A new player (tutorial step 0) plays the tutorial rooms of group 0.
+			GameManager gm = GameManager.GetGameManager();
 			AutoMapConfig.GetIns().GameMode = GameMode.Tutorial;
 			SceneManager.LoadScene("group0");
 			Host.Run(6f, 0.05f);
+			HeroNow.SetWudiAdd();
 			Assert.StartsWith("Tutorial_0", RoomName());
 			Assert.False(AutoGameControl.GetIns().uigame.virualjoy.rightJoy.gameObject.activeSelf);
 			Host.Run(10f, 0.05f);
-			// The move lesson ends on the first push of the stick; the hero walks off its spot and on
-			// over the end pad, which closes the tutorial rooms and goes to the base.
+			// The move lesson ends on the first push of the stick; once the hero has walked off its spot
+			// the end pad opens.
 			Assert.NotNull(Object.FindObjectOfType<AutoTutorialTrigger>());
+			Vector3 start = HeroNow.transform.position;
 			Host.SetAxis("MoveX", 1);
 			Host.SetAxis("MoveY", 1);
-			Host.Run(2f, 0.05f);
+			for (int i = 0; i < 100 && Object.FindObjectOfType<AutoTutorialTrigger>() != null; i++)
+				Host.Run(0.1f, 0.05f);
 			Host.SetAxis("MoveX", 0);
 			Host.SetAxis("MoveY", 0);
 			Assert.Null(Object.FindObjectOfType<AutoTutorialTrigger>());
-			Host.Run(6f, 0.05f);
-			Assert.Equal(1, GameManager.GetGameManager().GetTutoriolStep());
+			Assert.True((HeroNow.transform.position - start).magnitude > 1f);
+			HeroNow.transform.position = Object.FindObjectOfType<ActionEndTrigger>().transform.position;
+			Host.Run(8f, 0.05f);
+			// The shoot lesson: practice enemies come and time slows until the shoot stick is pushed.
+			Assert.StartsWith("Tutorial_1", RoomName());
+			Assert.Equal(0.1f, Time.timeScale, 3);
+			Assert.Equal(4, Object.FindObjectsOfType<Monster>().Length);
+			Host.SetAxis("ShootX", 1);
+			Host.Run(0.2f, 0.05f);
+			Host.SetAxis("ShootX", 0);
+			Assert.Equal(1f, Time.timeScale);
+			KillMonsters();
+			Host.Run(15f, 0.05f);
+			// Then the practice gun: stepping up to it and pressing the enter bar equips it.
+			AutoTutorialTrigger loot = Object.FindObjectOfType<AutoTutorialTrigger>();
+			Assert.Equal(TutorialStep.LootGun, loot.tstep);
+			HeroNow.transform.position = loot.transform.position;
+			Host.Run(1f, 0.05f);
+			Host.Click(AutoGameControl.GetIns().uigame.enterBar.gameObject);
+			Host.Run(3f, 0.05f);
+			Weapon gun = gm.GetPlayerEquepWeaponList()[gm.GetPlayerWeaponIndex()];
+			Assert.Equal(RewardConfig.GetIns().gunList[1].GetComponent<GunAttribute>().GunID, gun.gunID);
+			// Both lessons done, the end pad closes the tutorial rooms: the step is saved and the base loads.
+			Assert.Equal(0, gm.GetTutoriolStep());
+			HeroNow.transform.position = Object.FindObjectOfType<ActionCreater>().GetActorLoadPos(0);
+			Host.Run(1f, 0.05f);
+			HeroNow.transform.position = Object.FindObjectOfType<ActionEndTrigger>().transform.position;
+			Host.Run(8f, 0.05f);
+			Assert.Equal(1, gm.GetTutoriolStep());
 			Assert.Equal(Scenes.Base, SceneManager.GetActiveScene().name);
+		}
+
+		[Fact]
+		public void BaseSlotMachineRollsThreeReelsAndPaysByMatches()
+		{
+			GameManager gm = GameManager.GetGameManager();
+			gm.SetTutoriolStep(13);
+			AutoMapConfig.GetIns().HeadPosIndex = 6;
+			// Today's first draws were played (the count starts at -1): this one costs gold.
+			gm.AddLotteryTime();
+			gm.AddLotteryTime();
+			SceneManager.LoadScene(Scenes.Base);
+			Host.Run(3f, 0.05f);
+			// Arriving at the lottery area opens its screen; a draw pays its price.
+			int draws = gm.GetLotteryTime();
+			int guns = gm.GetPlayerWeaponList().Count;
+			int gold = gm.GetCurrencyByType(CurrencyType.Gold);
+			int price = ActorAttributeConfig.GetIns().GetLotteryPrice(gm.GetPlayerLevel() + 1, draws);
+			Assert.True(price > 0);
+			Tap(Object.FindObjectOfType<UILottery>(), "Play");
+			Assert.Equal(gold - price, gm.GetCurrencyByType(CurrencyType.Gold));
+			Host.Run(15f, 0.05f);
+			// The three reels stopped on whole slots; their symbols decide the prize.
+			LotteryModule lm = AutoGameControl.GetIns().headquarter.mapModuleList[6].GetComponent<LotteryModule>();
+			int[] t = new int[3];
+			for (int i = 0; i < 3; i++)
+			{
+				LotteryRound r = lm.roundlist[i];
+				t[i] = r.GetItemIndex(r.index);
+				Assert.True((r.list[r.index].transform.localPosition - r.rollpath[0]).magnitude < 0.01f);
+			}
+			GameObject top = AutoGameControl.GetIns().uigame.GetTopUI();
+			if (t[0] == t[1] && t[1] == t[2])
+			{
+				Assert.NotNull(top.GetComponent<UIBuyWeapon>());
+				Assert.Equal(guns + 1, gm.GetPlayerWeaponList().Count);
+				AutoGameControl.GetIns().uigame.RemoveUI(top);
+			}
+			else
+			{
+				Assert.NotNull(top.GetComponent<UIReward>());
+				Tap(top.GetComponent<UIReward>(), "Close");
+			}
+			// Closing the prize counts the draw and brings the lottery screen back.
+			Host.Run(2f, 0.05f);
+			Assert.Equal(draws + 1, gm.GetLotteryTime());
+			Assert.NotNull(AutoGameControl.GetIns().uigame.GetTopUI().GetComponent<UILottery>());
+		}
+
+		[Fact]
+		public void GatedRoomOpensWallBridgeObstacleAndChestOnTheirConditions()
+		{
+			GameManager.GetGameManager().SetTutoriolStep(13);
+			AutoMapConfig.GetIns().ResetGame(GameMode.Level, 0, 1, 1);
+			SceneManager.LoadScene("sc1_lv2");
+			Host.Run(6f, 0.05f);
+			HeroNow.SetWudiAdd();
+			Transform room = Object.FindObjectOfType<LevelDirector>().mapmodue[0].transform;
+			Transform gate = room.Find("trigger/gate"), crate = room.Find("crate/box");
+			GameObject deck = room.Find("bridge/deck").gameObject;
+			// The hero stands in the gated area: the wall has risen; bridge and crate are not there yet,
+			// and the arrow points the way to the wave in the far corner.
+			Assert.Equal(1f, gate.localPosition.y, 2);
+			Assert.False(deck.activeSelf);
+			Assert.False(crate.gameObject.activeSelf);
+			TargetArrow arrow = Object.FindObjectOfType<TargetArrow>();
+			Vector3 way = room.position + new Vector3(6, 0, 2) - HeroNow.transform.position;
+			way.y = 0;
+			Assert.True(Vector3.Dot(arrow.transform.forward, way.normalized) > 0.95f);
+			// Walking into the rubble sinks it away.
+			Transform rubble = room.Find("rubble");
+			HeroNow.transform.position = rubble.position;
+			Host.Run(1.5f, 0.05f);
+			Assert.True(rubble == null);
+			// Walking up to the chest opens it; its loot (a gem among it) drops and is picked up.
+			int gems = GameManager.GetGameManager().GetCurrencyByType(CurrencyType.Gem);
+			HeroNow.transform.position = room.Find("floor/chest").position;
+			Host.Run(3f, 0.05f);
+			Assert.True(GameManager.GetGameManager().GetCurrencyByType(CurrencyType.Gem) > gems);
+			// Clearing the wave sinks the wall, shows the bridge and slides the crate in.
+			HeroNow.transform.position = room.position + new Vector3(6, 0, 2);
+			Host.Run(2f, 0.05f);
+			Assert.NotEmpty(Object.FindObjectsOfType<Monster>());
+			Assert.True(gate.localPosition.y > 0.5f);
+			KillMonsters();
+			Host.Run(3f, 0.05f);
+			Assert.Equal(0f, gate.localPosition.y, 2);
+			Assert.True(deck.activeSelf);
+			Assert.True(crate.gameObject.activeSelf);
+			Assert.True((crate.position - (room.position + new Vector3(2.5f, 0.5f, 4))).magnitude < 0.2f);
+		}
+
+		// AutoMapCreater (the older generator with the lottery, shop, roulette, light-cube and push-box
+		// rooms) is loaded by no scene of the game; this holds it as a scene would and lets it build.
+		static AutoMapCreater BuildAutoMap()
+		{
+			GameManager.GetGameManager().SetTutoriolStep(13);
+			GameObject go = new GameObject("AutoMapCreater");
+			go.SetActive(false);
+			AutoMapCreater m = go.AddComponent<AutoMapCreater>();
+			m.uigame = Scenes.BuildHud();
+			m.herocamera = Scenes.BuildCamera();
+			m.heroLoader = (Resources.Load("prefeb/actor/HeroLoader") as GameObject).GetComponent<HeroLoader>();
+			m.mapGird = new GameObject("MapGird").transform;
+			m.trigger = new GameObject("Trigger").transform;
+			m.enclosing = new GameObject("Enclosing").transform;
+			m.loottrans = new GameObject("Loot").transform;
+			m.gird = Resources.Load("prefeb/map/MapGird") as GameObject;
+			m.endPointEffect = AutoMapConfig.GetIns().cubeConfig.endEffect;
+			go.SetActive(true);
+			Host.Run(1f, 0.05f);
+			HeroNow.SetWudiAdd();
+			return m;
+		}
+
+		// Makes the hero's room a room of the given kind and lets the creator's InitXxx build it.
+		static ActionInforBase MakeRoom(AutoMapCreater map, int kind, System.Action<AutoMapCreater> init)
+		{
+			ActionInforBase room = map.GetActionByPos(HeroNow.transform.position);
+			room.type = room.type | (ActionType)kind;
+			init(map);
+			Host.Run(0.5f, 0.05f);
+			return room;
+		}
+
+		// Stands the hero at pos and presses the enter bar.
+		static void Enter(Vector3 pos)
+		{
+			HeroNow.transform.position = pos;
+			Host.Run(0.3f, 0.05f);
+			Host.Click(AutoGameControl.GetIns().uigame.enterBar.gameObject);
+			Host.Run(0.5f, 0.05f);
+		}
+
+		[Fact]
+		public void PushBoxPuzzleResetsAndPaysWhenTheBoxIsOnItsTarget()
+		{
+			MakeRoom(BuildAutoMap(), 256, m => m.InitPushCubeTrigger());
+			AutoPushCubeTrigger puzzle = Object.FindObjectOfType<AutoPushCubeTrigger>();
+			AutoPushCube box = Object.FindObjectOfType<AutoPushCube>();
+			Vector3 b = box.basepos - new Vector3(0, 0.5f, 0);
+			// One push from the west moves the box a cell east; the reset point puts it back.
+			Enter(b - Vector3.right);
+			Assert.True((box.basepos + Vector3.right - box.transform.position).magnitude < 0.01f);
+			Enter(Object.FindObjectOfType<AutoResetRoom>().transform.position);
+			Assert.True((box.basepos - box.transform.position).magnitude < 0.01f);
+			// Two pushes bring it onto the target: the puzzle sinks away and pays its reward.
+			int gems = GameManager.GetGameManager().GetCurrencyByType(CurrencyType.Gem);
+			Enter(b - Vector3.right);
+			Enter(b);
+			Assert.Equal(box.basepos.x + 2, box.transform.position.x, 2);
+			Assert.Same(puzzle.child, box.transform.parent);
+			Host.Run(4f, 0.05f);
+			Assert.True(puzzle == null && box == null);
+			Assert.True(GameManager.GetGameManager().GetCurrencyByType(CurrencyType.Gem) > gems);
+		}
+
+		[Fact]
+		public void ShopStallSellsItsGunOnceForGoldOrGems()
+		{
+			MakeRoom(BuildAutoMap(), 64, m => m.InitShopTigger());
+			GameManager gm = GameManager.GetGameManager();
+			Assert.Equal(3, Object.FindObjectsOfType<AutoShopItem>().Length);
+			AutoShopItem stall = Object.FindObjectOfType<AutoShopItem>();
+			string gun = stall.GetComponentInChildren<GunAttribute>().GunID;
+			// Without money the stall only says what is missing.
+			gm.SetCurrencyByType(CurrencyType.Gold, 0);
+			gm.SetCurrencyByType(CurrencyType.Gem, 0);
+			Enter(stall.transform.position);
+			Assert.True(stall != null);
+			Assert.StartsWith(TextConfig.GetIns().GetText(361), AutoGameControl.GetIns().uigame.textinfor.infor.text);
+			// With money it sells its gun to the hero, once.
+			gm.SetCurrencyByType(CurrencyType.Gold, 100000);
+			gm.SetCurrencyByType(CurrencyType.Gem, 100000);
+			Host.Click(AutoGameControl.GetIns().uigame.enterBar.gameObject);
+			Host.Run(0.5f, 0.05f);
+			Assert.True(stall == null);
+			Assert.True(gm.GetCurrencyByType(CurrencyType.Gold) + gm.GetCurrencyByType(CurrencyType.Gem) < 200000);
+			Assert.Equal(gun, gm.GetPlayerEquepWeaponList()[gm.GetPlayerWeaponIndex()].gunID);
+			Assert.Equal(2, Object.FindObjectsOfType<AutoShopItem>().Length);
+		}
+
+		[Fact]
+		public void RouletteSpinsItsPrizesAndLeavesOneGunToCollect()
+		{
+			MakeRoom(BuildAutoMap(), 512, m => m.InitRouletteTrigger());
+			AutoRouletteTrigger roulette = Object.FindObjectOfType<AutoRouletteTrigger>();
+			AutoGunLoot[] prizes = Object.FindObjectsOfType<AutoGunLoot>();
+			Assert.Equal(4, prizes.Length);
+			// The hero steps off the pedestal and back into its ring: the prizes rise, and the enter bar spins them.
+			HeroNow.transform.position = roulette.transform.position + new Vector3(0, 0, 4);
+			Host.Run(0.3f, 0.05f);
+			Enter(roulette.transform.position + Vector3.right);
+			Host.Run(8f, 0.05f);
+			// One prize is collectable after the spin; the hero picks it up through the enter bar.
+			AutoGunLoot[] won = System.Array.FindAll(prizes, p => p.GetComponent<SphereCollider>().enabled);
+			Assert.Single(won);
+			string gun = won[0].weapon.gunID;
+			Enter(won[0].transform.position);
+			GameManager gm = GameManager.GetGameManager();
+			Assert.Equal(gun, gm.GetPlayerEquepWeaponList()[gm.GetPlayerWeaponIndex()].gunID);
+			Assert.True(won[0] == null);
+		}
+
+		[Fact]
+		public void LightCubeRoomPaysOnceEveryPlateIsLit()
+		{
+			ActionInforBase room = MakeRoom(BuildAutoMap(), 128, m => m.InitLightCubeTrigger());
+			AutoLightCubeTrigger lights = Object.FindObjectOfType<AutoLightCubeTrigger>();
+			// The nine plates lie round the room centre; each lights when the hero steps on it.
+			Vector3 c = new Vector3(room.rect.center.x, 0, room.rect.center.y);
+			int gems = GameManager.GetGameManager().GetCurrencyByType(CurrencyType.Gem);
+			for (int i = 0; i < 9; i++)
+			{
+				HeroNow.transform.position = c + new Vector3(i % 3 - 1, 0, i / 3 - 1);
+				Host.Run(0.1f, 0.05f);
+			}
+			Assert.Equal(9, lights.staticObj.childCount);
+			Host.Run(3f, 0.05f);
+			Assert.True(GameManager.GetGameManager().GetCurrencyByType(CurrencyType.Gem) > gems);
+		}
+
+		[Fact]
+		public void LotteryRoomChargesGoldRollsThreeReelsAndPaysOnAMatch()
+		{
+			MakeRoom(BuildAutoMap(), 16, m => m.InitLotteryTrigger());
+			AutoLotteryTrigger lottery = Object.FindObjectOfType<AutoLotteryTrigger>();
+			GameManager gm = GameManager.GetGameManager();
+			UITextInfor text = AutoGameControl.GetIns().uigame.textinfor;
+			int cost = lottery.GetLotteryCost();
+			// Gold equal to the cost is not enough: the machine says so and takes nothing.
+			gm.SetCurrencyByType(CurrencyType.Gold, cost);
+			HeroNow.transform.position = lottery.transform.position + new Vector3(0, 0, 4);
+			Host.Run(0.3f, 0.05f);
+			Enter(lottery.transform.position);
+			Assert.Equal(TextConfig.GetIns().GetText(356), text.infor.text);
+			Assert.Equal(cost, gm.GetCurrencyByType(CurrencyType.Gold));
+			// With more gold a pull takes the cost and rolls the three reels.
+			gm.SetCurrencyByType(CurrencyType.Gold, 100000);
+			Host.Click(AutoGameControl.GetIns().uigame.enterBar.gameObject);
+			Assert.Equal(100000 - cost, gm.GetCurrencyByType(CurrencyType.Gold));
+			string won = TextConfig.GetIns().GetText(350), lost = TextConfig.GetIns().GetText(351), said = null;
+			for (int i = 0; i < 120; i++)
+			{
+				Host.Run(0.1f, 0.05f);
+				if (text.infor.text == won || text.infor.text == lost) said = text.infor.text;
+			}
+			LotteryRound[] reels = lottery.staticObj.GetComponentsInChildren<LotteryRound>();
+			Assert.Equal(3, reels.Length);
+			int a = reels[0].GetItemIndex(reels[0].index), b = reels[1].GetItemIndex(reels[1].index), c = reels[2].GetItemIndex(reels[2].index);
+			// Two or three equal symbols win (a chest drops and the next pull costs more); else it is lost.
+			bool win = a == b || b == c || a == c;
+			Assert.Equal(win ? won : lost, said);
+			Assert.Equal(win ? 2 * cost : cost, lottery.GetLotteryCost());
 		}
 	}
 }
