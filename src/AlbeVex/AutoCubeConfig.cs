@@ -25,7 +25,6 @@ namespace AlbeVex
         public GameObject perpleConer;
         public GameObject yellowConer;
         public GameObject endEffect;
-        public GameObject lightCubeEffect;
         public GameObject[] lotteryEffList;
         public GameObject pushCube;
         public GameObject pushEndEffect;

@@ -6,6 +6,114 @@ using UnityEngine;
 
 namespace AlbeVex
 {
+	public class LotteryRow
+	{
+		public List<GameObject> list;
+		public List<MapGird> girdlist;
+		public List<Vector3> rollpath;
+
+		public int index;
+
+		public LotteryRow ()
+		{
+			list = new List<GameObject> ();
+			girdlist = new List<MapGird> ();
+			rollpath = new List<Vector3> ();
+			index = -1;
+		}
+
+		/// <summary>
+		/// Advances cyclically and wraps to 0 past the end; throws on an empty list.
+		/// </summary>
+		public GameObject GetItem ()
+		{
+			index++;
+			if (index >= list.Count) {
+				index = 0;
+			}
+			if (index < 0) {
+				index = 0;
+			}
+			return list [index];
+		}
+
+		public void SetItemOnGird ()
+		{
+			index = 0;
+			for (int i = 0; i < girdlist.Count; i++) {
+				if (i < list.Count) {
+					list [i].SetActive (true);
+					list [i].transform.position = girdlist [i].transform.position + new Vector3(0,0.5f,0);
+				} else {
+					break;
+				}
+			}
+			// Items beyond the visible cells are parked 2 units below the first cell, out of
+			// sight, until a roll moves them in.
+			for (int i = girdlist.Count; i < list.Count; i++) {
+				list [i].transform.position = girdlist [0].transform.position + new Vector3(0,-2,0);
+			}
+		}
+
+		public void SetRollPath ()
+		{
+			for (int i = 0; i < girdlist.Count; i++) {
+				rollpath.Add (girdlist [i].transform.position + new Vector3(0,0.5f,0));
+			}
+			// Pads the path with hidden points below the last visible cell until it holds
+			// list.Count-1 points, then adds one hidden point under the first cell, so the path
+			// always has as many points as items when girdlist is not longer than list.
+			for (int i = rollpath.Count; i < list.Count-1; i++) {
+				rollpath.Add (girdlist [girdlist.Count - 1].transform.position + new Vector3(0,-2,0));
+			}
+			rollpath.Add(girdlist[0].transform.position + new Vector3(0,-2,0));
+		}
+
+		public float Roll (int toindex)
+		{
+			float maxtime = 0;
+			// Every reel travels three full loops plus toindex steps, so a larger target makes a
+			// longer spin; with 5 items and toindex 2 that is 17 steps.
+			float totaltime = list.Count * 3 + toindex;
+			// One random step time is shared by all items of this reel, so they stay in lockstep;
+			// each reel draws its own, so the three reels stop at different times.
+			float walktime = UnityEngine.Random.Range (-0.1f, 0.1f) + 0.2f;
+			int rollindex = index;
+			for (int i = 0; i < list.Count; i++) {
+				// maxtime is reset per item, so the returned value is the duration of the last
+				// item's sequence; all items run the same steps, so this equals the reel's length.
+				maxtime = 0;
+				Sequence _mySequence = DOTween.Sequence ();
+				int toidx = rollindex;
+				for (int j = 0; j < totaltime; j++) {
+					toidx -= 1;
+					if (toidx < 0) {
+						toidx = rollpath.Count - 1;
+					}
+					float jointtime = walktime;
+
+					// Only the last list.Count steps slow down; each adds 20% of walktime more
+					// than the one before, giving the ease-out at the stop.
+					if (j > totaltime - list.Count) {
+						jointtime += (j - totaltime + list.Count) * walktime * 0.2f;
+					}
+
+					_mySequence.Append (list [rollindex].transform.DOMove (rollpath [toidx], jointtime).SetEase (Ease.Linear));
+					maxtime += jointtime;
+				}
+				rollindex++;
+				if (rollindex >= list.Count) {
+					rollindex = 0;
+				}
+			}
+			// index records the target slot so the next Roll starts each item from where this spin
+			// left it.
+			index = toindex;
+			return maxtime;
+		}
+
+	}
+
 	public class AutoLotteryTrigger : AutoTriggerBase
 	{
 		public AutoMapCreater mapcreater;

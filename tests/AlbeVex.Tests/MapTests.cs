@@ -176,7 +176,7 @@ namespace AlbeVex.Tests
 			Host.Run(1f, 0.05f);
 			Tap(Object.FindObjectOfType<UIChalengeMode>(), "StartGame");
 			// The run's hero (made as the map scene loads) cannot die while the test plays its rooms.
-			for (int i = 0; i < 100 && !SceneManager.GetActiveScene().name.StartsWith("group"); i++)
+			for (int i = 0; i < 100 && (!SceneManager.GetActiveScene().name.StartsWith("group") || HeroNow == null); i++)
 				Host.Run(0.1f, 0.05f);
 			HeroNow.SetWudiAdd();
 			Host.Run(9f, 0.05f);
