@@ -31,10 +31,17 @@ namespace AlbeVex.Example
 						Host.SetAxis("MoveX", float.Parse(w[1]));
 						Host.SetAxis("MoveY", float.Parse(w[2]));
 						break;
+					case "shoot":
+						UIGamePlay hud = AutoGameControl.GetIns().uigame;
+						if (hud == null) { Console.WriteLine("no joystick here"); break; }
+						RectTransform joy = hud.virualjoy.GetShootJoy();
+						if (w.Length > 1 && w[1] == "off") Host.SetTouches();
+						else Host.SetTouches(new Touch { fingerId = 1, position = joy.TransformPoint(joy.rect.center), phase = TouchPhase.Stationary });
+						break;
 					case "wait": Host.Run(float.Parse(w[1])); break;
 					case "show": Show(); break;
 					case "quit": return;
-					default: Console.WriteLine("commands: click NAME, move X Y, wait SECONDS, show, quit"); break;
+					default: Console.WriteLine("commands: click NAME, move X Y, shoot, shoot off, wait SECONDS, show, quit"); break;
 				}
 				if (Host.QuitRequested) return;
 			}
