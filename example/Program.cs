@@ -11,14 +11,18 @@ namespace AlbeVex.Example
 	{
 		public static void Main(string[] args)
 		{
+			Host.Seed(1);
 			Scenes.Register();
 			SceneManager.LoadScene(Scenes.First);
 			Host.Run(1f);
 			Show();
-			string line;
-			while ((line = Console.ReadLine()) != null)
+			// One command a line, or several on a line split by commas.
+			string line = null;
+			System.Collections.Generic.Queue<string> commands = new System.Collections.Generic.Queue<string>();
+			while (commands.Count > 0 || (line = Console.ReadLine()) != null)
 			{
-				string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+				if (commands.Count == 0) foreach (string c in line.Split(',')) commands.Enqueue(c);
+				string[] w = commands.Dequeue().Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 				if (w.Length == 0) continue;
 				switch (w[0])
 				{
@@ -34,9 +38,13 @@ namespace AlbeVex.Example
 					case "shoot":
 						UIGamePlay hud = AutoGameControl.GetIns().uigame;
 						if (hud == null) { Console.WriteLine("no joystick here"); break; }
+						if (w.Length > 1 && w[1] == "off") { Host.SetTouches(); break; }
 						RectTransform joy = hud.virualjoy.GetShootJoy();
-						if (w.Length > 1 && w[1] == "off") Host.SetTouches();
-						else Host.SetTouches(new Touch { fingerId = 1, position = joy.TransformPoint(joy.rect.center), phase = TouchPhase.Stationary });
+						Vector3 at = joy.TransformPoint(joy.rect.center);
+						// The finger lands on the stick, then pushes it aside (the hero aims at the nearest monster).
+						Host.SetTouches(new Touch { fingerId = 1, position = at, phase = TouchPhase.Began });
+						Host.Frame();
+						Host.SetTouches(new Touch { fingerId = 1, position = at + new Vector3(50, 0, 0), phase = TouchPhase.Stationary });
 						break;
 					case "wait": Host.Run(float.Parse(w[1])); break;
 					case "show": Show(); break;

@@ -4,8 +4,7 @@ namespace AlbeVex
 {
     /// <summary>
     /// NPC of the base that opens a panel: while the hero stands in its trigger it is offered on
-    /// the enter bar, and a tap there (EnterCall) pushes its panel. Disabling the component takes
-    /// the offer away.
+    /// the enter bar, and a tap there (EnterCall) pushes its panel.
     /// </summary>
     public class UICreatTrigger : MonoBehaviour
     {
@@ -13,8 +12,9 @@ namespace AlbeVex
 
         void OnTriggerStay(Collider other)
         {
-            // Physics messages also reach a disabled component, so the flag is checked here.
-            if (enabled && other.GetComponent<Hero>() != null)
+            // Physics messages also reach a disabled component: the base tutorials switch an NPC off
+            // and wait for the enter bar to offer it before switching it on again.
+            if (other.GetComponent<Hero>() != null)
             {
                 AutoGameControl.GetIns().uigame.enterBar.AddEnterObject(gameObject);
             }

@@ -8,12 +8,18 @@ namespace AlbeVex.Tests
 	public class StartTests : GameTest
 	{
 		[Fact]
-		public void TheStartPlaysTypedLinesFromTheTitleScreenIntoTheFirstMap()
+		public void TheStartPlaysTypedLinesFromTheTitleScreenThroughTheTutorialToTheBase()
 		{
+			// A new player: into the tutorial map, the move lesson, the shoot lesson (the shoot stick is
+			// pushed), the practice gun, the end pad; at the base through the dialogue to the level NPC.
+			string session = "click start|wait 16|show|move 1 1|wait 1|move 0 0|wait 8|shoot|wait 20|shoot off|wait 15|"
+				+ "move -1 0|wait 1|move 0 0|wait 1|click EnterBar|wait 3|move 0 1|wait 1|move 0 0|wait 8|"
+				+ "click UIDialogue(Clone)|wait 5|click UIDialogue(Clone)|wait 1|"
+				+ "move 0.89 0.45|wait 2.2|move 0 0|wait 1|click EnterBar|wait 2|show|";
 			TextReader oldIn = Console.In;
 			TextWriter oldOut = Console.Out;
 			StringWriter output = new StringWriter();
-			Console.SetIn(new StringReader("click start\nwait 3\nshow\n"));
+			Console.SetIn(new StringReader(session.Replace('|', '\n')));
 			Console.SetOut(output);
 			try { Program.Main(new string[0]); }
 			finally { Console.SetIn(oldIn); Console.SetOut(oldOut); }
@@ -21,6 +27,9 @@ namespace AlbeVex.Tests
 			Assert.Contains("scene: StartScene", text);
 			Assert.Contains("scene: group0", text);
 			Assert.Contains("hero life 100", text);
+			Assert.Contains("scene: archor", text);
+			Assert.Contains("EnterBar enters LevelNpc", text);
+			Assert.Contains("StartGame", text);
 		}
 	}
 }

@@ -121,6 +121,8 @@ namespace UnityEngine
         public static void SetMouseButton(int button, bool down) { Input.SetState(Input.s_mouse, button, down); }
         public static void SetMousePosition(Vector3 position) { Input.s_mousePosition = position; }
         public static void SetTouches(params Touch[] touches) { Input.s_touches = touches ?? new Touch[0]; }
+        /// <summary>Makes Random repeat one sequence, so a typed session plays the same each run.</summary>
+        public static void Seed(int seed) { Random.Reseed(seed); }
 
         // ---------------- scene queries ----------------
         /// <summary>Every component of type T on an active scene object (enabled, if a Behaviour). Prefab assets are never listed.</summary>
