@@ -160,6 +160,31 @@ namespace AlbeVex.Tests
 		}
 
 		[Fact]
+		public void TheLevelAreasGuideEndsTheWalkToTheLevelStepAndTheNextVisitOpensTheArmoury()
+		{
+			GameManager gm = GameManager.GetGameManager();
+			gm.SetTutoriolStep(2);
+			AutoMapConfig.GetIns().HeadPosIndex = 1;
+			SceneManager.LoadScene(Scenes.Base);
+			Host.Run(3f, 0.05f);
+			// Step 2 only points at the level area; its guide stands beside the load point and waits.
+			Assert.Equal(2, gm.GetTutoriolStep());
+			Headquarter hq = AutoGameControl.GetIns().headquarter;
+			NpcTrigger guide = hq.mapModuleList[1].GetComponentInChildren<NpcTrigger>();
+			Assert.Equal(2, guide.tutorialstep);
+			HeroNow.transform.position = guide.transform.position;
+			Host.Run(1f, 0.05f);
+			Assert.NotNull(Object.FindObjectOfType<UIDialogue>());
+			Host.Run(15f, 0.05f);
+			Assert.Equal(3, gm.GetTutoriolStep());
+			// Back at the base, step 3 starts the armoury lesson.
+			SceneManager.LoadScene(Scenes.Base);
+			Host.Run(1f, 0.05f);
+			Assert.Equal(TutorialStep.Shop, Object.FindObjectOfType<AutoTutorialTrigger>().tstep);
+			Assert.Null(AutoGameControl.GetIns().headquarter.mapModuleList[1].GetComponentInChildren<NpcTrigger>());
+		}
+
+		[Fact]
 		public void ChallengeRunPicksRoomsByLevelAndSavesProgress()
 		{
 			GameManager gm = GameManager.GetGameManager();
