@@ -121,7 +121,9 @@ namespace AlbeVex
             {
                 GameObject btn = this.levelBtnList[i];
                 btn.SetActive(true);
+                btn.GetComponent<UIButtonLevel>().SetButton(config.index, i);
             }
+            ResetLevelButton();
             RefreshLevelName();
         }
 

@@ -5,8 +5,8 @@ using UnityEngine.EventSystems;
 namespace AlbeVex
 {
     /// <summary>
-    /// Stage button of the level choose panel: its number, the stars won (a bit mask 1, 2, 4) and
-    /// a lock until progress reaches it; a tap on an open stage chooses it.
+    /// Stage button of the level choose panel or the lobby's level list: its number, the stars won
+    /// (a bit mask 1, 2, 4) and a lock until progress reaches it; a tap on an open stage chooses it.
     /// </summary>
     public class UIButtonLevel : MonoBehaviour, IPointerClickHandler
     {
@@ -53,6 +53,16 @@ namespace AlbeVex
             if (!m_lock && chooselevel != null)
             {
                 chooselevel.LevelButtonClick(m_level);
+            }
+            // In the lobby's level list the tap chooses the level's scene for its Start.
+            LevelList levellist = GetComponentInParent<LevelList>();
+            if (!m_lock && levellist != null)
+            {
+                levellist.ResetLevelButton();
+                SetChooseButton(true);
+                GameManager.GetGameManager().SetChooseLevel(m_level);
+                levellist.ChooseLevel(LevelConfig.GetIns().sectionlist[GameManager.GetGameManager().GetChooseSection()].levelList[m_level]);
+                levellist.RefreshLevelName();
             }
         }
     }

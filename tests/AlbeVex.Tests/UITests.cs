@@ -626,6 +626,28 @@ namespace AlbeVex.Tests
 		}
 
 		[Fact]
+		public void LobbyLevelListChoosesAnOpenLevelWhichStartLoads()
+		{
+			Gm.SetClearLevel(0, 1);
+			Gm.SetLevelStars(0, 0, 5);
+			GameObject lobby = OpenLobby();
+			Tap(lobby, "LevelScene/Bottom/Levels");
+			GameObject levels = lobby.transform.Find("LevelScene/LevelChoose/Levels").gameObject;
+			Assert.Equal("1-2", levels.transform.Find("Level1/Text").GetComponent<Text>().text);
+			Assert.False(Active(levels, "Level1/Lock"));
+			Assert.True(Active(levels, "Level2/Lock"));
+			Assert.Equal(new[] { true, false, true }, new[] { "Star0", "Star1", "Star2" }.Select(s => Active(levels, "Level0/" + s)));
+			Tap(levels, "Level2");
+			Assert.False(Active(levels, "Level2/Choose"));
+			Tap(levels, "Level1");
+			Assert.True(Active(levels, "Level1/Choose"));
+			Assert.Equal("1-2", lobby.transform.Find("LevelScene/LevelChoose/Choose").GetComponent<Text>().text);
+			Tap(lobby, "LevelScene/LevelChoose/Start");
+			Host.Run(3f);
+			Assert.Equal("sc1_lv2", SceneManager.GetActiveScene().name);
+		}
+
+		[Fact]
 		public void BaseHeroCardBuysWithGemsTriesAndChoosesTheHero()
 		{
 			UIGamePlay hud = OpenBase();
