@@ -32,6 +32,8 @@ namespace AlbeVex
         public void ChangeActor(GameObject actor)
         {
             m_actor = actor;
+            // The hero on the stage is the lobby's current hero (talent upgrades reset its stats).
+            AutoGameControl.GetIns().currectHero = actor.GetComponent<Hero>();
             foreach (GameObject a in actorlist)
             {
                 a.SetActive(a == actor);

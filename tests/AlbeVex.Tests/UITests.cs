@@ -648,6 +648,22 @@ namespace AlbeVex.Tests
 		}
 
 		[Fact]
+		public void LobbyTalentUpgradeChargesGemsAndRaisesTheStageHero()
+		{
+			GameObject lobby = OpenLobby();
+			Tap(lobby, "ChooseScene/Talent");
+			Hero hero = lobby.GetComponentInChildren<UILevelScene>().GetCurrectActor();
+			float attack = hero.GetActorAttribute(BuffType.Attack);
+			int gems = Gm.GetCurrencyByType(CurrencyType.Gem);
+			int price = int.Parse(lobby.transform.Find("ChooseScene/Attribute/Module/Gem").GetComponent<Text>().text);
+			Tap(lobby, "ChooseScene/Attribute/Module/Levelup");
+			Assert.Equal(1, Gm.GetAttributeLevel(0));
+			Assert.Equal(gems - price, Gm.GetCurrencyByType(CurrencyType.Gem));
+			Assert.True(hero.GetActorAttribute(BuffType.Attack) > attack);
+			NoExceptions();
+		}
+
+		[Fact]
 		public void BaseHeroCardBuysWithGemsTriesAndChoosesTheHero()
 		{
 			UIGamePlay hud = OpenBase();
