@@ -15,10 +15,10 @@ namespace AlbeVex.Example
 		}
 
 		// The lobby's hero stage shows the heroes as models (their script off); waking, they still set
-		// their guns and skills on a HUD.
+		// their guns and skills on a HUD, whose pause button the lobby does not show (as in the base).
 		static void BuildLobby()
 		{
-			BuildHud();
+			BuildHud().HidePauseBtn();
 			Object.Instantiate(Resources.Load<GameObject>("prefeb/ui/arcade")).name = Lobby;
 		}
 
