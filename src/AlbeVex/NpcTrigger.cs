@@ -10,8 +10,8 @@ namespace AlbeVex
 		public int tutorialstep;
 		// Use this for initialization
 		void Awake() {
-			// Removes the NPC once the saved tutorial has already passed its step.
-			if (GameManager.GetGameManager ().GetTutoriolStep () > this.tutorialstep) {
+			// Removes the NPC unless the saved tutorial is at its step (not reached, or passed).
+			if (GameManager.GetGameManager ().GetTutoriolStep () != this.tutorialstep) {
 				Object.Destroy (this.gameObject);
 			}
 		}
