@@ -64,6 +64,9 @@ namespace AlbeVex
         {
             hero = nh;
             heroBar.SetHero(hero.GetComponent<Hero>());
+            UILifeBar lifebar = GetComponentInChildren<UILifeBar>();
+            lifebar.hero = hero;
+            lifebar.SetLifeBar(hero.GetComponent<Hero>().GetActorAttribute(BuffType.Life, false), hero.GetComponent<Hero>().m_currectLife);
             SwapBtnShowCheck();
         }
 
