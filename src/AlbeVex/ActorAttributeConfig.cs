@@ -18,7 +18,8 @@ namespace AlbeVex
         public float monsterLevelGrow = 0.2f;
         /// <summary>playerExp[i]: exp needed to pass player level i+1; the last entry repeats.</summary>
         public int[] playerExp;
-        /// <summary>Gun tiers, ordered by unlockLevel.</summary>
+        /// <summary>Gun data of each level (unlockLevel), ordered by it: the player level for a new
+        /// gun, baseLevel+gunLevel for an owned one.</summary>
         public WeaponData[] weaponData;
         /// <summary>Gold per player level for each lottery draw of the day.</summary>
         public int lotteryPrice = 10;
