@@ -10,14 +10,15 @@ namespace AlbeVex
 		public int tutorialstep;
 		// Use this for initialization
 		void Awake() {
-			// Removes the NPC unless the saved tutorial is at its step (not reached, or passed).
-			if (GameManager.GetGameManager ().GetTutoriolStep () != this.tutorialstep) {
+			// Removes the NPC once the saved tutorial has already passed its step.
+			if (GameManager.GetGameManager ().GetTutoriolStep () > this.tutorialstep) {
 				Object.Destroy (this.gameObject);
 			}
 		}
 
 		void OnTriggerEnter(Collider other)
 		{
+			if (GameManager.GetGameManager ().GetTutoriolStep () < this.tutorialstep) return;
 			StartCoroutine ("ShowNpcDialogue");
 			// Disabled at once so a second overlap cannot start the dialogue again.
 			GetComponent<Collider> ().enabled = false;

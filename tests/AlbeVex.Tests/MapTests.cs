@@ -182,6 +182,11 @@ namespace AlbeVex.Tests
 			Host.Run(1f, 0.05f);
 			Assert.Equal(TutorialStep.Shop, Object.FindObjectOfType<AutoTutorialTrigger>().tstep);
 			Assert.Null(AutoGameControl.GetIns().headquarter.mapModuleList[1].GetComponentInChildren<NpcTrigger>());
+			// The armoury's guide (step 4) cannot be met before its step: the shop lesson is not skipped.
+			Host.Run(8f, 0.05f);
+			HeroNow.transform.position = System.Array.Find(Object.FindObjectsOfType<NpcTrigger>(), n => n.tutorialstep == 4).transform.position;
+			Host.Run(15f, 0.05f);
+			Assert.Equal(3, gm.GetTutoriolStep());
 		}
 
 		[Fact]
