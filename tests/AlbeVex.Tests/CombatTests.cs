@@ -526,5 +526,25 @@ namespace AlbeVex.Tests
 			Assert.Equal(new[] { "attack2", "normalAttack2" }, played.GetRange(4, 2));
 			Assert.Empty(Host.Errors);
 		}
+
+		[Fact]
+		public void AMonsterOfBossWeightIsTheBossAndPaysTheBossReward()
+		{
+			// The challenge's boss room: its wave's monster is told a boss by its weight alone.
+			GameManager.GetGameManager().SetTutoriolStep(13);
+			AutoMapConfig.GetIns().ResetGame(GameMode.Challenge, 0, 9, 9);
+			UnityEngine.SceneManagement.SceneManager.LoadScene("group0");
+			Monster boss = null;
+			for (int i = 0; i < 400 && boss == null; i++)
+			{
+				Host.Run(0.05f);
+				boss = Object.FindObjectOfType<Monster>();
+			}
+			Assert.True(boss.isboss);
+			Assert.True(AutoGameControl.GetIns().uigame.bosslifeBar.gameObject.activeSelf);
+			boss.BeAttack(new DamageData { damagevalue = 1000000 });
+			Host.Run(0.5f);
+			Assert.NotNull(Object.FindObjectOfType<AutoGunLoot>());
+		}
 	}
 }
