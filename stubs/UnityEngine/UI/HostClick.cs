@@ -1,4 +1,5 @@
-// Engine stand-in (not Unity): Host.Click, a tap on a UI object sent as Unity's input module would (pointer down, up, click, then Button/Toggle).
+// Engine stand-in (not Unity): Host.Click, a tap on a UI object sent as Unity's input module would (pointer down, up, click, then Button/Toggle);
+// a handler's exception is logged and the tap goes on, as in Unity's ExecuteEvents.
 using System;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -31,10 +32,8 @@ namespace UnityEngine
             Send<IPointerUpHandler>(press, h => h.OnPointerUp(data));
             if (press != Handler(go, IsClickTarget)) return;
             Send<IPointerClickHandler>(press, h => h.OnPointerClick(data));
-            foreach (Button b in press.GetComponents<Button>())
-                if (Receives(b) && b.IsInteractable()) b.onClick.Invoke();
-            foreach (Toggle t in press.GetComponents<Toggle>())
-                if (Receives(t) && t.IsInteractable()) t.isOn = !t.isOn;
+            Send<Button>(press, b => { if (b.IsInteractable()) b.onClick.Invoke(); });
+            Send<Toggle>(press, t => { if (t.IsInteractable()) t.isOn = !t.isOn; });
         }
 
         static bool IsClickTarget(Component c) { return c is IPointerClickHandler || c is Button || c is Toggle; }
@@ -60,7 +59,9 @@ namespace UnityEngine
             foreach (Component c in go.GetComponents<Component>())
             {
                 T h = c as T;
-                if (h != null && Receives(c)) call(h);
+                if (h == null || !Receives(c)) continue;
+                try { call(h); }
+                catch (Exception e) { Debug.LogException(e); }
             }
         }
 
