@@ -19,7 +19,7 @@ namespace AlbeVex.Example
 			// One command a line, or several on a line split by commas.
 			string line = null;
 			System.Collections.Generic.Queue<string> commands = new System.Collections.Generic.Queue<string>();
-			while (commands.Count > 0 || (line = Console.ReadLine()) != null)
+			while (!Host.QuitRequested && (commands.Count > 0 || (line = Console.ReadLine()) != null))
 			{
 				if (commands.Count == 0) foreach (string c in line.Split(',')) commands.Enqueue(c);
 				string[] w = commands.Dequeue().Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -48,11 +48,12 @@ namespace AlbeVex.Example
 						break;
 					case "wait": Host.Run(float.Parse(w[1])); break;
 					case "show": Show(); break;
-					case "quit": return;
+					case "quit": Application.Quit(); break;
 					default: Console.WriteLine("commands: click NAME, move X Y, shoot, shoot off, wait SECONDS, show, quit"); break;
 				}
-				if (Host.QuitRequested) return;
 			}
+			// The engine writes PlayerPrefs to disk when the program ends (quit, end of input, Application.Quit).
+			PlayerPrefs.Save();
 		}
 
 		static void Show()
