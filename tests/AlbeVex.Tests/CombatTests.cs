@@ -8,12 +8,17 @@ namespace AlbeVex.Tests
 	// The actors: the hero on the joystick, guns, skills, monsters, hazards and loot.
 	public class CombatTests : GameTest
 	{
-		// A fight as a level scene holds it: the follow camera, the HUD and the loot root wired into
+		// A fight as a level scene holds it: the floor the actors walk on (a nav-mesh source that the
+		// directors' LocalNavMeshBuilder builds), the follow camera, the HUD and the loot root wired into
 		// AutoGameControl as the directors do, and the hero brought in by the game's HeroLoader.
 		static Hero BuildFight()
 		{
 			Host.Build(() =>
 			{
+				GameObject floor = new GameObject("floor");
+				floor.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { new Vector3(-40, -1, -40), new Vector3(40, 0, 40) } };
+				floor.AddComponent<NavMeshSourceTag>();
+				floor.AddComponent<LocalNavMeshBuilder>();
 				GameObject cam = new GameObject("HeroCamera");
 				cam.AddComponent<Camera>();
 				AutoGameControl.GetIns().heroCamera = cam.AddComponent<VirtualCamera>();
@@ -485,9 +490,9 @@ namespace AlbeVex.Tests
 			Host.Frame();
 			cannon.SendMessage("BeAttack", new DamageData { damagevalue = 31 });
 			crate.SendMessage("BeAttack", new DamageData { damagevalue = 30 });
+			Assert.Equal(1, LocalNavMeshBuilder.updateWeight);
 			Host.Frame();
 			Assert.True(cannon == null && crate == null);
-			Assert.Equal(1, LocalNavMeshBuilder.updateWeight);
 			// A keg hit shows its ring, then hurts the hero (half its life) and bursts the barrel.
 			keg.SendMessage("BeAttack", new DamageData { damagevalue = 5 });
 			Host.Frame();

@@ -1,4 +1,5 @@
-// Engine stand-in (not Unity): NavMesh queries over an open, flat world: a point samples to itself and every path is straight.
+// Engine stand-in (not Unity): NavMesh queries over the added nav-mesh data (NavMeshBuilder): a point samples to the nearest point of
+// a walkable surface within the distance; every path is straight.
 namespace UnityEngine.AI
 {
     public struct NavMeshHit
@@ -18,12 +19,20 @@ namespace UnityEngine.AI
     {
         public const int AllAreas = -1;
 
+        internal static readonly System.Collections.Generic.List<NavMeshData> s_Data = new System.Collections.Generic.List<NavMeshData>();
+
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
             hit = new NavMeshHit();
-            hit.position = sourcePosition;
-            hit.hit = true;
-            return true;
+            float best = maxDistance;
+            foreach (NavMeshData d in s_Data)
+                foreach (Bounds b in d.m_Surfaces)
+                {
+                    Vector3 p = new Vector3(Mathf.Clamp(sourcePosition.x, b.min.x, b.max.x), b.max.y, Mathf.Clamp(sourcePosition.z, b.min.z, b.max.z));
+                    float dist = Vector3.Distance(p, sourcePosition);
+                    if (dist <= best) { best = dist; hit.position = p; hit.hit = true; }
+                }
+            return hit.hit;
         }
 
         public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
@@ -36,7 +45,7 @@ namespace UnityEngine.AI
         {
             var inst = new NavMeshDataInstance();
             inst.m_Data = navMeshData;
-            if (navMeshData != null) navMeshData.m_Added = true;
+            if (navMeshData != null) s_Data.Add(navMeshData);
             return inst;
         }
 

@@ -1,4 +1,5 @@
-// Engine stand-in (not Unity): NavMeshAgent, walks straight (on the horizontal plane) to its destination at its speed and turns toward it.
+// Engine stand-in (not Unity): NavMeshAgent, walks straight (on the horizontal plane) to its destination at its speed and turns toward it;
+// bound to the nav mesh: wherever it or anything else moved it, each step puts it on the nearest point of the walkable surface.
 namespace UnityEngine.AI
 {
     public class NavMeshAgent : Behaviour
@@ -16,7 +17,7 @@ namespace UnityEngine.AI
         public Vector3 destination { get { return m_Destination; } set { SetDestination(value); } }
         public bool hasPath { get { return m_HasPath; } }
         public bool pathPending { get { return false; } }
-        public bool isOnNavMesh { get { return true; } }
+        public bool isOnNavMesh { get { NavMeshHit hit; return isActiveAndEnabled && NavMesh.SamplePosition(transform.position, out hit, height, NavMesh.AllAreas); } }
         public Vector3 velocity { get { return m_Velocity; } }
 
         /// <summary>Distance left to the destination, measured on the horizontal plane (0 without a path).</summary>
@@ -65,13 +66,19 @@ namespace UnityEngine.AI
         internal void Step(float dt)
         {
             Vector3 v = desiredVelocity;
-            if (v == Vector3.zero || dt <= 0f) { m_Velocity = Vector3.zero; return; }
-            float left = remainingDistance - stoppingDistance;
-            float step = Mathf.Min(speed * dt, left);
-            Vector3 dir = v / speed;
-            transform.position += dir * step;
-            m_Velocity = dir * (step / dt);
-            transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(dir), angularSpeed * dt);
+            NavMeshHit hit;
+            if (v == Vector3.zero || dt <= 0f || !isOnNavMesh) m_Velocity = Vector3.zero;
+            else
+            {
+                float left = remainingDistance - stoppingDistance;
+                float step = Mathf.Min(speed * dt, left);
+                Vector3 dir = v / speed;
+                transform.position += dir * step;
+                m_Velocity = dir * (step / dt);
+                transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(dir), angularSpeed * dt);
+            }
+            // Off the mesh (farther than its height from any walkable surface) it stays where it is.
+            if (NavMesh.SamplePosition(transform.position, out hit, height, NavMesh.AllAreas)) transform.position = hit.position;
         }
 
         static Vector3 Flat(Vector3 v) { v.y = 0f; return v; }

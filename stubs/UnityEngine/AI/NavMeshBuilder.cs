@@ -1,4 +1,5 @@
-// Engine stand-in (not Unity): run-time nav-mesh building types; a build finishes at once and only records what it was given.
+// Engine stand-in (not Unity): run-time nav-mesh building types; a build finishes at once: the walkable surface is the top face of
+// each mesh source's box (within the build bounds) that no other source stands on within an agent's height.
 using System.Collections.Generic;
 
 namespace UnityEngine.AI
@@ -20,16 +21,15 @@ namespace UnityEngine.AI
 
     public class NavMeshData : Object
     {
-        internal Bounds m_Bounds;
-        internal int m_SourceCount;
-        internal bool m_Added;
+        // Walkable rectangles: each box's top face (max.y) over its x/z extent.
+        internal List<Bounds> m_Surfaces = new List<Bounds>();
     }
 
     public struct NavMeshDataInstance
     {
         internal NavMeshData m_Data;
 
-        public void Remove() { if (m_Data != null) m_Data.m_Added = false; }
+        public void Remove() { NavMesh.s_Data.Remove(m_Data); }
     }
 
     public static class NavMeshBuilder
@@ -37,9 +37,32 @@ namespace UnityEngine.AI
         public static bool UpdateNavMeshData(NavMeshData data, NavMeshBuildSettings buildSettings, List<NavMeshBuildSource> sources, Bounds localBounds)
         {
             if (data == null) return false;
-            data.m_Bounds = localBounds;
-            data.m_SourceCount = sources != null ? sources.Count : 0;
+            var boxes = new List<Bounds>();
+            foreach (NavMeshBuildSource s in sources)
+            {
+                Mesh m = s.sourceObject as Mesh;
+                if (s.shape != NavMeshBuildSourceShape.Mesh || m == null || m.vertexCount == 0) continue;
+                Bounds b = new Bounds(s.transform.MultiplyPoint3x4(m.bounds.min), Vector3.zero);
+                for (int i = 1; i < 8; i++)
+                    b.Encapsulate(s.transform.MultiplyPoint3x4(Vector3.Scale(new Vector3(i & 1, (i >> 1) & 1, i >> 2), m.bounds.size) + m.bounds.min));
+                boxes.Add(b);
+            }
+            data.m_Surfaces.Clear();
+            foreach (Bounds b in boxes)
+            {
+                Vector3 top = new Vector3(b.center.x, b.max.y, b.center.z);
+                if (top.y < localBounds.min.y || top.y > localBounds.max.y) continue;
+                bool covered = false;
+                foreach (Bounds o in boxes)
+                    covered |= o.max.y > top.y + 0.01f && o.min.y < top.y + AgentHeight && o.min.x < top.x && o.max.x > top.x && o.min.z < top.z && o.max.z > top.z;
+                Vector3 min = Vector3.Max(b.min, localBounds.min), max = Vector3.Min(b.max, localBounds.max);
+                if (!covered && min.x < max.x && min.z < max.z)
+                    data.m_Surfaces.Add(new Bounds(new Vector3((min.x + max.x) * 0.5f, top.y, (min.z + max.z) * 0.5f), new Vector3(max.x - min.x, 0f, max.z - min.z)));
+            }
             return true;
         }
+
+        // Unity's default agent type.
+        const float AgentHeight = 2f;
     }
 }

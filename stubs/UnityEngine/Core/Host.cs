@@ -108,6 +108,7 @@ namespace UnityEngine
             Time.ResetState();
             Input.ResetState();
             PlayerPrefs.ResetMemory();
+            AI.NavMesh.s_Data.Clear();
             Resources.ClearCache();
             Errors.Clear();
             QuitRequested = false;
