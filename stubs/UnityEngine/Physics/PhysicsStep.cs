@@ -1,4 +1,5 @@
-// Engine stand-in (not Unity): the host's fixed physics step: rigidbodies move, solid contacts push dynamic bodies apart, trigger and collision messages are sent.
+// Engine stand-in (not Unity): the host's fixed physics step: rigidbodies move, solid contacts push dynamic bodies apart (an agent's body only
+// across the ground), trigger and collision messages are sent.
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
@@ -94,6 +95,9 @@ namespace UnityEngine
 
         static void PhysPushOut(Collider c, Rigidbody rb, Vector3 n, float depth, Shape[] shapes, int i)
         {
+            // A body that an agent keeps on the nav mesh is pushed out only across its ground, never lifted off it.
+            AI.NavMeshAgent agent = rb.GetComponent<AI.NavMeshAgent>();
+            if (agent != null && agent.isActiveAndEnabled) n.y = 0f;
             Vector3 v = n * depth;
             rb.transform.position += v;
             shapes[i] = c.GetShape();
