@@ -1,6 +1,8 @@
-// Engine stand-in (not Unity): Host.Click, a tap on a UI object sent as Unity's input module would (pointer down, up, click, then Button/Toggle);
+// Engine stand-in (not Unity): Host.Click, a tap on a UI object sent as Unity's input module would (pointer down, up, click, then Button/Toggle),
+// unless a raycast filter drawn above it takes the point;
 // a handler's exception is logged and the tap goes on, as in Unity's ExecuteEvents.
 using System;
+using System.Collections.Generic;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -15,6 +17,7 @@ namespace UnityEngine
         {
             if (go == null || !go.activeInHierarchy) return;
             Vector2 pos = ScreenPosition(go);
+            if (Blocked(go, pos)) return;
             PointerEventData data = new PointerEventData(EventSystem.current);
             data.position = pos;
             data.pressPosition = pos;
@@ -34,6 +37,49 @@ namespace UnityEngine
             Send<IPointerClickHandler>(press, h => h.OnPointerClick(data));
             Send<Button>(press, b => { if (b.IsInteractable()) b.onClick.Invoke(); });
             Send<Toggle>(press, t => { if (t.IsInteractable()) t.isOn = !t.isOn; });
+        }
+
+        // The raycast hits the topmost graphic: an active raycast-filter graphic drawn above go that takes the point
+        // (a tutorial mask outside its hole) takes the tap instead.
+        static bool Blocked(GameObject go, Vector2 pos)
+        {
+            foreach (Graphic g in Live<Graphic>())
+            {
+                ICanvasRaycastFilter f = g as ICanvasRaycastFilter;
+                if (f == null || !g.raycastTarget || DrawOrder(g.gameObject, go) <= 0) continue;
+                Canvas canvas = g.canvas;
+                Camera cam = canvas != null && canvas.renderMode != RenderMode.ScreenSpaceOverlay ? canvas.worldCamera : null;
+                if (RectTransformUtility.RectangleContainsScreenPoint(g.rectTransform, pos, cam) && f.IsRaycastLocationValid(pos, cam)) return true;
+            }
+            return false;
+        }
+
+        // > 0 when a is drawn after (above) b: by the sorting order of their canvases, then in hierarchy order (children over parents).
+        static int DrawOrder(GameObject a, GameObject b)
+        {
+            int c = SortingOrder(a).CompareTo(SortingOrder(b));
+            if (c != 0) return c;
+            List<int> pa = HierarchyPath(a.transform), pb = HierarchyPath(b.transform);
+            for (int i = 0; i < pa.Count && i < pb.Count; i++)
+                if (pa[i] != pb[i]) return pa[i].CompareTo(pb[i]);
+            return pa.Count.CompareTo(pb.Count);
+        }
+
+        static int SortingOrder(GameObject go)
+        {
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                Canvas c = t.GetComponent<Canvas>();
+                if (c != null && (c.overrideSorting || t.parent == null || t.parent.GetComponentInParent<Canvas>() == null)) return c.sortingOrder;
+            }
+            return 0;
+        }
+
+        static List<int> HierarchyPath(Transform t)
+        {
+            var path = new List<int>();
+            for (; t != null; t = t.parent) path.Insert(0, t.GetSiblingIndex());
+            return path;
         }
 
         static bool IsClickTarget(Component c) { return c is IPointerClickHandler || c is Button || c is Toggle; }
