@@ -67,12 +67,12 @@ namespace AlbeVex.Tests
 			Assert.True(HeroNow.gameObject.activeSelf);
 			HeroNow.SetWudiAdd();
 			Assert.Equal(-1, LocalNavMeshBuilder.updateWeight);
-			// The room's cubes were shown and the first wave is out; the second waits.
+			// The room's cubes (64 floor, 36 wall) were shown and the first wave is out; the second waits.
 			ActionCreater room = Object.FindObjectOfType<ActionCreater>();
 			Transform cubes = room.GetComponentInChildren<MapModule>().GetAllCubeTrans();
-			Assert.Equal(64, cubes.childCount);
+			Assert.Equal(100, cubes.childCount);
 			foreach (Transform c in cubes)
-				Assert.True(c.gameObject.activeSelf && Mathf.Abs(c.localPosition.y + 0.5f) < 0.01f);
+				Assert.True(c.gameObject.activeSelf && Mathf.Abs(Mathf.Abs(c.localPosition.y) - 0.5f) < 0.01f);
 			Assert.Empty(room.GetComponentsInChildren<MapCubeInfor>(true));
 			Transform wave1 = room.GetTriggerTransform(1);
 			Assert.False(wave1.gameObject.activeSelf);
