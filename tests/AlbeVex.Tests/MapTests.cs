@@ -274,8 +274,16 @@ namespace AlbeVex.Tests
 			}
 		}
 
+		// The tutorial lesson of that step in the room, if any.
+		static AutoTutorialTrigger Lesson(TutorialStep step)
+		{
+			foreach (AutoTutorialTrigger t in Object.FindObjectsOfType<AutoTutorialTrigger>())
+				if (t.tstep == step) return t;
+			return null;
+		}
+
 		[Fact]
-		public void TutorialRoomsTeachMovingShootingAndLootThenSaveTheStep()
+		public void TutorialRoomsTeachTheLessonsInTheChainsOrderThenSaveTheStep()
 		{
 			// A new player (tutorial step 0) plays the tutorial rooms of group 0.
 			GameManager gm = GameManager.GetGameManager();
@@ -286,22 +294,44 @@ namespace AlbeVex.Tests
 			Assert.StartsWith("Tutorial_0", RoomName());
 			Assert.False(AutoGameControl.GetIns().uigame.virualjoy.rightJoy.gameObject.activeSelf);
 			Host.Run(10f, 0.05f);
-			// The move lesson ends on the first push of the stick; once the hero has walked off its spot
-			// the end pad opens.
-			Assert.NotNull(Object.FindObjectOfType<AutoTutorialTrigger>());
+			// The move lesson ends on the first push of the stick and goes once the hero has walked off its spot.
+			Assert.NotNull(Lesson(TutorialStep.Move));
 			Vector3 start = HeroNow.transform.position;
 			Host.SetAxis("MoveX", 1);
 			Host.SetAxis("MoveY", 1);
-			for (int i = 0; i < 100 && Object.FindObjectOfType<AutoTutorialTrigger>() != null; i++)
+			for (int i = 0; i < 100 && Lesson(TutorialStep.Move) != null; i++)
 				Host.Run(0.1f, 0.05f);
 			Host.SetAxis("MoveX", 0);
 			Host.SetAxis("MoveY", 0);
-			Assert.Null(Object.FindObjectOfType<AutoTutorialTrigger>());
+			Assert.Null(Lesson(TutorialStep.Move));
 			Assert.True((HeroNow.transform.position - start).magnitude > 1f);
+			// Then the practice gun: stepping up to it and pressing the enter bar equips it.
+			HeroNow.transform.position = Lesson(TutorialStep.LootGun).transform.position;
+			Host.Run(1f, 0.05f);
+			Host.Click(AutoGameControl.GetIns().uigame.enterBar.gameObject);
+			Host.Run(3f, 0.05f);
+			Weapon gun = gm.GetPlayerEquepWeaponList()[gm.GetPlayerWeaponIndex()];
+			Assert.Equal(RewardConfig.GetIns().gunList[1].GetComponent<GunAttribute>().GunID, gun.gunID);
+			HeroNow.transform.position = Object.FindObjectOfType<ActionCreater>().GetActorLoadPos(0);
+			Host.Run(1f, 0.05f);
 			HeroNow.transform.position = Object.FindObjectOfType<ActionEndTrigger>().transform.position;
 			Host.Run(8f, 0.05f);
-			// The shoot lesson: practice enemies come and time slows until the shoot stick is pushed.
+			// The gun's skill where the hero lands: practice enemies come and time stands still until it is used.
 			Assert.StartsWith("Tutorial_1", RoomName());
+			Host.Run(3f, 0.05f);
+			Assert.Equal(0f, Time.timeScale);
+			Host.Click(AutoGameControl.GetIns().uigame.skillbar2.gameObject);
+			Host.Run(0.2f, 0.05f);
+			Assert.Equal(1f, Time.timeScale);
+			for (int i = 0; i < 10 && Lesson(TutorialStep.Skill2) != null; i++)
+			{
+				KillMonsters();
+				Host.Run(0.5f, 0.05f);
+			}
+			Assert.Null(Lesson(TutorialStep.Skill2));
+			// The shoot lesson a few steps on: time slows until the shoot stick is pushed.
+			HeroNow.transform.position = Lesson(TutorialStep.Shoot).transform.position;
+			Host.Run(3f, 0.05f);
 			Assert.Equal(0.1f, Time.timeScale, 3);
 			Assert.Equal(4, Object.FindObjectsOfType<Monster>().Length);
 			Host.SetAxis("ShootX", 1);
@@ -310,19 +340,11 @@ namespace AlbeVex.Tests
 			Assert.Equal(1f, Time.timeScale);
 			KillMonsters();
 			Host.Run(15f, 0.05f);
-			// Then the practice gun: stepping up to it and pressing the enter bar equips it.
-			AutoTutorialTrigger loot = Object.FindObjectOfType<AutoTutorialTrigger>();
-			Assert.Equal(TutorialStep.LootGun, loot.tstep);
-			HeroNow.transform.position = loot.transform.position;
-			Host.Run(1f, 0.05f);
-			Host.Click(AutoGameControl.GetIns().uigame.enterBar.gameObject);
-			Host.Run(3f, 0.05f);
-			Weapon gun = gm.GetPlayerEquepWeaponList()[gm.GetPlayerWeaponIndex()];
-			Assert.Equal(RewardConfig.GetIns().gunList[1].GetComponent<GunAttribute>().GunID, gun.gunID);
-			// Both lessons done, the end pad closes the tutorial rooms: the step is saved and the base loads.
+			// The hero's own skill on the way to the end pad; with all lessons done the end pad closes the
+			// tutorial rooms: the step is saved and the base loads.
+			HeroNow.transform.position = Lesson(TutorialStep.Skill).transform.position;
+			Host.Run(5f, 0.05f);
 			Assert.Equal(0, gm.GetTutoriolStep());
-			HeroNow.transform.position = Object.FindObjectOfType<ActionCreater>().GetActorLoadPos(0);
-			Host.Run(1f, 0.05f);
 			HeroNow.transform.position = Object.FindObjectOfType<ActionEndTrigger>().transform.position;
 			Host.Run(8f, 0.05f);
 			Assert.Equal(1, gm.GetTutoriolStep());
