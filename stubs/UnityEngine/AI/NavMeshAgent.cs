@@ -13,6 +13,7 @@ namespace UnityEngine.AI
         Vector3 m_Destination;
         bool m_HasPath;
         Vector3 m_Velocity;
+        bool m_On;
 
         public Vector3 destination { get { return m_Destination; } set { SetDestination(value); } }
         public bool hasPath { get { return m_HasPath; } }
@@ -66,7 +67,6 @@ namespace UnityEngine.AI
         internal void Step(float dt)
         {
             Vector3 v = desiredVelocity;
-            NavMeshHit hit;
             if (v == Vector3.zero || dt <= 0f || !isOnNavMesh) m_Velocity = Vector3.zero;
             else
             {
@@ -77,6 +77,20 @@ namespace UnityEngine.AI
                 m_Velocity = dir * (step / dt);
                 transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(dir), angularSpeed * dt);
             }
+            PutOnMesh();
+        }
+
+        // As in the engine, an agent that comes into the scene is placed on the nav mesh at once (the host calls this whenever its object's
+        // active state may have changed).
+        internal void SyncActive()
+        {
+            if (isActiveAndEnabled && !m_On) PutOnMesh();
+            m_On = isActiveAndEnabled;
+        }
+
+        void PutOnMesh()
+        {
+            NavMeshHit hit;
             // Off the mesh (farther than its height from any walkable surface) it stays where it is.
             if (NavMesh.SamplePosition(transform.position, out hit, height, NavMesh.AllAreas)) transform.position = hit.position;
         }

@@ -207,6 +207,7 @@ namespace UnityEngine
             if (s_defer > 0 || go.m_isAsset || go.m_destroyed) return;
             foreach (Component c in go.m_components.ToArray())
                 if (c is MonoBehaviour) SyncBehaviour((MonoBehaviour)c);
+                else if (c is AI.NavMeshAgent) ((AI.NavMeshAgent)c).SyncActive();
             foreach (Transform t in go.m_transform.m_children.ToArray())
                 if (t.m_parent == (object)go.m_transform) SyncTree(t.m_gameObject);
         }
