@@ -413,7 +413,7 @@ namespace AlbeVex.Tests
 			HeroNow.SetWudiAdd();
 			Transform room = Object.FindObjectOfType<LevelDirector>().mapmodue[0].transform;
 			Transform gate = room.Find("trigger/gate"), crate = room.Find("crate/box");
-			GameObject deck = room.Find("bridge/deck").gameObject;
+			GameObject deck = room.Find("deck").gameObject;
 			// The hero stands in the gated area: the wall has risen; bridge and crate are not there yet,
 			// and the arrow points the way to the wave in the far corner.
 			Assert.Equal(1f, gate.localPosition.y, 2);
@@ -441,7 +441,7 @@ namespace AlbeVex.Tests
 			KillMonsters();
 			Host.Run(3f, 0.05f);
 			Assert.Equal(0f, gate.localPosition.y, 2);
-			Assert.True(deck.activeSelf);
+			Assert.True(deck != null && deck.activeSelf);
 			Assert.True(crate.gameObject.activeSelf);
 			Assert.True((crate.position - (room.position + new Vector3(2.5f, 0.5f, 4))).magnitude < 0.2f);
 		}
