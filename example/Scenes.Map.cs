@@ -60,7 +60,8 @@ namespace AlbeVex.Example
 			UIGamePlay hud = BuildHud();
 			GameObject go = new GameObject("LevelDirector");
 			go.SetActive(false);
-			go.AddComponent<LocalNavMeshBuilder>();
+			// The nav mesh is built round the director: its bounds reach every room of the row.
+			go.AddComponent<LocalNavMeshBuilder>().m_Size = new Vector3(40 * rooms.Length, 20, 80);
 			LevelDirector d = go.AddComponent<LevelDirector>();
 			d.heroCamera = BuildCamera();
 			d.uigame = hud;
