@@ -12,10 +12,11 @@ namespace UnityEngine
     {
         /// <summary>Taps an active object at its screen position: pointer down on the first object from it upward that
         /// takes a press, pointer up on that object, then, if it also takes the click, IPointerClickHandler there and
-        /// its Button's onClick (when interactable) or Toggle flip. Disabled components get nothing.</summary>
+        /// its Button's onClick (when interactable) or Toggle flip. Disabled components get nothing, nor does a UI object
+        /// outside every canvas (it is not drawn, so no raycast meets it).</summary>
         public static void Click(GameObject go)
         {
-            if (go == null || !go.activeInHierarchy) return;
+            if (go == null || !go.activeInHierarchy || (go.GetComponent<RectTransform>() != null && go.GetComponentInParent<Canvas>() == null)) return;
             Vector2 pos = ScreenPosition(go);
             if (Blocked(go, pos)) return;
             PointerEventData data = new PointerEventData(EventSystem.current);
