@@ -135,6 +135,8 @@ namespace AlbeVex
             if(m_chooseLevel != null)
             {
                 GameManager.GetGameManager().SetChooseLevelName(m_chooseLevel);
+                int section = GameManager.GetGameManager().GetChooseSection(), level = GameManager.GetGameManager().GetChooseLevel();
+                AutoMapConfig.GetIns().ResetGame(GameMode.Level, section, level, section * 5 + level);
                 GameManager.GetGameManager().gotoNextScene(m_chooseLevel);
             }
         }

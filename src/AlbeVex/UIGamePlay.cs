@@ -84,6 +84,7 @@ namespace AlbeVex
             m_gameMode = mode;
             m_startTime = Time.time;
             gameLevel.gameObject.SetActive(mode != GameMode.HeadMain);
+            gameLevel.text = TextConfig.GetIns().GetText(349) + (mode == GameMode.Level ? group + "-" : "") + (level + 1);
         }
 
         /// <summary>

@@ -58,6 +58,7 @@ namespace AlbeVex
             if (hero != null)
             {
                 currectLife = hero.GetComponent<ActorBase>().m_currectLife;
+                maxLife = hero.GetComponent<ActorBase>().GetActorAttribute(BuffType.Life, false);
                 UpdateLifeBar();
             }
         }

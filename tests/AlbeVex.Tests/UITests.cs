@@ -645,6 +645,9 @@ namespace AlbeVex.Tests
 			Tap(lobby, "LevelScene/LevelChoose/Start");
 			Host.Run(3f);
 			Assert.Equal("sc1_lv2", SceneManager.GetActiveScene().name);
+			// The run is set up as the chosen level, with its revive.
+			AutoMapConfig config = AutoMapConfig.GetIns();
+			Assert.Equal((GameMode.Level, 0, 1, 1), (config.GameMode, config.GameGroup, config.GameLevel, config.ReviveTime));
 		}
 
 		[Fact]

@@ -98,7 +98,8 @@ namespace UnityEngine
             // A body that an agent keeps on the nav mesh is pushed out only across its ground, never lifted off it.
             AI.NavMeshAgent agent = rb.GetComponent<AI.NavMeshAgent>();
             if (agent != null && agent.isActiveAndEnabled) n.y = 0f;
-            Vector3 v = n * depth;
+            // A frozen axis is not moved by a contact either.
+            Vector3 v = rb.Unfrozen(n * depth);
             rb.transform.position += v;
             shapes[i] = c.GetShape();
             float into = Vector3.Dot(rb.velocity, n);

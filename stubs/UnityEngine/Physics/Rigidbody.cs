@@ -35,12 +35,18 @@ namespace UnityEngine
             m_DeltaV = Vector3.zero;
             if (isKinematic) return;
             if (useGravity) accel += Physics.gravity;
-            Vector3 v = velocity + accel * dt + dv;
+            Vector3 v = Unfrozen(velocity + accel * dt + dv);
+            velocity = v;
+            if (v.x != 0f || v.y != 0f || v.z != 0f) transform.position += v * dt;
+        }
+
+        // The part of a move along the axes the constraints leave free.
+        internal Vector3 Unfrozen(Vector3 v)
+        {
             if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
             if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
             if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
-            velocity = v;
-            if (v.x != 0f || v.y != 0f || v.z != 0f) transform.position += v * dt;
+            return v;
         }
     }
 }
