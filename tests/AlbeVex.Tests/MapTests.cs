@@ -42,6 +42,17 @@ namespace AlbeVex.Tests
 		}
 
 		// Taps the named button of a screen.
+		// The base opened at a tutorial step, the hero at the load point of area headPos.
+		static GameManager OpenBase(int step, int headPos)
+		{
+			GameManager gm = GameManager.GetGameManager();
+			gm.SetTutoriolStep(step);
+			AutoMapConfig.GetIns().HeadPosIndex = headPos;
+			SceneManager.LoadScene(Scenes.Base);
+			Host.Run(3f, 0.05f);
+			return gm;
+		}
+
 		static void Tap(Component panel, string name)
 		{
 			foreach (UnityEngine.UI.Button b in panel.GetComponentsInChildren<UnityEngine.UI.Button>())
@@ -126,11 +137,7 @@ namespace AlbeVex.Tests
 		[Fact]
 		public void HomeBaseShowsItsAreasByProgressAndStartsALevel()
 		{
-			GameManager gm = GameManager.GetGameManager();
-			gm.SetTutoriolStep(9);
-			AutoMapConfig.GetIns().HeadPosIndex = 2;
-			SceneManager.LoadScene(Scenes.Base);
-			Host.Run(3f, 0.05f);
+			GameManager gm = OpenBase(9, 2);
 			Headquarter hq = AutoGameControl.GetIns().headquarter;
 			Assert.True(HeroNow.gameObject.activeSelf);
 			Assert.True((HeroNow.transform.position - hq.loadposlist[2].position).magnitude < 0.5f);
@@ -162,11 +169,7 @@ namespace AlbeVex.Tests
 		[Fact]
 		public void TheLevelAreasGuideEndsTheWalkToTheLevelStepAndTheNextVisitOpensTheArmoury()
 		{
-			GameManager gm = GameManager.GetGameManager();
-			gm.SetTutoriolStep(2);
-			AutoMapConfig.GetIns().HeadPosIndex = 1;
-			SceneManager.LoadScene(Scenes.Base);
-			Host.Run(3f, 0.05f);
+			GameManager gm = OpenBase(2, 1);
 			// Step 2 only points at the level area; its guide stands beside the load point and waits.
 			Assert.Equal(2, gm.GetTutoriolStep());
 			Headquarter hq = AutoGameControl.GetIns().headquarter;
@@ -192,11 +195,7 @@ namespace AlbeVex.Tests
 		[Fact]
 		public void ChallengeRunPicksRoomsByLevelAndSavesProgress()
 		{
-			GameManager gm = GameManager.GetGameManager();
-			gm.SetTutoriolStep(13);
-			AutoMapConfig.GetIns().HeadPosIndex = 5;
-			SceneManager.LoadScene(Scenes.Base);
-			Host.Run(3f, 0.05f);
+			GameManager gm = OpenBase(13, 5);
 			// Arriving at the challenge area opens its screen; reopen it once progress stands at 18.
 			Tap(Object.FindObjectOfType<UIChalengeMode>(), "Close");
 			gm.SetChallengeModeLevel(18);
@@ -359,14 +358,10 @@ namespace AlbeVex.Tests
 		[Fact]
 		public void BaseSlotMachineRollsThreeReelsAndPaysByMatches()
 		{
-			GameManager gm = GameManager.GetGameManager();
-			gm.SetTutoriolStep(13);
-			AutoMapConfig.GetIns().HeadPosIndex = 6;
 			// Today's first draws were played (the count starts at -1): this one costs gold.
-			gm.AddLotteryTime();
-			gm.AddLotteryTime();
-			SceneManager.LoadScene(Scenes.Base);
-			Host.Run(3f, 0.05f);
+			GameManager.GetGameManager().AddLotteryTime();
+			GameManager.GetGameManager().AddLotteryTime();
+			GameManager gm = OpenBase(13, 6);
 			// Arriving at the lottery area opens its screen; a draw pays its price.
 			int draws = gm.GetLotteryTime();
 			int guns = gm.GetPlayerWeaponList().Count;
