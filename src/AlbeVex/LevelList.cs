@@ -114,6 +114,8 @@ namespace AlbeVex
             // Choosing the same section again does nothing, which skips redundant refreshes.
             if (this.m_section == section) return;
             this.m_section = section;
+            // A level chosen in another section is not this section's: Start waits for a new one.
+            m_chooseLevel = null;
             SectionConfig config = this.m_section.GetComponent<SectionConfig>();
             // This only activates the first N stage buttons. Buttons beyond N are not deactivated
             // here, and levelBtnList must have at least as many entries as the longest section.

@@ -642,12 +642,19 @@ namespace AlbeVex.Tests
 			Tap(levels, "Level1");
 			Assert.True(Active(levels, "Level1/Choose"));
 			Assert.Equal("1-2", lobby.transform.Find("LevelScene/LevelChoose/Choose").GetComponent<Text>().text);
+			// A chapter tab drops the level chosen in the other chapter: Start waits for one of its own.
+			Gm.SetClearSection(1);
+			Tap(lobby, "LevelScene/LevelChoose/Sections/Content/1");
+			Tap(lobby, "LevelScene/LevelChoose/Start");
+			Host.Run(1f);
+			Assert.Equal(Scenes.Lobby, SceneManager.GetActiveScene().name);
+			Tap(levels, "Level0");
 			Tap(lobby, "LevelScene/LevelChoose/Start");
 			Host.Run(3f);
-			Assert.Equal("sc1_lv2", SceneManager.GetActiveScene().name);
+			Assert.Equal("sc2_lv1", SceneManager.GetActiveScene().name);
 			// The run is set up as the chosen level, with its revive.
 			AutoMapConfig config = AutoMapConfig.GetIns();
-			Assert.Equal((GameMode.Level, 0, 1, 1), (config.GameMode, config.GameGroup, config.GameLevel, config.ReviveTime));
+			Assert.Equal((GameMode.Level, 1, 0, 1), (config.GameMode, config.GameGroup, config.GameLevel, config.ReviveTime));
 		}
 
 		[Fact]
