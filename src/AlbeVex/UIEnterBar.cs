@@ -124,14 +124,16 @@ namespace AlbeVex
 			}
 			else
 			{
-				if(highLightObj != null)
+				// A destroyed object compares equal to null but still hides the bar.
+				if((object)highLightObj != null)
 				{
-					if(highLightObj.GetComponent<HighlightableObject>() != null)
+					if(highLightObj != null && highLightObj.GetComponent<HighlightableObject>() != null)
 					{
 						highLightObj.GetComponent<HighlightableObject>().FlashingOff();
 						DestroyImmediate(highLightObj.GetComponent<HighlightableObject>());
 					}
-					highLightObj.SendMessage("InforCall",false,SendMessageOptions.DontRequireReceiver);
+					if(highLightObj != null)
+						highLightObj.SendMessage("InforCall",false,SendMessageOptions.DontRequireReceiver);
 					highLightObj = null;
 					transform.DOComplete();
 					transform.localScale = new Vector3(1f,1f,1f);

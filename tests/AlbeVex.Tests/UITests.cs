@@ -295,6 +295,14 @@ namespace AlbeVex.Tests
 			hud.enterBar.RemoveEnterObject();
 			Host.Run(0.5f);
 			Assert.Equal(Vector3.zero, hud.enterBar.transform.localScale);
+
+			// The only highlighted object destroyed (a keg blown up) takes the bar away too.
+			hud.enterBar.AddEnterObject(far);
+			Host.Run(0.5f);
+			Assert.Equal(Vector3.one, hud.enterBar.transform.localScale);
+			Object.Destroy(far);
+			Host.Run(0.5f);
+			Assert.Equal(Vector3.zero, hud.enterBar.transform.localScale);
 			NoExceptions();
 		}
 
