@@ -65,11 +65,14 @@ namespace AlbeVex
 
         public void ShowLifeBar()
         {
+            // A slide still running is stopped, so the new one alone moves the bar.
+            StopCoroutine("MoveLifeBar");
             StartCoroutine("MoveLifeBar", m_baseApos);
         }
 
         public void HideLifeBar()
         {
+            StopCoroutine("MoveLifeBar");
             StartCoroutine("MoveLifeBar", m_baseApos + new Vector3(0, -200, 0));
         }
 
@@ -95,8 +98,8 @@ namespace AlbeVex
         }
 
         /// <summary>
-        /// Moves by the full offset spread over one second of real time; the last step subtracts
-        /// the overshoot, e.g. delay 1.02 with step 0.05 moves only 0.03 more.
+        /// Moves by the full offset spread over one second of real time; the overshoot is taken
+        /// back at the end, e.g. delay 1.02 moves back by 0.02 of the offset.
         /// </summary>
         IEnumerator MoveLifeBar(Vector3 movetoApos)
         {
@@ -111,7 +114,7 @@ namespace AlbeVex
                 delay += realdelay;
                 yield return null;
             }
-            GetComponent<RectTransform>().anchoredPosition3D += dir * (realdelay - (delay - 1));
+            GetComponent<RectTransform>().anchoredPosition3D -= dir * (delay - 1);
 
             yield break;
         }

@@ -892,6 +892,13 @@ namespace AlbeVex.Tests
 			bar.HideLifeBar();
 			Host.Run(1.2f);
 			Assert.InRange(rt.anchoredPosition.y, -505f, -495f);
+
+			// Shown again and hidden halfway in, the bar ends where it was hidden.
+			bar.ShowLifeBar();
+			Host.Run(0.5f);
+			bar.HideLifeBar();
+			Host.Run(1.2f);
+			Assert.InRange(rt.anchoredPosition.y, -505f, -495f);
 			NoExceptions();
 		}
 
