@@ -61,6 +61,9 @@ public class GameSound : MonoBehaviour
 
     public void PlayMusic(AudioClip msc)
     {
+        // A fade still running is dropped with its stop, and the pitch it lowered is put back.
+        m_gameBgm.DOKill();
+        m_gameBgm.pitch = 1;
         m_gameBgm.Stop();
         m_gameBgm.clip = msc;
         m_gameBgm.loop = true;

@@ -44,6 +44,20 @@ namespace AlbeVex.Tests
 		}
 
 		[Fact]
+		public void MusicPlayedDuringAFadeOutPlaysOnAtFullPitch()
+		{
+			GameSound gs = GameSound.GetIns();
+			gs.PlayMusic(gs.groupbgm[0]);
+			gs.StopMusic(0.5f);
+			Host.Run(0.2f, 0.05f);
+			gs.PlayMusic(gs.bossbgm);
+			Host.Run(0.6f, 0.05f);
+			Assert.True(gs.m_gameBgm.isPlaying);
+			Assert.Equal(gs.bossbgm, gs.m_gameBgm.clip);
+			Assert.Equal(1f, gs.m_gameBgm.pitch);
+		}
+
+		[Fact]
 		public void MeshFadeStepsThroughItsColours()
 		{
 			GameObject go = new GameObject("fade");
