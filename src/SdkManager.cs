@@ -176,8 +176,10 @@ public class SdkManager : MonoBehaviour
         int state = result["state"].AsInt;
         if (m_callbacklist.ContainsKey(id))
         {
-            // RequireReceiver logs an error if the object lacks WatchCallBack.
-            m_callbacklist[id].SendMessage("WatchCallBack", state, SendMessageOptions.RequireReceiver);
+            // RequireReceiver logs an error if the object lacks WatchCallBack; an object destroyed
+            // meanwhile is only dropped.
+            if (m_callbacklist[id] != null)
+                m_callbacklist[id].SendMessage("WatchCallBack", state, SendMessageOptions.RequireReceiver);
             m_callbacklist.Remove(id);
         }
     }
@@ -188,7 +190,8 @@ public class SdkManager : MonoBehaviour
         int state = result["state"].AsInt;
         if (m_callbacklist.ContainsKey(id))
         {
-            m_callbacklist[id].SendMessage("WatchCallBack", state, SendMessageOptions.RequireReceiver);
+            if (m_callbacklist[id] != null)
+                m_callbacklist[id].SendMessage("WatchCallBack", state, SendMessageOptions.RequireReceiver);
             m_callbacklist.Remove(id);
         }
     }

@@ -53,7 +53,7 @@ namespace AlbeVex
             if (wp.skillID2 >= 0)
             {
                 skillnum++;
-                skills[1].sprite = SkillConfig.GetIns().skillList[wp.skillID2].GetComponent<SkillBase>().icon;
+                skills[skillnum - 1].sprite = SkillConfig.GetIns().skillList[wp.skillID2].GetComponent<SkillBase>().icon;
             }
             // Skill icons are hidden here so SetInfor can lay out and show only the filled slots.
             for (int i = 0; i < skills.Length; i++)

@@ -284,28 +284,28 @@ namespace AlbeVex
             float duringtime = 0.5f;
 
             attbarsize.x = actorlist.actorlist[index].GetComponent<Hero>().GetBaseAttribute(BuffType.Life) / 100f * attBarValue.x;
-            // Duration is the share of full width to travel, so a full sweep takes 1 s and an
-            // equal value takes 0 s.
-            duringtime = Mathf.Abs(hpBar.GetComponent<RectTransform>().sizeDelta.x - attbarsize.x) / attBarValue.x;
             // Finishes any running tween first, so the current width is final and two tweens never
             // fight over the bar.
             hpBar.GetComponent<RectTransform>().DOComplete();
+            // Duration is the share of full width to travel, so a full sweep takes 1 s and an
+            // equal value takes 0 s.
+            duringtime = Mathf.Abs(hpBar.GetComponent<RectTransform>().sizeDelta.x - attbarsize.x) / attBarValue.x;
             hpBar.GetComponent<RectTransform>().DOSizeDelta(attbarsize, duringtime);
 
 
             attbarsize.x = actorlist.actorlist[index].GetComponent<Hero>().GetBaseAttribute(BuffType.Attack) / 10f * attBarValue.x;
-            duringtime = Mathf.Abs(atkBar.GetComponent<RectTransform>().sizeDelta.x - attbarsize.x) / attBarValue.x;
             atkBar.GetComponent<RectTransform>().DOComplete();
+            duringtime = Mathf.Abs(atkBar.GetComponent<RectTransform>().sizeDelta.x - attbarsize.x) / attBarValue.x;
             atkBar.GetComponent<RectTransform>().DOSizeDelta(attbarsize, duringtime);
 
             attbarsize.x = actorlist.actorlist[index].GetComponent<Hero>().GetBaseAttribute(BuffType.ShootSpeed) / 90f * attBarValue.x;
-            duringtime = Mathf.Abs(aimBar.GetComponent<RectTransform>().sizeDelta.x - attbarsize.x) / attBarValue.x;
             aimBar.GetComponent<RectTransform>().DOComplete();
+            duringtime = Mathf.Abs(aimBar.GetComponent<RectTransform>().sizeDelta.x - attbarsize.x) / attBarValue.x;
             aimBar.GetComponent<RectTransform>().DOSizeDelta(attbarsize, duringtime);
 
             attbarsize.x = actorlist.actorlist[index].GetComponent<Hero>().GetBaseAttribute(BuffType.Move) / 10f * attBarValue.x;
-            duringtime = Mathf.Abs(spdBar.GetComponent<RectTransform>().sizeDelta.x - attbarsize.x) / attBarValue.x;
             spdBar.GetComponent<RectTransform>().DOComplete();
+            duringtime = Mathf.Abs(spdBar.GetComponent<RectTransform>().sizeDelta.x - attbarsize.x) / attBarValue.x;
             spdBar.GetComponent<RectTransform>().DOSizeDelta(attbarsize, duringtime);
         }
     }

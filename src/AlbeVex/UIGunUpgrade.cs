@@ -125,9 +125,9 @@ namespace AlbeVex{
 			if(index>=GetWeaponNum()){
 				index = GetWeaponNum()-1;
 			}
-			// Index 0 maps to the top (1) and the last index to the bottom (0); with exactly one
-			// weapon the divisor is zero.
-			m_scroll.verticalNormalizedPosition = 1-(float)index/(float)(GetWeaponNum()-1);
+			// Index 0 maps to the top (1) and the last index to the bottom (0); a single weapon
+			// stays at the top.
+			m_scroll.verticalNormalizedPosition = GetWeaponNum() > 1 ? 1-(float)index/(float)(GetWeaponNum()-1) : 1;
 		}
 
 		public void ChooseWeapon(int index){
