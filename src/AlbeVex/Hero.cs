@@ -1116,7 +1116,7 @@ namespace AlbeVex
                                     shootState = ShootState.ShootEnd;
                                     // ShootEnd keeps firing until the accumulated fire delay
                                     // passes this gun's shot time, then closes fire and returns to
-                                    // Hold.
+                                    // Hold, unless the closing shot emptied the clip and began a reload.
                                     m_waittime = GetWeaponWaitTime();
                                     m_waitdelay = 0;
                                 }
@@ -1166,7 +1166,7 @@ namespace AlbeVex
                         if (m_waitdelay > m_waittime)
                         {
                             WeaponCloseFire();
-                            shootState = ShootState.Hold;
+                            if (shootState == ShootState.ShootEnd) shootState = ShootState.Hold;
                         }
                         else
                         {
