@@ -31,6 +31,7 @@ namespace AlbeVex
         {
             hasGround = false;
             attackCount = 0;
+            bossStep = 0;
         }
 
         public override void GotoNextState(ActorState currectState)

@@ -352,6 +352,19 @@ namespace AlbeVex.Tests
 				third = InState(boss, "chongjibo");
 			}
 			Assert.True(third);
+			// Made new again (as on waking), the boss is back in its first phase: its third attack is attack3.
+			boss.InitData();
+			boss.GetComponent<AIbase>().InitData();
+			string[] thirds = { "attack3", "lazer", "chongjibo" };
+			string next = null;
+			bool left = false;
+			for (int i = 0; i < 1500 && next == null; i++)
+			{
+				Host.Frame();
+				left |= InState(boss, "normal1");
+				if (left) next = System.Array.Find(thirds, a => InState(boss, a));
+			}
+			Assert.Equal("attack3", next);
 			boss.BeAttack(new DamageData { damagevalue = 1000 });
 			Host.Run(0.5f);
 			Assert.False(bar.gameObject.activeSelf);
