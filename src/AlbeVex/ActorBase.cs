@@ -229,7 +229,7 @@ namespace AlbeVex
 		
 		/// <summary>
 		/// A new buff id spawns its effect as a child and stores the instance back in mb.effect; an
-		/// existing id is replaced without spawning, so the old entry's effect is not destroyed.
+		/// existing id is replaced without spawning and keeps the effect already spawned for it.
 		/// </summary>
 		public void AddActorBuff(ActorBuff mb)
 		{
@@ -262,6 +262,7 @@ namespace AlbeVex
 			}
 			else
 			{
+				mb.effect = m_buffList[mb.buffsid].effect;
 				m_buffList[mb.buffsid] = mb;
 			}
 			

@@ -440,6 +440,14 @@ namespace AlbeVex.Tests
 			Host.Run(0.2f);
 			Assert.True(tin == null);
 			Assert.Equal(attack * 1.5f, hero.GetActorAttribute(BuffType.Attack), 3);
+			// A buff given again under its id while it lasts keeps its one effect, which ends with it.
+			Host.Run(5.2f);
+			int sid = GameManager.GetGameManager().GetInsID();
+			GameObject eff = Resources.Load<GameObject>("prefeb/effect/HitEffect");
+			hero.AddActorBuff(new ActorBuff { buffsid = sid, buffType = BuffType.Move, addtype = AddType.Mul, value = 1, buffTime = 1, effect = eff });
+			hero.AddActorBuff(new ActorBuff { buffsid = sid, buffType = BuffType.Move, addtype = AddType.Mul, value = 1, buffTime = 1, effect = eff });
+			Host.Run(1.2f);
+			Assert.Null(hero.transform.Find("HitEffect(Clone)"));
 			Assert.Empty(Host.Errors);
 		}
 
