@@ -167,7 +167,7 @@ namespace AlbeVex
                     Vector3 rightpos = GetWorldPlanePosByViewPos(new Vector3(1, 0, 12));
                     if (dir.x < 0)
                     {
-                        if (GetCameraRoomRect().xMin - leftpos.x < dir.x)
+                        if (GetCameraRoomRect().xMin - leftpos.x > dir.x)
                         {
                             dir.x = GetCameraRoomRect().xMin - leftpos.x;
                         }
@@ -208,7 +208,7 @@ namespace AlbeVex
                     Vector3 downpos = GetWorldPlanePosByViewPos(new Vector3(0, 1, 12));
                     if (dir.z < 0)
                     {
-                        if (GetCameraRoomRect().yMin - upos.z < dir.z)
+                        if (GetCameraRoomRect().yMin - upos.z > dir.z)
                         {
                             dir.z = GetCameraRoomRect().yMin - upos.z;
                         }

@@ -73,6 +73,44 @@ namespace AlbeVex.Tests
 			Assert.Empty(Host.Errors);
 		}
 
+		// Where the screen's bottom-left corner meets the ground.
+		static Vector3 ScreenCorner(Camera cam)
+		{
+			Ray r = cam.ViewportPointToRay(new Vector3(0, 0, 12));
+			return r.GetPoint(-r.origin.y / r.direction.y);
+		}
+
+		[Fact]
+		public void InRoomModeTheCameraStopsWhereTheScreenMeetsTheRoomsEdge()
+		{
+			Hero hero = BuildFight();
+			VirtualCamera cam = AutoGameControl.GetIns().heroCamera;
+			cam.camereMoveType = CameraMoveType.Room;
+			cam.moveScreenRect = new Rect(0.3f, 0.3f, 0.4f, 0.4f);
+			// The room with its 1 of margin runs from -31 to 31 across and from -9 (off screen,
+			// in front of the camera) to 53 in depth.
+			cam.roomRect = new Rect(-30, -8, 60, 60);
+			float left = 0, near = 0;
+			Host.SetAxis("MoveX", -1);
+			for (int i = 0; i < 480; i++)
+			{
+				Host.Frame();
+				left = Mathf.Min(left, ScreenCorner(cam.mycamera).x);
+			}
+			Host.SetAxis("MoveX", 0);
+			Host.SetAxis("MoveY", -1);
+			for (int i = 0; i < 480; i++)
+			{
+				Host.Frame();
+				near = Mathf.Min(near, ScreenCorner(cam.mycamera).z);
+			}
+			Host.SetAxis("MoveY", 0);
+			Assert.True(hero.transform.position.x < -30 && hero.transform.position.z < -25, "hero at " + hero.transform.position);
+			Assert.Equal(-31f, left, 2);
+			Assert.Equal(-9f, near, 2);
+			Assert.Empty(Host.Errors);
+		}
+
 		[Fact]
 		public void HeroShootsTheNearestMonsterEmptiesTheClipAndReloads()
 		{
