@@ -105,8 +105,8 @@ public class VirtualJoy : MonoBehaviour,IPointerDownHandler  {
 		{
 			MoveBackJoy();//回归
 			// When released, a joystick bound to "Skill2" keeps its axes untouched, while the
-			// others mirror the keyboard or gamepad axes scaled back into board units.
-			if(shootPressName!="Skill2")
+			// others mirror the keyboard or gamepad axes scaled back into board units once the knob is home.
+			if(shootPressName!="Skill2"&&!m_isMove)
 			{
 				float x = Input.GetAxis(axesNameX)*m_joyBoardRound;
 				float y = Input.GetAxis(axesNameY)*m_joyBoardRound;
@@ -297,6 +297,7 @@ public class VirtualJoy : MonoBehaviour,IPointerDownHandler  {
 			float m = m_lastVector.magnitude;
 			if(m<0.01f)
 			{
+				m_isMove = false;
 				return;
 			}
 			//速度应该成 回归圆半径和
