@@ -1099,17 +1099,21 @@ namespace AlbeVex
             yield return new WaitForSeconds(1);
             AutoGameControl.GetIns().uigame.HideUITransition();
             topui = AutoGameControl.GetIns().uigame.GetTopUI();
-            // Highlights the upgrade control of the gun upgrade panel.
-            RectTransform playbtn = topui.GetComponent<UIGunUpgrade>().upgrade.GetComponent<RectTransform>();
-            AutoGameControl.GetIns().uigame.tutorialui.SetLightTarget(playbtn);
-            AutoGameControl.GetIns().uigame.tutorialui.PressHand();
+            // Highlights the upgrade control of the gun upgrade panel, unless it was closed
+            // meanwhile.
+            if (topui != null)
+            {
+                RectTransform playbtn = topui.GetComponent<UIGunUpgrade>().upgrade.GetComponent<RectTransform>();
+                AutoGameControl.GetIns().uigame.tutorialui.SetLightTarget(playbtn);
+                AutoGameControl.GetIns().uigame.tutorialui.PressHand();
+            }
             while (true)
             {
                 var hasupgrade=false;
                 topui = AutoGameControl.GetIns().uigame.GetTopUI();
                 // The loop ends once any equipped weapon has gunLevel above 0, or once the upgrade
                 // panel is no longer on top.
-                if (topui.GetComponent<UIGunUpgrade>()!=null)
+                if (topui != null && topui.GetComponent<UIGunUpgrade>()!=null)
                 {
                     var wps = GameManager.GetGameManager().GetPlayerEquepWeaponList();
                     for (int i=0;i<wps.Count;i++)
@@ -1222,9 +1226,12 @@ namespace AlbeVex
             AutoGameControl.GetIns().uigame.HideUITransition();
             topui = AutoGameControl.GetIns().uigame.GetTopUI();
             // Attribute index 0 is what the completion check below watches.
-            RectTransform playbtn = topui.GetComponent<UIAttribute>().GetTutorialButton().GetComponent<RectTransform>();
-            AutoGameControl.GetIns().uigame.tutorialui.SetLightTarget(playbtn);
-            AutoGameControl.GetIns().uigame.tutorialui.PressHand();
+            if (topui != null)
+            {
+                RectTransform playbtn = topui.GetComponent<UIAttribute>().GetTutorialButton().GetComponent<RectTransform>();
+                AutoGameControl.GetIns().uigame.tutorialui.SetLightTarget(playbtn);
+                AutoGameControl.GetIns().uigame.tutorialui.PressHand();
+            }
             // The 10 gems and the step advance are applied before the wait. They take effect even
             // if the player leaves the attribute panel without upgrading.
             GameManager.GetGameManager().AddCurrencyByType(CurrencyType.Gem, 10);
@@ -1234,8 +1241,8 @@ namespace AlbeVex
                 var hasupgrade = false;
                 topui = AutoGameControl.GetIns().uigame.GetTopUI();
                 // The loop ends either when attribute index 0 reaches level 1 or more, or when
-                // some other panel becomes the top UI.
-                if (topui.GetComponent<UIAttribute>() != null)
+                // some other panel, or none, is the top UI.
+                if (topui != null && topui.GetComponent<UIAttribute>() != null)
                 {
                     AttriButeData attr=AttributeConfig.GetIns().GetAttributeByIndex(0);
                     if(attr.currectLevel>0)

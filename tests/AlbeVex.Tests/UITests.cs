@@ -1009,6 +1009,33 @@ namespace AlbeVex.Tests
 			NoExceptions();
 		}
 
+		// An upgrade lesson at the base: its panel closed before the lesson frames the upgrade ends
+		// the lesson as passed, as closing it later does.
+
+		static void CloseTheLessonsPanelAtOnce(int step, string npc)
+		{
+			Gm.SetTutoriolStep(step);
+			SceneManager.LoadScene(Scenes.Base);
+			Host.Run(20f);
+			AutoGameControl.GetIns().currectHero.transform.position = Find(npc).transform.position;
+			Host.Run(0.5f);
+			Tap("EnterBar");
+			Tap(AutoGameControl.GetIns().uigame.GetTopUI(), "Board/Close");
+			Host.Run(3f);
+			Assert.Null(AutoGameControl.GetIns().uigame.GetTopUI());
+			Assert.Equal(step + 1, Gm.GetTutoriolStep());
+			Assert.Null(Object.FindObjectOfType<AutoTutorialTrigger>());
+			Assert.False(AutoGameControl.GetIns().isTutorial);
+			NoExceptions();
+		}
+
+		[Fact]
+		public void GunUpgradeLessonClosedWithoutAnUpgradeEnds()
+		{
+			CloseTheLessonsPanelAtOnce(5, "WeaponNpc");
+			Assert.Equal(0, Gm.GetPlayerEquepWeaponList()[0].gunLevel);
+		}
+
 		[Fact]
 		public void VideoGunFindsNoAdHere()
 		{
@@ -1048,6 +1075,13 @@ namespace AlbeVex.Tests
 			Assert.Equal(0, Gm.GetAttributeLevel(1));
 			Assert.Equal("UIGemShop", Top(hud));
 			NoExceptions();
+		}
+
+		[Fact]
+		public void TalentLessonClosedWithoutAnUpgradeEnds()
+		{
+			CloseTheLessonsPanelAtOnce(7, "AttributeNpc");
+			Assert.Equal(0, Gm.GetAttributeLevel(0));
 		}
 	}
 }
