@@ -58,8 +58,9 @@ namespace AlbeVex
             // with stored values and again after a reset.
             m_chooseLevel = GameManager.GetGameManager().GetChallengeModeLevel();
             m_rewardindex = GameManager.GetGameManager().GetChallengeRewardIndex();
-            // The view opens on the first group whose reward is still unclaimed.
-            m_chooseGroup = m_rewardindex;
+            // The view opens on the first group whose reward is still unclaimed, or on the last
+            // group once every reward is claimed.
+            m_chooseGroup = Mathf.Min(m_rewardindex, ChallengeConfig.GetIns().maxRound - 1);
             ResetActorData();
             ResetLevelData();
 

@@ -447,6 +447,16 @@ namespace AlbeVex.Tests
 			Assert.True(Active(ui, "Board/Rewarded"));
 			Assert.False(Active(ui, "Board/Reward"));
 			NoExceptions();
+
+			// Every round paid the same day: the screen opens on the last round, paid.
+			hud.RemoveUI(ui);
+			Gm.SetChallengeModeLevel(cf.maxRound * cf.roundLenth);
+			Gm.SetChallengeRewardIndex(cf.maxRound);
+			ui = Push(hud, "UIChalengeMode");
+			Assert.Equal(TextConfig.GetIns().GetText(373) + cf.maxRound, ui.transform.Find("Board/SectionName").GetComponent<Text>().text);
+			Assert.True(Active(ui, "Board/Rewarded"));
+			Assert.False(Active(ui, "Board/Reward"));
+			NoExceptions();
 		}
 
 		[Fact]
