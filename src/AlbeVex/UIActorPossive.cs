@@ -27,9 +27,9 @@ namespace AlbeVex
                 }
                 if (skill != null)
                 {
-                    // The threshold is the player level plus one, so it matches the one-based
-                    // level shown elsewhere. Skills above it show as not owned.
-                    if (skill.unlockLevel > GameManager.GetGameManager().GetPlayerLevel() + 1)
+                    // The threshold is the player level, as in the passive panel that unlocks
+                    // them. Skills above it show as not owned.
+                    if (skill.unlockLevel > GameManager.GetGameManager().GetPlayerLevel())
                     {
                         this.posiveList[i].transform.GetChild(0).gameObject.SetActive(false);
                     }
@@ -58,6 +58,10 @@ namespace AlbeVex
                             this.posiveList[i].transform.GetChild(0).gameObject.SetActive(true);
                         }
                     }
+                }
+                else
+                {
+                    this.posiveList[i].transform.GetChild(0).gameObject.SetActive(false);
                 }
             }
         }

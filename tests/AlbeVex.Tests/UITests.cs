@@ -579,6 +579,13 @@ namespace AlbeVex.Tests
 			Assert.False(Active(lobby, "LevelScene/Top/Back"));
 			Assert.True(Active(lobby, "LevelScene/Top/Player"));
 			NoExceptions();
+
+			// One level short of the second passive: the owned hero's overview offers no unlock either.
+			Gm.SetPlayerLevel(2);
+			Gm.SetCurrectHero("Actor_boy");
+			lobby = OpenLobby();
+			Assert.True(Active(lobby, "ChooseScene/Possive"));
+			Assert.False(Active(lobby, "ChooseScene/Possive/CanUnlock"));
 		}
 
 		[Fact]
