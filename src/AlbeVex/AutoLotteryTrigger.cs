@@ -84,7 +84,8 @@ namespace AlbeVex
 				// item's sequence; all items run the same steps, so this equals the reel's length.
 				maxtime = 0;
 				Sequence _mySequence = DOTween.Sequence ();
-				int toidx = rollindex;
+				// Item index stands on slot 0, so the i-th item from it stands on slot i.
+				int toidx = i;
 				for (int j = 0; j < totaltime; j++) {
 					toidx -= 1;
 					if (toidx < 0) {
@@ -106,9 +107,9 @@ namespace AlbeVex
 					rollindex = 0;
 				}
 			}
-			// index records the target slot so the next Roll starts each item from where this spin
-			// left it.
-			index = toindex;
+			// index records the item now on slot 0 so the next Roll starts each item from where this
+			// spin left it.
+			index = (index + toindex) % list.Count;
 			return maxtime;
 		}
 

@@ -67,6 +67,11 @@ namespace AlbeVex
             SectionConfig sg = m_section.GetComponent<SectionConfig>();            
             m_lvBtnList.Clear();
             Rect renct = GetComponent<RectTransform>().rect;
+            // Buttons past the section's levels are hidden.
+            for (int i = 0; i < levelBtnList.Length; i++)
+            {
+                levelBtnList[i].SetActive(false);
+            }
                             
             Vector3 newpos = new Vector3();            
             newpos.y = 0;
@@ -80,8 +85,12 @@ namespace AlbeVex
                 GameObject levelbtn = levelBtnList[i];
 
                 levelbtn.SetActive(true);
+                // Each button takes the next slot.
+                levelbtn.transform.localPosition = newpos;
+                newpos.x += renct.width / (sg.levelList.Length + 1);
 
                 UIButtonLevel ubl = levelbtn.GetComponent<UIButtonLevel>();
+                ubl.SetButton(sg.index, i);
             }
 
         }
