@@ -455,6 +455,16 @@ namespace AlbeVex.Tests
 			Assert.True(Active(ui, "Board/Rewarded"));
 			Assert.False(Active(ui, "Board/Reward"));
 			NoExceptions();
+
+			// Every round paid the same day: the screen opens on the last round, paid.
+			hud.RemoveUI(ui);
+			Gm.SetChallengeModeLevel(cf.maxRound * cf.roundLenth);
+			Gm.SetChallengeRewardIndex(cf.maxRound);
+			ui = Push(hud, "UIChalengeMode");
+			Assert.Equal(TextConfig.GetIns().GetText(373) + cf.maxRound, ui.transform.Find("Board/SectionName").GetComponent<Text>().text);
+			Assert.True(Active(ui, "Board/Rewarded"));
+			Assert.False(Active(ui, "Board/Reward"));
+			NoExceptions();
 		}
 
 		[Fact]
@@ -577,6 +587,13 @@ namespace AlbeVex.Tests
 			Assert.False(Active(lobby, "LevelScene/Top/Back"));
 			Assert.True(Active(lobby, "LevelScene/Top/Player"));
 			NoExceptions();
+
+			// One level short of the second passive: the owned hero's overview offers no unlock either.
+			Gm.SetPlayerLevel(2);
+			Gm.SetCurrectHero("Actor_boy");
+			lobby = OpenLobby();
+			Assert.True(Active(lobby, "ChooseScene/Possive"));
+			Assert.False(Active(lobby, "ChooseScene/Possive/CanUnlock"));
 		}
 
 		[Fact]
@@ -1024,6 +1041,33 @@ namespace AlbeVex.Tests
 			NoExceptions();
 		}
 
+		// An upgrade lesson at the base: its panel closed before the lesson frames the upgrade ends
+		// the lesson as passed, as closing it later does.
+
+		static void CloseTheLessonsPanelAtOnce(int step, string npc)
+		{
+			Gm.SetTutoriolStep(step);
+			SceneManager.LoadScene(Scenes.Base);
+			Host.Run(20f);
+			AutoGameControl.GetIns().currectHero.transform.position = Find(npc).transform.position;
+			Host.Run(0.5f);
+			Tap("EnterBar");
+			Tap(AutoGameControl.GetIns().uigame.GetTopUI(), "Board/Close");
+			Host.Run(3f);
+			Assert.Null(AutoGameControl.GetIns().uigame.GetTopUI());
+			Assert.Equal(step + 1, Gm.GetTutoriolStep());
+			Assert.Null(Object.FindObjectOfType<AutoTutorialTrigger>());
+			Assert.False(AutoGameControl.GetIns().isTutorial);
+			NoExceptions();
+		}
+
+		[Fact]
+		public void GunUpgradeLessonClosedWithoutAnUpgradeEnds()
+		{
+			CloseTheLessonsPanelAtOnce(5, "WeaponNpc");
+			Assert.Equal(0, Gm.GetPlayerEquepWeaponList()[0].gunLevel);
+		}
+
 		[Fact]
 		public void VideoGunFindsNoAdHere()
 		{
@@ -1063,6 +1107,13 @@ namespace AlbeVex.Tests
 			Assert.Equal(0, Gm.GetAttributeLevel(1));
 			Assert.Equal("UIGemShop", Top(hud));
 			NoExceptions();
+		}
+
+		[Fact]
+		public void TalentLessonClosedWithoutAnUpgradeEnds()
+		{
+			CloseTheLessonsPanelAtOnce(7, "AttributeNpc");
+			Assert.Equal(0, Gm.GetAttributeLevel(0));
 		}
 	}
 }
