@@ -208,17 +208,20 @@ namespace AlbeVex
                 // count can exceed 10. Indexes past the total spawn nothing.
                 if (actioncreater.GetCurrectMonsterNumber() < 10)
                 {
-                    for (int i = 0; i < launchTrans.loadNumber; i++)
+                    for (int i = 0; i < Mathf.Max(1, launchTrans.loadNumber); i++)
                     {
                         LoadMonster(loadnum);
                         loadnum++;
                     }
                 }
-                // With no refreshDelay and 10 or more monsters alive, this loop never yields and
-                // would freeze the frame.
+                // With no refreshDelay the loop still waits a frame, so a full field cannot freeze it.
                 if (launchTrans.refreshDelay > 0.0001f)
                 {
                     yield return new WaitForSeconds(launchTrans.refreshDelay);
+                }
+                else
+                {
+                    yield return null;
                 }
             }
 

@@ -615,16 +615,16 @@ namespace AlbeVex
                     int number = 0;
                     int rand = Random.Range(0, config.MonsterList.Count);
                     // Entries are added until the summed weight reaches at least 80. Each entry
-                    // holds round(40 / weight) monsters and adds count × weight to the total. For
-                    // example, weight 10 gives 4 monsters worth 40, so two entries reach 80.
-                    // Weight 30 gives 1 monster worth 30, so three entries reach 90.
+                    // holds round(40 / weight) monsters, at least one, and adds count × weight to
+                    // the total. For example, weight 10 gives 4 monsters worth 40, so two entries
+                    // reach 80. Weight 30 gives 1 monster worth 30, so three entries reach 90.
                     while (number < 80)
                     {
                         MonsterLoadInofr load = new MonsterLoadInofr();
                         load.monster = config.MonsterList[rand];
                         load.level = config.MonsterLevel;
                         int weight=load.monster.GetComponent<ActorBase>().monsterWeight;
-                        int result = Mathf.RoundToInt(40f / weight);
+                        int result = Mathf.Max(1, Mathf.RoundToInt(40f / weight));
                         load.number = result;
                         // The reward type comes from the weight alone: above 99 is boss, 50 to 99
                         // is elite, and anything lower is normal.

@@ -41,7 +41,14 @@ namespace AlbeVex.Tests
 			Host.Run(8f, 0.05f);
 		}
 
-		// Taps the named button of a screen.
+		// Plays a step of the game on a worker: false if it answers false or has not ended within a
+		// minute (a frame that never ends).
+		static bool Ends(System.Func<bool> step)
+		{
+			System.Threading.Tasks.Task<bool> t = System.Threading.Tasks.Task.Run(step);
+			return t.Wait(60000) && t.Result;
+		}
+
 		// The base opened at a tutorial step, the hero at the load point of area headPos.
 		static GameManager OpenBase(int step, int headPos)
 		{
@@ -53,6 +60,17 @@ namespace AlbeVex.Tests
 			return gm;
 		}
 
+		// A level scene of group 0 opened past the tutorial, its hero unable to die.
+		static void OpenLevel(string scene, int level)
+		{
+			GameManager.GetGameManager().SetTutoriolStep(13);
+			AutoMapConfig.GetIns().ResetGame(GameMode.Level, 0, level, level);
+			SceneManager.LoadScene(scene);
+			Host.Run(6f, 0.05f);
+			HeroNow.SetWudiAdd();
+		}
+
+		// Taps the named button of a screen.
 		static void Tap(Component panel, string name)
 		{
 			foreach (UnityEngine.UI.Button b in panel.GetComponentsInChildren<UnityEngine.UI.Button>())
@@ -100,6 +118,21 @@ namespace AlbeVex.Tests
 			}
 			Assert.Equal(autolevel + 1, gm.GetAutoLevel());
 			Assert.NotNull(Object.FindObjectOfType<UIGameFinish>());
+		}
+
+		[Fact]
+		public void AWaveWithNoRefreshDelayComesOnAsTheFieldClears()
+		{
+			OpenLevel("group0", 0);
+			// The first room's second wave set to twelve monsters, no refresh delay and no batch size.
+			ActionMonsterTrigger wave = Object.FindObjectOfType<ActionCreater>().GetTriggerTransform(1).GetComponentInChildren<ActionMonsterTrigger>(true);
+			wave.launchTrans.refreshDelay = 0;
+			wave.launchTrans.loadNumber = 0;
+			wave.launchTrans.monsterlist = new MonsterType[12];
+			wave.InitMonster();
+			// Both waves are fought to the end and the end pad opens.
+			Assert.True(Ends(() => ClearRoom() != null));
+			Assert.True(wave.hasLoadAll);
 		}
 
 		[Fact]
@@ -401,11 +434,7 @@ namespace AlbeVex.Tests
 		[Fact]
 		public void GatedRoomOpensWallBridgeObstacleAndChestOnTheirConditions()
 		{
-			GameManager.GetGameManager().SetTutoriolStep(13);
-			AutoMapConfig.GetIns().ResetGame(GameMode.Level, 0, 1, 1);
-			SceneManager.LoadScene("sc1_lv2");
-			Host.Run(6f, 0.05f);
-			HeroNow.SetWudiAdd();
+			OpenLevel("sc1_lv2", 1);
 			Transform room = Object.FindObjectOfType<LevelDirector>().mapmodue[0].transform;
 			Transform gate = room.Find("trigger/gate"), crate = room.Find("crate/box");
 			GameObject deck = room.Find("deck").gameObject;
@@ -462,6 +491,25 @@ namespace AlbeVex.Tests
 			Host.Run(1f, 0.05f);
 			HeroNow.SetWudiAdd();
 			return m;
+		}
+
+		[Fact]
+		public void AutoMapWavesOfHeavyMonstersHoldOneEach()
+		{
+			AutoMapCreater map = BuildAutoMap();
+			// A monster list of the boss alone (weight 100) for the hero's room.
+			AutoMapConfig config = AutoMapConfig.GetIns();
+			config.MonsterList = new List<GameObject> { config.GetMonster(MonsterType.Boss) };
+			ActionInforBase room = map.GetActionByPos(HeroNow.transform.position);
+			int before = room.dynamicObject.Count;
+			Assert.True(Ends(() => { map.InitMonsterTrigger(new List<ActionInforBase> { room }); return true; }));
+			Assert.True(room.dynamicObject.Count > before);
+			for (int i = before; i < room.dynamicObject.Count; i++)
+			{
+				List<MonsterLoadInofr> load = room.dynamicObject[i].GetComponent<AutoMonsterTrigger>().loadlist;
+				Assert.Single(load);
+				Assert.Equal(1, load[0].number);
+			}
 		}
 
 		// Makes the hero's room a room of the given kind and lets the creator's InitXxx build it.
