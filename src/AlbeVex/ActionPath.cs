@@ -44,6 +44,7 @@ namespace AlbeVex
 
 
             //初始化房间
+            m_ActionList.Clear();
             for (int i = 0; i < framesize * framesize; i++)
                 m_ActionList.Add(new NullAction(i, m_actionSize, framesize));
             //选择房间

@@ -143,9 +143,9 @@ namespace AlbeVex
             m_actor.transform.position = Vector3.MoveTowards(m_actor.transform.position, loadActorPos.position, Time.deltaTime * actorhigh * 2f);
             lookatpos = Vector3.MoveTowards(lookatpos, loadActorPos.position + new Vector3(0, 2f, 0), Time.deltaTime * (cameraLookHigh - 2f) * 2f);
 
-            // The actor stops exactly at the spawn point, so this finishes only if the spawn's
-            // world y is below 0.001.
-            if (m_actor.transform.position.y < 0.001f)
+            // The actor stops exactly at the spawn point, so this finishes once it is within 0.001
+            // above the spawn.
+            if (m_actor.transform.position.y - loadActorPos.position.y < 0.001f)
             {
                 m_actor.GetComponent<Rigidbody>().useGravity = true;
                 isFinish = true;

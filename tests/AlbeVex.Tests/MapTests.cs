@@ -281,12 +281,14 @@ namespace AlbeVex.Tests
 		public void GeneratedLayoutJoinsEveryRoomByRoads()
 		{
 			GameManager.GetGameManager().SetTutoriolStep(13);
+			// One path laid out anew each run holds only the new layout.
+			ActionPath path = new ActionPath();
 			for (int run = 0; run < 20; run++)
 			{
-				ActionPath path = new ActionPath();
 				path.ResetActionInfor(AutoMapConfig.GetIns());
 				int w = path.GetActionWidth(), h = path.GetActionHigh();
 				List<ActionInforBase> tiles = path.GetActionList();
+				Assert.Equal(w * h, tiles.Count);
 				Assert.Equal(4, tiles.FindAll(t => t is PlayAction).Count);
 				Assert.Equal(ActionType.Start, path.GetStartAction().type);
 				Assert.Equal(ActionType.End, path.GetEndAction().type);
@@ -510,6 +512,39 @@ namespace AlbeVex.Tests
 				Assert.Single(load);
 				Assert.Equal(1, load[0].number);
 			}
+		}
+
+		[Fact]
+		public void LevelStartDropsTheActorOntoARaisedSpawnAndShowsTheControls()
+		{
+			// A level start-up wired as a scene would: its spawn point stands 1 above the ground.
+			GameObject cam = new GameObject("Camera");
+			cam.AddComponent<Camera>();
+			cam.AddComponent<HeroCamera>();
+			GameObject actor = new GameObject("Actor");
+			actor.AddComponent<Rigidbody>();
+			GameObject mask = new GameObject("ScreenMask");
+			mask.AddComponent<UnityEngine.UI.Image>();
+			new GameObject("Joy").transform.SetParent(mask.transform);
+			GameObject spawn = new GameObject("Spawn");
+			spawn.transform.position = new Vector3(2, 1, 3);
+			GameObject go = new GameObject("LevelManager");
+			go.SetActive(false);
+			LevelManager level = go.AddComponent<LevelManager>();
+			level.mainCamera = cam.GetComponent<Camera>();
+			level.playerActor = actor;
+			level.screenMask = mask;
+			level.loadActorPos = spawn.transform;
+			level.mapCubeManager = new GameObject("Cubes");
+			level.mapCubeManager.AddComponent<MapCubeManager>();
+			level.mapLoader = new GameObject("MapLoader");
+			go.SetActive(true);
+			Host.Run(8f, 0.05f);
+			// The actor stands on the spawn point, falls under gravity again, and the camera has it.
+			GameObject landed = cam.GetComponent<HeroCamera>().m_target;
+			Assert.NotNull(landed);
+			Assert.True(landed.GetComponent<Rigidbody>().useGravity);
+			Assert.True(mask.transform.GetChild(0).gameObject.activeSelf);
 		}
 
 		// Makes the hero's room a room of the given kind and lets the creator's InitXxx build it.
