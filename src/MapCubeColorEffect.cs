@@ -33,7 +33,6 @@ public class MapCubeColorEffect : MonoBehaviour
 
     void Start()
     {
-        Destroy(gameObject);
         m_delay = 0;
         AddColliderByType();
 

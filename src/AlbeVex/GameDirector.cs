@@ -978,7 +978,7 @@ public class GameDirector: MonoBehaviour
 			else if(level < 2)
 			{
 				int oldgroup = m_gameGroup;
-				m_gameGroup = 0;
+				m_gameGroup = Random.Range(0, 4);
 				if(m_gameGroup == oldgroup)
 				{
 					m_gameGroup ++;

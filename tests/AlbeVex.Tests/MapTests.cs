@@ -278,6 +278,29 @@ namespace AlbeVex.Tests
 		}
 
 		[Fact]
+		public void ChallengeRoundsEndInAnyOtherGroup()
+		{
+			GameManager.GetGameManager().SetTutoriolStep(13);
+			AutoMapConfig.GetIns().ResetGame(GameMode.Challenge, 2, 10, 10);
+			SceneManager.LoadScene("group2");
+			Host.Run(5f, 0.05f);
+			GameDirector director = Object.FindObjectOfType<GameDirector>();
+			// Each round of ten rooms ends in a new group of 0..3, never the one just played.
+			int last = 2;
+			List<int> groups = new List<int>();
+			for (int i = 0; i < 200; i++)
+				if (director.AddRoom() == 1)
+				{
+					Assert.NotEqual(last, AutoMapConfig.GetIns().GameGroup);
+					last = AutoMapConfig.GetIns().GameGroup;
+					groups.Add(last);
+				}
+			Assert.Equal(20, groups.Count);
+			for (int g = 0; g < 4; g++)
+				Assert.Contains(g, groups);
+		}
+
+		[Fact]
 		public void GeneratedLayoutJoinsEveryRoomByRoads()
 		{
 			GameManager.GetGameManager().SetTutoriolStep(13);
@@ -545,6 +568,36 @@ namespace AlbeVex.Tests
 			Assert.NotNull(landed);
 			Assert.True(landed.GetComponent<Rigidbody>().useGravity);
 			Assert.True(mask.transform.GetChild(0).gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void ColorSweepTintsTheFloorCubesItReachesAndFadesThemBack()
+		{
+			GameObject cube = new GameObject("Cube");
+			cube.layer = LayerMask.NameToLayer("Map_floor");
+			cube.AddComponent<BoxCollider>();
+			cube.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+			cube.AddComponent<Cube>();
+			cube.transform.position = new Vector3(2, 0, 0);
+			// A sphere sweep of radius 3 over one second, tinting at half strength for a second.
+			GameObject go = new GameObject("ColorEffect");
+			go.SetActive(false);
+			go.AddComponent<Rigidbody>().isKinematic = true;
+			MapCubeColorEffect sweep = go.AddComponent<MapCubeColorEffect>();
+			sweep.curve = AnimationCurve.Linear(0, 0, 1, 1);
+			sweep.maxSize = new Vector3(3, 0, 0);
+			sweep.speed = 1;
+			sweep.colliderType = MapCubeColorEffect.ColliderType.Sphere;
+			sweep.colorcurve = AnimationCurve.Constant(0, 1, 0.5f);
+			go.SetActive(true);
+			float darkest = 1;
+			for (int i = 0; i < 40; i++)
+			{
+				Host.Run(0.05f, 0.05f);
+				darkest = Mathf.Min(darkest, cube.GetComponent<MeshRenderer>().material.color.r);
+			}
+			Assert.True(darkest < 0.6f);
+			Assert.Equal(1f, cube.GetComponent<MeshRenderer>().material.color.r, 3);
 		}
 
 		// Makes the hero's room a room of the given kind and lets the creator's InitXxx build it.
