@@ -15,7 +15,7 @@ public class MapCubeInfor : MonoBehaviour
         if (transform.parent != null && transform.parent.parent != null)
         {
             mapmodule = transform.parent.parent.GetComponent<MapModule>();
-            if (mapmodule.drawGizmos == false)
+            if (mapmodule != null && mapmodule.drawGizmos == false)
                 isNeedDrawGizmos = false;
         }
     }

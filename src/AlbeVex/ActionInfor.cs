@@ -465,12 +465,13 @@ namespace AlbeVex
 				if(planeRect.Contains(new Vector2(x,y)))
 				{
 					GirdCubeInfor gi=new GirdCubeInfor();
-					// Outer ring: road cells get road pieces, and the other cells fall through to
-					// plain floor.
+					// Outer ring: road cells get road pieces, and the other cells plain floor.
 					if(x==(int)planeRect.xMin || y ==(int)planeRect.yMin || x+1==(int)planeRect.xMax ||y+1 ==(int)planeRect.yMax)
 					{
 						if(IsRoadGird(x,y))
 							return GetRoadCube(x,y,1);
+						gi.cubeobj=cubeconfig.planeCube[0];
+						return gi;
 					}
 					// Second ring: this is where the border of the play area is drawn. A null
 					// result leaves the cell empty.

@@ -18,6 +18,10 @@ namespace AlbeVex
         /// </summary>
         public void BeAttack(DamageData damagenum)
         {
+            if (this.m_currectLife <= 0f)
+            {
+                return;
+            }
             damagenum.CalDamage(0f, 0f);
             this.m_currectLife -= damagenum.calDamageValue;
             if (this.m_currectLife <= 0f)

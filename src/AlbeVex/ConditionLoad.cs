@@ -34,11 +34,12 @@ namespace AlbeVex
             this.loadOBJ.SetActive(true);
             while (true)
             {
-                // Moves at speed units per second and stops once the next step would land on the
-                // target; the last partial step is not applied.
+                // Moves at speed units per second and stops once the step lands on the target;
+                // that last step is applied too.
                 Vector3 newpos = Vector3.MoveTowards(this.loadOBJ.transform.position, this.m_basepos, (float) (this.speed * Time.deltaTime));
                 if (newpos == this.m_basepos)
                 {
+                    this.loadOBJ.transform.position = newpos;
                     break;
                 }
                 this.loadOBJ.transform.position = newpos;

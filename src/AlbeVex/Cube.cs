@@ -34,8 +34,7 @@ namespace AlbeVex
 
         private IEnumerator ChangeColor(ColorEffectData efdata)
         {
-            // delay is used directly as the blend factor, so the colour fully returns to base
-            // after 1 second no matter what flashTime is; past 1 second it overshoots.
+            // The blend factor is delay / flashTime, so the colour returns to base over flashTime.
             float delay = 0f;
             Color color = this.m_baseColor;
             // Only RGB are scaled by range; alpha stays at its base value throughout.
@@ -45,10 +44,10 @@ namespace AlbeVex
             while (delay < efdata.flashTime)
             {
                 Color setcolor = new Color {
-                    a = ((this.m_baseColor.a - color.a) * delay) + color.a,
-                    r = ((this.m_baseColor.r - color.r) * delay) + color.r,
-                    g = ((this.m_baseColor.g - color.g) * delay) + color.g,
-                    b = ((this.m_baseColor.b - color.b) * delay) + color.b
+                    a = ((this.m_baseColor.a - color.a) * delay / efdata.flashTime) + color.a,
+                    r = ((this.m_baseColor.r - color.r) * delay / efdata.flashTime) + color.r,
+                    g = ((this.m_baseColor.g - color.g) * delay / efdata.flashTime) + color.g,
+                    b = ((this.m_baseColor.b - color.b) * delay / efdata.flashTime) + color.b
                 };
                 // Accessing .material creates a per-cube material instance, so flashing one cube
                 // does not affect the others.
