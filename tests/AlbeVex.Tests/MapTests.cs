@@ -41,7 +41,14 @@ namespace AlbeVex.Tests
 			Host.Run(8f, 0.05f);
 		}
 
-		// Taps the named button of a screen.
+		// Plays a step of the game on a worker: false if it answers false or has not ended within a
+		// minute (a frame that never ends).
+		static bool Ends(System.Func<bool> step)
+		{
+			System.Threading.Tasks.Task<bool> t = System.Threading.Tasks.Task.Run(step);
+			return t.Wait(60000) && t.Result;
+		}
+
 		// The base opened at a tutorial step, the hero at the load point of area headPos.
 		static GameManager OpenBase(int step, int headPos)
 		{
@@ -53,6 +60,17 @@ namespace AlbeVex.Tests
 			return gm;
 		}
 
+		// A level scene of group 0 opened past the tutorial, its hero unable to die.
+		static void OpenLevel(string scene, int level)
+		{
+			GameManager.GetGameManager().SetTutoriolStep(13);
+			AutoMapConfig.GetIns().ResetGame(GameMode.Level, 0, level, level);
+			SceneManager.LoadScene(scene);
+			Host.Run(6f, 0.05f);
+			HeroNow.SetWudiAdd();
+		}
+
+		// Taps the named button of a screen.
 		static void Tap(Component panel, string name)
 		{
 			foreach (UnityEngine.UI.Button b in panel.GetComponentsInChildren<UnityEngine.UI.Button>())
@@ -100,6 +118,21 @@ namespace AlbeVex.Tests
 			}
 			Assert.Equal(autolevel + 1, gm.GetAutoLevel());
 			Assert.NotNull(Object.FindObjectOfType<UIGameFinish>());
+		}
+
+		[Fact]
+		public void AWaveWithNoRefreshDelayComesOnAsTheFieldClears()
+		{
+			OpenLevel("group0", 0);
+			// The first room's second wave set to twelve monsters, no refresh delay and no batch size.
+			ActionMonsterTrigger wave = Object.FindObjectOfType<ActionCreater>().GetTriggerTransform(1).GetComponentInChildren<ActionMonsterTrigger>(true);
+			wave.launchTrans.refreshDelay = 0;
+			wave.launchTrans.loadNumber = 0;
+			wave.launchTrans.monsterlist = new MonsterType[12];
+			wave.InitMonster();
+			// Both waves are fought to the end and the end pad opens.
+			Assert.True(Ends(() => ClearRoom() != null));
+			Assert.True(wave.hasLoadAll);
 		}
 
 		[Fact]
@@ -245,15 +278,40 @@ namespace AlbeVex.Tests
 		}
 
 		[Fact]
+		public void ChallengeRoundsEndInAnyOtherGroup()
+		{
+			GameManager.GetGameManager().SetTutoriolStep(13);
+			AutoMapConfig.GetIns().ResetGame(GameMode.Challenge, 2, 10, 10);
+			SceneManager.LoadScene("group2");
+			Host.Run(5f, 0.05f);
+			GameDirector director = Object.FindObjectOfType<GameDirector>();
+			// Each round of ten rooms ends in a new group of 0..3, never the one just played.
+			int last = 2;
+			List<int> groups = new List<int>();
+			for (int i = 0; i < 200; i++)
+				if (director.AddRoom() == 1)
+				{
+					Assert.NotEqual(last, AutoMapConfig.GetIns().GameGroup);
+					last = AutoMapConfig.GetIns().GameGroup;
+					groups.Add(last);
+				}
+			Assert.Equal(20, groups.Count);
+			for (int g = 0; g < 4; g++)
+				Assert.Contains(g, groups);
+		}
+
+		[Fact]
 		public void GeneratedLayoutJoinsEveryRoomByRoads()
 		{
 			GameManager.GetGameManager().SetTutoriolStep(13);
+			// One path laid out anew each run holds only the new layout.
+			ActionPath path = new ActionPath();
 			for (int run = 0; run < 20; run++)
 			{
-				ActionPath path = new ActionPath();
 				path.ResetActionInfor(AutoMapConfig.GetIns());
 				int w = path.GetActionWidth(), h = path.GetActionHigh();
 				List<ActionInforBase> tiles = path.GetActionList();
+				Assert.Equal(w * h, tiles.Count);
 				Assert.Equal(4, tiles.FindAll(t => t is PlayAction).Count);
 				Assert.Equal(ActionType.Start, path.GetStartAction().type);
 				Assert.Equal(ActionType.End, path.GetEndAction().type);
@@ -401,11 +459,7 @@ namespace AlbeVex.Tests
 		[Fact]
 		public void GatedRoomOpensWallBridgeObstacleAndChestOnTheirConditions()
 		{
-			GameManager.GetGameManager().SetTutoriolStep(13);
-			AutoMapConfig.GetIns().ResetGame(GameMode.Level, 0, 1, 1);
-			SceneManager.LoadScene("sc1_lv2");
-			Host.Run(6f, 0.05f);
-			HeroNow.SetWudiAdd();
+			OpenLevel("sc1_lv2", 1);
 			Transform room = Object.FindObjectOfType<LevelDirector>().mapmodue[0].transform;
 			Transform gate = room.Find("trigger/gate"), crate = room.Find("crate/box");
 			GameObject deck = room.Find("deck").gameObject;
@@ -462,6 +516,88 @@ namespace AlbeVex.Tests
 			Host.Run(1f, 0.05f);
 			HeroNow.SetWudiAdd();
 			return m;
+		}
+
+		[Fact]
+		public void AutoMapWavesOfHeavyMonstersHoldOneEach()
+		{
+			AutoMapCreater map = BuildAutoMap();
+			// A monster list of the boss alone (weight 100) for the hero's room.
+			AutoMapConfig config = AutoMapConfig.GetIns();
+			config.MonsterList = new List<GameObject> { config.GetMonster(MonsterType.Boss) };
+			ActionInforBase room = map.GetActionByPos(HeroNow.transform.position);
+			int before = room.dynamicObject.Count;
+			Assert.True(Ends(() => { map.InitMonsterTrigger(new List<ActionInforBase> { room }); return true; }));
+			Assert.True(room.dynamicObject.Count > before);
+			for (int i = before; i < room.dynamicObject.Count; i++)
+			{
+				List<MonsterLoadInofr> load = room.dynamicObject[i].GetComponent<AutoMonsterTrigger>().loadlist;
+				Assert.Single(load);
+				Assert.Equal(1, load[0].number);
+			}
+		}
+
+		[Fact]
+		public void LevelStartDropsTheActorOntoARaisedSpawnAndShowsTheControls()
+		{
+			// A level start-up wired as a scene would: its spawn point stands 1 above the ground.
+			GameObject cam = new GameObject("Camera");
+			cam.AddComponent<Camera>();
+			cam.AddComponent<HeroCamera>();
+			GameObject actor = new GameObject("Actor");
+			actor.AddComponent<Rigidbody>();
+			GameObject mask = new GameObject("ScreenMask");
+			mask.AddComponent<UnityEngine.UI.Image>();
+			new GameObject("Joy").transform.SetParent(mask.transform);
+			GameObject spawn = new GameObject("Spawn");
+			spawn.transform.position = new Vector3(2, 1, 3);
+			GameObject go = new GameObject("LevelManager");
+			go.SetActive(false);
+			LevelManager level = go.AddComponent<LevelManager>();
+			level.mainCamera = cam.GetComponent<Camera>();
+			level.playerActor = actor;
+			level.screenMask = mask;
+			level.loadActorPos = spawn.transform;
+			level.mapCubeManager = new GameObject("Cubes");
+			level.mapCubeManager.AddComponent<MapCubeManager>();
+			level.mapLoader = new GameObject("MapLoader");
+			go.SetActive(true);
+			Host.Run(8f, 0.05f);
+			// The actor stands on the spawn point, falls under gravity again, and the camera has it.
+			GameObject landed = cam.GetComponent<HeroCamera>().m_target;
+			Assert.NotNull(landed);
+			Assert.True(landed.GetComponent<Rigidbody>().useGravity);
+			Assert.True(mask.transform.GetChild(0).gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void ColorSweepTintsTheFloorCubesItReachesAndFadesThemBack()
+		{
+			GameObject cube = new GameObject("Cube");
+			cube.layer = LayerMask.NameToLayer("Map_floor");
+			cube.AddComponent<BoxCollider>();
+			cube.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+			cube.AddComponent<Cube>();
+			cube.transform.position = new Vector3(2, 0, 0);
+			// A sphere sweep of radius 3 over one second, tinting at half strength for a second.
+			GameObject go = new GameObject("ColorEffect");
+			go.SetActive(false);
+			go.AddComponent<Rigidbody>().isKinematic = true;
+			MapCubeColorEffect sweep = go.AddComponent<MapCubeColorEffect>();
+			sweep.curve = AnimationCurve.Linear(0, 0, 1, 1);
+			sweep.maxSize = new Vector3(3, 0, 0);
+			sweep.speed = 1;
+			sweep.colliderType = MapCubeColorEffect.ColliderType.Sphere;
+			sweep.colorcurve = AnimationCurve.Constant(0, 1, 0.5f);
+			go.SetActive(true);
+			float darkest = 1;
+			for (int i = 0; i < 40; i++)
+			{
+				Host.Run(0.05f, 0.05f);
+				darkest = Mathf.Min(darkest, cube.GetComponent<MeshRenderer>().material.color.r);
+			}
+			Assert.True(darkest < 0.6f);
+			Assert.Equal(1f, cube.GetComponent<MeshRenderer>().material.color.r, 3);
 		}
 
 		// Makes the hero's room a room of the given kind and lets the creator's InitXxx build it.
