@@ -1043,7 +1043,6 @@ namespace AlbeVex.Tests
 
 		// An upgrade lesson at the base: its panel closed before the lesson frames the upgrade ends
 		// the lesson as passed, as closing it later does.
-
 		static void CloseTheLessonsPanelAtOnce(int step, string npc)
 		{
 			Gm.SetTutoriolStep(step);
@@ -1066,6 +1065,13 @@ namespace AlbeVex.Tests
 		{
 			CloseTheLessonsPanelAtOnce(5, "WeaponNpc");
 			Assert.Equal(0, Gm.GetPlayerEquepWeaponList()[0].gunLevel);
+		}
+
+		[Fact]
+		public void TalentLessonClosedWithoutAnUpgradeEnds()
+		{
+			CloseTheLessonsPanelAtOnce(7, "AttributeNpc");
+			Assert.Equal(0, Gm.GetAttributeLevel(0));
 		}
 
 		[Fact]
@@ -1107,13 +1113,6 @@ namespace AlbeVex.Tests
 			Assert.Equal(0, Gm.GetAttributeLevel(1));
 			Assert.Equal("UIGemShop", Top(hud));
 			NoExceptions();
-		}
-
-		[Fact]
-		public void TalentLessonClosedWithoutAnUpgradeEnds()
-		{
-			CloseTheLessonsPanelAtOnce(7, "AttributeNpc");
-			Assert.Equal(0, Gm.GetAttributeLevel(0));
 		}
 	}
 }
