@@ -34,11 +34,11 @@ namespace AlbeVex
             m_target = target;
             // X offset is one of -50, -25, 0, 25, 50; on the hero it is -20, 0 or 20 and the
             // number sits higher at 50.
-            m_addpos = new Vector2(UnityEngine.Random.Range(-2,3)*25, 30);
+            m_addpos = new Vector2(Random.Range(-2,3)*25, 30);
             if (m_target.GetComponent<Hero>()!=null)
             {
                 damgetext.color = new Color(1, 0.25f, 0.25f, 1);
-                m_addpos = new Vector2(UnityEngine.Random.Range(-1, 2) * 20, 50);
+                m_addpos = new Vector2(Random.Range(-1, 2) * 20, 50);
             }
             Vector3 tg = AutoGameControl.GetIns().heroCamera.mycamera.WorldToScreenPoint(m_lastTargetpos);
             Vector2 currAP = new Vector2();
