@@ -79,7 +79,7 @@ namespace AlbeVex{
 			// rows with 4 weapons give 420 px.
 			content.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, (gunmodule.GetComponent<RectTransform>().sizeDelta.y+5)*GetWeaponNum());
 			for(int i=0 ;i<m_equepList.Count ;i++){
-				UIGunModule module = (UIGunModule)Instantiate(gunmodule,content.transform,false);
+				UIGunModule module = Instantiate(gunmodule,content.transform,false);
 				module.gunui = this.gameObject;
 				module.index = m_moduleList.Count;
 				module.SetGunInfor(m_equepList[i],true);
@@ -87,7 +87,7 @@ namespace AlbeVex{
 				m_moduleList.Add(module);
 			}
 			for(int i=0 ;i<m_weaponlist.Count ;i++){
-				UIGunModule module = (UIGunModule)Instantiate(gunmodule,content.transform,false);
+				UIGunModule module = Instantiate(gunmodule,content.transform,false);
 				module.gunui = this.gameObject;
 				module.index = m_moduleList.Count;
 				module.SetGunInfor(m_weaponlist[i],false);
