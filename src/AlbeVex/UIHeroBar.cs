@@ -40,8 +40,8 @@ namespace AlbeVex{
 
 			float lifemax = hero.GetActorAttribute(BuffType.Life, false);
 
-			redmask.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, (float)m_showLife/lifemax*lifebarw);
-			greenmask.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, (float)m_showLife/lifemax*lifebarw);
+			redmask.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, m_showLife/lifemax*lifebarw);
+			greenmask.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, m_showLife/lifemax*lifebarw);
 			RefreshExpLevel();
 			RefreshLifeBar();
 		}
@@ -97,7 +97,7 @@ namespace AlbeVex{
 			m_showLife = curlife;
 			// The green bar jumps to the new value at once; the red bar follows after 0.5 s over
 			// 0.5 s, showing how much was lost.
-			greenmask.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, (float)m_showLife/curmaxlife*lifebarw);
+			greenmask.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, m_showLife/curmaxlife*lifebarw);
 
 			float curp = curlife/curmaxlife;
 			if(curp<0)
