@@ -253,7 +253,7 @@ namespace AlbeVex
                 {
                     targetcolor.a = 0.2f;
                 }
-                DG.Tweening.ShortcutExtensions46.DOColor(roomlist[roundpointList[i]], targetcolor, 1.5f);
+                roomlist[roundpointList[i]].DOColor(targetcolor, 1.5f);
             }
         }
     }
