@@ -15,7 +15,7 @@ namespace AlbeVex
     public class UITutorial : MonoBehaviour
     {
         
-        public UnityEngine.UI.Image hand;
+        public Image hand;
         public RectTransform moveJoy;
         public UIVirualJoy virjoy;
         public RectTransform enterbtn;
@@ -23,7 +23,7 @@ namespace AlbeVex
         public RectTransform skill2Btn;
         public RectTransform swapbtn;
         RectTransform m_targetTrans;
-        DG.Tweening.Sequence m_sq;
+        Sequence m_sq;
         RectTransform round;
         bool ishide = false;
         /// <summary>
@@ -240,15 +240,15 @@ namespace AlbeVex
                 }
                 gameObject.GetComponent<UIMaskFullScreen>().color = cl;
                 gameObject.GetComponent<UIMaskFullScreen>()
-                .arrow.GetComponent<UnityEngine.UI.Image>().color = cl;
+                .arrow.GetComponent<Image>().color = cl;
                 yield return null;
             }
-            gameObject.gameObject.SetActive(false);
+            gameObject.SetActive(false);
             // The start colour is put back after deactivating, so the next time the overlay shows
             // it appears fully opaque.
             gameObject.GetComponent<UIMaskFullScreen>().color = basecolor;
             gameObject.GetComponent<UIMaskFullScreen>()
-                .arrow.GetComponent<UnityEngine.UI.Image>().color = basecolor;
+                .arrow.GetComponent<Image>().color = basecolor;
             // Cleared only after the fade ends; HideLight and HideLightInmidiertily are ignored
             // until then.
             ishide = false;
