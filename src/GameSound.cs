@@ -26,8 +26,8 @@ public class GameSound : MonoBehaviour
         {
             return _inst;
         }
-        GameObject gs = UnityEngine.Resources.Load("prefeb/config/GameSound") as GameObject;
-        _inst = UnityEngine.GameObject.Instantiate(gs).GetComponent<GameSound>();
+        GameObject gs = Resources.Load("prefeb/config/GameSound") as GameObject;
+        _inst = Instantiate(gs).GetComponent<GameSound>();
         // Kept across scene loads, so music and the listener stay in place when the scene changes.
         DontDestroyOnLoad(_inst.gameObject);
         return _inst;
@@ -55,7 +55,7 @@ public class GameSound : MonoBehaviour
 
     public void PlayMusic(string music)
     {
-        AudioClip ac = UnityEngine.Resources.Load(music) as UnityEngine.AudioClip;
+        AudioClip ac = Resources.Load(music) as AudioClip;
         PlayMusic(ac);
     }
 
@@ -76,7 +76,7 @@ public class GameSound : MonoBehaviour
         // Stopping first cuts off the previous sound on this source. The AudioClip overload lets
         // sounds overlap.
         m_gameUISound.Stop();
-        AudioClip ac = UnityEngine.Resources.Load(sound) as UnityEngine.AudioClip;
+        AudioClip ac = Resources.Load(sound) as AudioClip;
         m_gameUISound.PlayOneShot(ac);
     }
 
