@@ -13,7 +13,7 @@ public class UIMaskFullScreen : MaskableGraphic, ICanvasRaycastFilter
     {
         All_dark, Round_dark
     }
-    public ColorType colortype = UIMaskFullScreen.ColorType.Round_dark;
+    public ColorType colortype = ColorType.Round_dark;
 
     public RectTransform arrow;
     public Vector2 center = Vector2.zero;
