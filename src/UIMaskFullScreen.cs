@@ -46,9 +46,9 @@ public class UIMaskFullScreen : MaskableGraphic, ICanvasRaycastFilter
     {
         // Outer edges relative to the pivot as (left, bottom, right, top), e.g. width 1000 with
         // pivot.x 0.5 gives left -500 and right 500.
-        Vector4 pivot1 = new Vector4(-rectTransform.pivot.x * rectTransform.rect.width, -rectTransform.pivot.y * rectTransform.rect.height, (1 - rectTransform.pivot.x) * rectTransform.rect.width, (1 - rectTransform.pivot.y) * rectTransform.rect.height);
+        Vector4 outer = new Vector4(-rectTransform.pivot.x * rectTransform.rect.width, -rectTransform.pivot.y * rectTransform.rect.height, (1 - rectTransform.pivot.x) * rectTransform.rect.width, (1 - rectTransform.pivot.y) * rectTransform.rect.height);
         // Hole edges in the same order. center (0,0) with size (100,100) gives (-50, -50, 50, 50).
-        Vector4 pivot2 = new Vector4(center.x - (size.x / 2), center.y - (size.y / 2), center.x + size.x * 0.5f, center.y + size.y * 0.5f);
+        Vector4 hole = new Vector4(center.x - (size.x / 2), center.y - (size.y / 2), center.x + size.x * 0.5f, center.y + size.y * 0.5f);
         vbo.Clear();
         UIVertex vertex = UIVertex.simpleVert;
         Color color = this.color;
@@ -59,16 +59,16 @@ public class UIMaskFullScreen : MaskableGraphic, ICanvasRaycastFilter
             color.a = 0f;
         }
         // Left strip, from the outer left edge to the hole's left edge, full height.
-        vertex.position = new Vector2(pivot1.x, pivot1.y);
+        vertex.position = new Vector2(outer.x, outer.y);
         vertex.color = color;
         vbo.AddVert(vertex);
-        vertex.position = new Vector2(pivot1.x, pivot1.w);
+        vertex.position = new Vector2(outer.x, outer.w);
         vertex.color = color;
         vbo.AddVert(vertex);
-        vertex.position = new Vector2(pivot2.x, pivot1.w);
+        vertex.position = new Vector2(hole.x, outer.w);
         vertex.color = this.color;
         vbo.AddVert(vertex);
-        vertex.position = new Vector2(pivot2.x, pivot1.y);
+        vertex.position = new Vector2(hole.x, outer.y);
         vertex.color = this.color;
         vbo.AddVert(vertex);
 
@@ -76,16 +76,16 @@ public class UIMaskFullScreen : MaskableGraphic, ICanvasRaycastFilter
         vbo.AddTriangle(2, 3, 0);
 
         // Top strip above the hole, between its left and right edges.
-        vertex.position = new Vector2(pivot2.x, pivot2.w);
+        vertex.position = new Vector2(hole.x, hole.w);
         vertex.color = this.color;
         vbo.AddVert(vertex);
-        vertex.position = new Vector2(pivot2.x, pivot1.w);
+        vertex.position = new Vector2(hole.x, outer.w);
         vertex.color = this.color;
         vbo.AddVert(vertex);
-        vertex.position = new Vector2(pivot2.z, pivot1.w);
+        vertex.position = new Vector2(hole.z, outer.w);
         vertex.color = this.color;
         vbo.AddVert(vertex);
-        vertex.position = new Vector2(pivot2.z, pivot2.w);
+        vertex.position = new Vector2(hole.z, hole.w);
         vertex.color = this.color;
         vbo.AddVert(vertex);
 
@@ -93,32 +93,32 @@ public class UIMaskFullScreen : MaskableGraphic, ICanvasRaycastFilter
         vbo.AddTriangle(6, 7, 4);
 
         // Right strip, from the hole's right edge to the outer right edge, full height.
-        vertex.position = new Vector2(pivot2.z, pivot1.y);
+        vertex.position = new Vector2(hole.z, outer.y);
         vertex.color = this.color;
         vbo.AddVert(vertex);
-        vertex.position = new Vector2(pivot2.z, pivot1.w);
+        vertex.position = new Vector2(hole.z, outer.w);
         vertex.color = this.color;
         vbo.AddVert(vertex);
-        vertex.position = new Vector2(pivot1.z, pivot1.w);
+        vertex.position = new Vector2(outer.z, outer.w);
         vertex.color = color;
         vbo.AddVert(vertex);
-        vertex.position = new Vector2(pivot1.z, pivot1.y);
+        vertex.position = new Vector2(outer.z, outer.y);
         vertex.color = color;
         vbo.AddVert(vertex);
         vbo.AddTriangle(8, 9, 10);
         vbo.AddTriangle(10, 11, 8);
 
         // Bottom strip below the hole. The four strips leave only the hole uncovered.
-        vertex.position = new Vector2(pivot2.x, pivot1.y);
+        vertex.position = new Vector2(hole.x, outer.y);
         vertex.color = this.color;
         vbo.AddVert(vertex);
-        vertex.position = new Vector2(pivot2.x, pivot2.y);
+        vertex.position = new Vector2(hole.x, hole.y);
         vertex.color = this.color;
         vbo.AddVert(vertex);
-        vertex.position = new Vector2(pivot2.z, pivot2.y);
+        vertex.position = new Vector2(hole.z, hole.y);
         vertex.color = this.color;
         vbo.AddVert(vertex);
-        vertex.position = new Vector2(pivot2.z, pivot1.y);
+        vertex.position = new Vector2(hole.z, outer.y);
         vertex.color = this.color;
         vbo.AddVert(vertex);
 
