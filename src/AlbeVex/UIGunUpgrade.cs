@@ -153,8 +153,8 @@ namespace AlbeVex{
 			ctype = CurrencyType.Gold;
 
 			Weapon wp = GetWeaponByIndex(m_index);
-			var prebobject = Resources.Load(GameManager.GetGameManager().GetGunPrefebString(wp.gunID)) as GameObject;
-			m_currecPrice = prebobject.GetComponent<GunAttribute>().GetGunUpgradePrice(wp.baseLevel,wp.starLevel,wp.gunLevel);
+			var gunprefeb = Resources.Load(GameManager.GetGameManager().GetGunPrefebString(wp.gunID)) as GameObject;
+			m_currecPrice = gunprefeb.GetComponent<GunAttribute>().GetGunUpgradePrice(wp.baseLevel,wp.starLevel,wp.gunLevel);
 			price.text = ""+m_currecPrice;
 
 			currectguninfor.SetHightLightColor(standard);
@@ -214,10 +214,10 @@ namespace AlbeVex{
 			// The weapon is modified in place inside the cached list, then both lists are saved.
 			GetWeaponByIndex(m_index).gunLevel = GetWeaponByIndex(m_index).gunLevel +1 ;
 
-			int temp = m_index;
+			int index = m_index;
 			// Forces ChooseWeapon to rebuild the price and highlight for the same row.
 			m_index = -1;
-			ChooseWeapon(temp);
+			ChooseWeapon(index);
 
 			bool isequep = false;
 			if(m_index < m_equepList.Count){
@@ -247,9 +247,9 @@ namespace AlbeVex{
 			// instead.
 			if(m_equepList.Count <GameManager.GetGameManager().GetPlayerEquepMaxNumber()){
 				if(m_index >= m_equepList.Count){
-					Weapon tmp = m_weaponlist[m_index -  m_equepList.Count];
+					Weapon wp = m_weaponlist[m_index -  m_equepList.Count];
 					m_weaponlist.RemoveAt(m_index -  m_equepList.Count);
-					m_equepList.Add(tmp);
+					m_equepList.Add(wp);
 
 					GameManager.GetGameManager().SetPlayerWeaponList(m_weaponlist);
 					GameManager.GetGameManager().SetPlayerEquepWeaponList(m_equepList);
@@ -260,7 +260,7 @@ namespace AlbeVex{
 					AutoGameControl.GetIns().uigame.SwapBtnShowCheck();
 					AutoGameControl.GetIns().currectHero.ResetWeapon();
 
-					TrackingManager.GetIns().EquepGun(tmp.gunID,tmp.baseLevel,tmp.starLevel,tmp.gunLevel.ToString());
+					TrackingManager.GetIns().EquepGun(wp.gunID,wp.baseLevel,wp.starLevel,wp.gunLevel.ToString());
 				}
 			}else{
 				uiequep.gameObject.SetActive(true);
@@ -274,23 +274,23 @@ namespace AlbeVex{
 					equepminilist[i].gameObject.SetActive(false);
 				}else{
 					equepminilist[i].gameObject.SetActive(true);
-					var prebobject = Resources.Load(GameManager.GetGameManager().GetGunPrefebString(m_equepList[i].gunID)) as GameObject;
+					var gunprefeb = Resources.Load(GameManager.GetGameManager().GetGunPrefebString(m_equepList[i].gunID)) as GameObject;
 					// The star level indexes equeppics directly, so the array needs an entry for
 					// every possible star level.
 					equepminilist[i].GetComponent<Image>().sprite = equeppics[m_equepList[i].starLevel];
-					equepminilist[i].transform.GetChild(0).GetComponent<Image>().sprite = prebobject.GetComponent<GunAttribute>().icon;
+					equepminilist[i].transform.GetChild(0).GetComponent<Image>().sprite = gunprefeb.GetComponent<GunAttribute>().icon;
 				}
 			}
 		}
 
 		public void ChangeEquep(int equepindex){
 			if(m_index >= m_equepList.Count){
-				Weapon tmp = m_weaponlist[m_index -  m_equepList.Count];
+				Weapon wp = m_weaponlist[m_index -  m_equepList.Count];
 
 				// Swaps in place: the unequipped weapon takes the chosen slot, and the replaced
 				// weapon takes its row in the unequipped list.
 				m_weaponlist[ m_index -  m_equepList.Count] = m_equepList[equepindex];
-				m_equepList[equepindex] = tmp;
+				m_equepList[equepindex] = wp;
 
 				GameManager.GetGameManager().SetPlayerWeaponList(m_weaponlist);
 				GameManager.GetGameManager().SetPlayerEquepWeaponList(m_equepList);
@@ -306,7 +306,7 @@ namespace AlbeVex{
 				AutoGameControl.GetIns().uigame.SwapBtnShowCheck();
 				AutoGameControl.GetIns().currectHero.ResetWeapon();
 
-				TrackingManager.GetIns().EquepGun(tmp.gunID,tmp.baseLevel,tmp.starLevel,tmp.gunLevel.ToString());
+				TrackingManager.GetIns().EquepGun(wp.gunID,wp.baseLevel,wp.starLevel,wp.gunLevel.ToString());
 			}
 		}
 
@@ -318,10 +318,10 @@ namespace AlbeVex{
 			uicell.gameObject.SetActive(true);
 
 			Weapon wp = GetWeaponByIndex(m_index);
-			var prebobject = Resources.Load(GameManager.GetGameManager().GetGunPrefebString(wp.gunID)) as GameObject;
+			var gunprefeb = Resources.Load(GameManager.GetGameManager().GetGunPrefebString(wp.gunID)) as GameObject;
 			// The sell price is saved here so that the confirm step pays out the amount that was
 			// shown.
-			m_cellPrice = prebobject.GetComponent<GunAttribute>().GetGunCellPrice(wp.baseLevel,wp.starLevel,wp.gunLevel);
+			m_cellPrice = gunprefeb.GetComponent<GunAttribute>().GetGunCellPrice(wp.baseLevel,wp.starLevel,wp.gunLevel);
 			sellPrice.text = ""+m_cellPrice;
 		}
 
@@ -336,22 +336,22 @@ namespace AlbeVex{
 
 				TrackingManager.GetIns().GetGold(m_cellPrice,"cell_gun");
 
-				int temp = m_index;
-				if(temp < m_equepList .Count){
-					m_equepList.RemoveAt(temp);
+				int index = m_index;
+				if(index < m_equepList .Count){
+					m_equepList.RemoveAt(index);
 				}else{
-					m_weaponlist.RemoveAt(temp- m_equepList .Count);
+					m_weaponlist.RemoveAt(index- m_equepList .Count);
 				}
 
 				GameManager.GetGameManager().SetPlayerWeaponList(m_weaponlist);
 				GameManager.GetGameManager().SetPlayerEquepWeaponList(m_equepList);
 
 				// If the last row was sold, the selection moves up to the new last row.
-				if(temp >=  m_weaponlist.Count + m_equepList .Count){
-					temp =  m_weaponlist.Count + m_equepList .Count -1;
+				if(index >=  m_weaponlist.Count + m_equepList .Count){
+					index =  m_weaponlist.Count + m_equepList .Count -1;
 				}
-				ReloadWeaponList(temp);
-				ScrollToWeapon(temp);
+				ReloadWeaponList(index);
+				ScrollToWeapon(index);
 
 				ResetMiniEquep();
 
