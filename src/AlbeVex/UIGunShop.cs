@@ -99,9 +99,9 @@ namespace AlbeVex{
 			// The new weapon goes straight into the unequipped list and is saved before the result
 			// screen is shown.
 			Weapon w = new Weapon(gun.GetComponent<GunAttribute>().GunID,GameManager.GetGameManager().GetPlayerLevel(),starindex,0,skillindex,skillindex2);
-			List<Weapon> tmp = GameManager.GetGameManager().GetPlayerWeaponList();
-			tmp.Add(w);
-			GameManager.GetGameManager().SetPlayerWeaponList(tmp);
+			List<Weapon> weaponlist = GameManager.GetGameManager().GetPlayerWeaponList();
+			weaponlist.Add(w);
+			GameManager.GetGameManager().SetPlayerWeaponList(weaponlist);
 
 			go.GetComponent<UIBuyWeapon>().SetGunInfor(w,minstar);
 			AutoGameControl.GetIns().uigame.RefreshGold();
