@@ -72,20 +72,20 @@ namespace AlbeVex
 			// Requires a current hero; this is read on every call.
 			Vector3 heroPosition = AutoGameControl.GetIns().currectHero.transform.position;
 			float dis = 10000f;
-			GameObject tempobj = null;
+			GameObject nearobj = null;
 			if(enterObject.Count > 0)
 			{
 				for (int i = 0; i < enterObject.Count; i++)
 				{
-					float tempdis = (enterObject[i].transform.position - heroPosition).magnitude;
-					if(tempdis < dis)
+					float objdis = (enterObject[i].transform.position - heroPosition).magnitude;
+					if(objdis < dis)
 					{
-						dis = tempdis;
-						tempobj = enterObject[i];
+						dis = objdis;
+						nearobj = enterObject[i];
 					}
 				}
 			}
-			return tempobj;
+			return nearobj;
 		}
 
 		/// <summary>
