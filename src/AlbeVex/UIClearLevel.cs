@@ -33,8 +33,8 @@ namespace AlbeVex
             int section = GameManager.GetGameManager().GetChooseSection();
             int level = GameManager.GetGameManager().GetChooseLevel();
             string configpath = GameManager.GetGameManager().GetSectionConfigName(section);
-            GameObject obj = Resources.Load(configpath) as GameObject;
-            SectionConfig conf = obj.GetComponent<SectionConfig>();
+            GameObject configobj = Resources.Load(configpath) as GameObject;
+            SectionConfig conf = configobj.GetComponent<SectionConfig>();
             // The level index is zero-based, so after the increment it is valid only while below
             // levelList.Length.
             level++;
@@ -51,10 +51,10 @@ namespace AlbeVex
                 // levelname stays null and no scene change happens.
                 section++;
                 configpath = GameManager.GetGameManager().GetSectionConfigName(section);
-                obj = Resources.Load(configpath) as GameObject;
-                if (obj!=null)
+                configobj = Resources.Load(configpath) as GameObject;
+                if (configobj!=null)
                 {
-                    conf = obj.GetComponent<SectionConfig>();
+                    conf = configobj.GetComponent<SectionConfig>();
                     level = 0;
                     // This assumes the new section has at least one level.
                     levelname = conf.levelList[level];
