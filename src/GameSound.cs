@@ -97,8 +97,8 @@ public class GameSound : MonoBehaviour
 
     public void SetMusicState()
     {
-        int co = AlbeVex.GameManager.GetGameManager().GetSettingFlag(AlbeVex.SettingType.Music);
-        if (co == 0)
+        int musicflag = AlbeVex.GameManager.GetGameManager().GetSettingFlag(AlbeVex.SettingType.Music);
+        if (musicflag == 0)
         {
             m_gameBgm.volume = 1;
         }
@@ -110,8 +110,8 @@ public class GameSound : MonoBehaviour
 
     public void SetSoundState()
     {
-        int co = AlbeVex.GameManager.GetGameManager().GetSettingFlag(AlbeVex.SettingType.Sound);
-        if (co == 0)
+        int soundflag = AlbeVex.GameManager.GetGameManager().GetSettingFlag(AlbeVex.SettingType.Sound);
+        if (soundflag == 0)
         {
             m_gameUISound.volume = 1;
             transform.localPosition = m_localpos;
