@@ -41,8 +41,8 @@ namespace AlbeVex
 		void Awake()
 		{
 			#region Game Levels
-			int secredclear = GameManager.GetGameManager().GetClearSection();
-			int levelclear = GameManager.GetGameManager().GetClearLevel(secredclear);
+			int sectionclear = GameManager.GetGameManager().GetClearSection();
+			int levelclear = GameManager.GetGameManager().GetClearLevel(sectionclear);
 			int gamegroup = AutoMapConfig.GetIns().GameGroup;
 			int gamelevel = AutoMapConfig.GetIns().GameLevel;
 			#endregion
@@ -55,7 +55,7 @@ namespace AlbeVex
 			SetTargetText();
 
 			//更新游戏通关记录
-			if(secredclear == gamegroup && gamegroup < LevelConfig.GetIns().sectionlist.Length)//未通关的section推进处理
+			if(sectionclear == gamegroup && gamegroup < LevelConfig.GetIns().sectionlist.Length)//未通关的section推进处理
 			{
 				gamelevel++;
 				// Replaying an earlier level leaves the saved progress unchanged.
@@ -132,32 +132,32 @@ namespace AlbeVex
 		/// </summary>
 		public int GetStarNumber()
 		{
-			int tempflag = 1;
+			int starflag = 1;
 			SectionConfig section = LevelConfig.GetIns().sectionlist[AutoMapConfig.GetIns().GameGroup];
 			if(HasTargetValue(section.target2[AutoMapConfig.GetIns().GameLevel],section.target2Value[AutoMapConfig.GetIns().GameLevel]))
 			{
-				tempflag += 2;
+				starflag += 2;
 			}
 			if(HasTargetValue(section.target3[AutoMapConfig.GetIns().GameLevel],section.target3Value[AutoMapConfig.GetIns().GameLevel]))
 			{
-				tempflag += 4;
+				starflag += 4;
 			}
-			return tempflag;
+			return starflag;
 		}
 
 		public int GetStarCoundNumber()
 		{
-			int tempflag = 1;
+			int starcount = 1;
 			SectionConfig section = LevelConfig.GetIns().sectionlist[AutoMapConfig.GetIns().GameGroup];
 			if(HasTargetValue(section.target2[AutoMapConfig.GetIns().GameLevel],section.target2Value[AutoMapConfig.GetIns().GameLevel]))
 			{
-				tempflag += 1;
+				starcount += 1;
 			}
 			if(HasTargetValue(section.target3[AutoMapConfig.GetIns().GameLevel],section.target3Value[AutoMapConfig.GetIns().GameLevel]))
 			{
-				tempflag += 1;
+				starcount += 1;
 			}
-			return tempflag;
+			return starcount;
 		}
 
 		/// <summary>
