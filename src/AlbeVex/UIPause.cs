@@ -50,11 +50,11 @@ namespace AlbeVex
             Camera cam = AutoGameControl.GetIns().heroCamera.mycamera;
             // Panel corners are turned to viewport space and then scaled by the game's canvas
             // size; the results are not used here.
-            Vector3 tmpvec3 = cam.ScreenToViewportPoint(leftdown.position);
-            Vector3 rtPos = cam.ScreenToViewportPoint(righttop.position) - tmpvec3;
+            Vector3 ldPos = cam.ScreenToViewportPoint(leftdown.position);
+            Vector3 rtPos = cam.ScreenToViewportPoint(righttop.position) - ldPos;
 
-            tmpvec3.x *= GameManager.GetGameManager().cswidth;
-            tmpvec3.y *= GameManager.GetGameManager().csheight;
+            ldPos.x *= GameManager.GetGameManager().cswidth;
+            ldPos.y *= GameManager.GetGameManager().csheight;
             rtPos.x *= GameManager.GetGameManager().cswidth;
             rtPos.y *= GameManager.GetGameManager().csheight;
 
