@@ -115,7 +115,7 @@ namespace AlbeVex
             // Not kept in currectCor, so stopping the board slide leaves the picture animation
             // running.
             StartCoroutine("MoveSectionPic", sectionpic);
-            uilvsc.HideBoardUI(14);
+            uilvsc.HideBoardUI((int)UILevelScene.BoardUIType.BOTTOM | (int)UILevelScene.BoardUIType.LEFT | (int)UILevelScene.BoardUIType.RIGHT);
         }
 
         public override void HideUI()
