@@ -47,7 +47,6 @@ namespace AlbeVex
         {
             System.Collections.Generic.List<Weapon> curlist = GameManager.GetGameManager().GetPlayerEquepWeaponList();
             int curIndex = GameManager.GetGameManager().GetPlayerWeaponIndex();
-            var hero = AutoGameControl.GetIns().currectHero;
             
             string gunid = curlist[curIndex].gunID;
             GameObject gunprefeb = Resources.Load(GameManager.GetGameManager().GetGunPrefebString(gunid)) as GameObject;
