@@ -162,7 +162,6 @@ namespace AlbeVex
 
         void ShowVideoGun()
         {
-            GameObject gun = RewardConfig.GetIns().gunList[gunindex];
             gunui.ShowBuy(gunindex, CurrencyType.Video);
             // Once the gun is shown, a new video gun is picked through the flip animation.
             ResetModule();
