@@ -109,7 +109,7 @@ namespace AlbeVex
                 System.DateTime dt = GameManager.GetGameManager().GetTimeByType(TimeType.WatchVIDEO);
                 long scd = System.DateTime.Now.Ticks - dt.Ticks;
                 // DateTime ticks are 100ns, so dividing by 10,000,000 gives whole seconds.
-                scd = scd / 10000000;
+                scd = scd / System.TimeSpan.TicksPerSecond;
                 if (scd >= freetime)
                 {
                     timetext.text = "00:00";
