@@ -148,7 +148,7 @@ namespace AlbeVex
                 // Cross bits: 1 draws a connector at the top, 4 at the bottom, 2 on the left, 8 on
                 // the right.
                 int cross = actionlist[i].cross;
-                if ((cross & 1) != 0)
+                if ((cross & (int)AutoCross.Up) != 0)
                 {
                     Image ia = Instantiate(roadpic);
                     ia.gameObject.SetActive(true);
@@ -159,7 +159,7 @@ namespace AlbeVex
                     ia.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, roomSize.y * roadpicheigth);
                     ia.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, roomSize.y - roomSize.y * roadpicheigth / 2 - roomSize.y / 2);
                 }
-                if ((cross & 4) != 0)
+                if ((cross & (int)AutoCross.Down) != 0)
                 {
                     Image ia = Instantiate(roadpic);
                     ia.gameObject.SetActive(true);
@@ -170,7 +170,7 @@ namespace AlbeVex
                     ia.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, roomSize.y * roadpicheigth);
                     ia.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, roomSize.y * roadpicheigth / 2 - roomSize.y / 2);
                 }
-                if ((cross & 2) != 0)
+                if ((cross & (int)AutoCross.Left) != 0)
                 {
                     Image ia = Instantiate(roadpic);
                     ia.gameObject.SetActive(true);
@@ -181,7 +181,7 @@ namespace AlbeVex
                     ia.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, roomSize.y * roadpicwidth);
                     ia.GetComponent<RectTransform>().anchoredPosition = new Vector2(roomSize.x * roadpicheigth / 2 - roomSize.x / 2, 0);
                 }
-                if ((cross & 8) != 0)
+                if ((cross & (int)AutoCross.Right) != 0)
                 {
                     Image ia = Instantiate(roadpic);
                     ia.gameObject.SetActive(true);
