@@ -49,13 +49,12 @@ namespace AlbeVex
             // Offset from the look point on a sphere of radius camerades, with degree as pitch and
             // yDegree as turn around the y axis. With 15, 45 and 0 it gives (0, 10.61, -10.61), so
             // the camera sits above and behind along -z.
-            float ySpeed = camerades * Mathf.Sin(degree * Mathf.Deg2Rad);
-            float xzSpeed = camerades * Mathf.Cos(degree * Mathf.Deg2Rad);
-            float xSpeed = xzSpeed * Mathf.Sin(yDegree * Mathf.Deg2Rad);
-            float zSpeed = -xzSpeed * Mathf.Cos(yDegree * Mathf.Deg2Rad);
+            float yOffset = camerades * Mathf.Sin(degree * Mathf.Deg2Rad);
+            float xzOffset = camerades * Mathf.Cos(degree * Mathf.Deg2Rad);
+            float xOffset = xzOffset * Mathf.Sin(yDegree * Mathf.Deg2Rad);
+            float zOffset = -xzOffset * Mathf.Cos(yDegree * Mathf.Deg2Rad);
 
-            Vector3 pos = new Vector3(xSpeed, ySpeed, zSpeed);
-            return pos;
+            return new Vector3(xOffset, yOffset, zOffset);
         }
 
         /// <summary>
@@ -84,8 +83,7 @@ namespace AlbeVex
 
         public float GetCameraMoveSpeed()
         {
-            float speed = moveSpeed;
-            return speed;
+            return moveSpeed;
         }
 
 
