@@ -90,10 +90,10 @@ namespace AlbeVex
             int step = bossStep;
             // A fraction of maximum life. If no threshold is exceeded, step keeps the current
             // phase.
-            float lefence = GetComponent<Monster>().m_currectLife / GetComponent<Monster>().GetActorAttribute(BuffType.Life);
+            float lifePercent = GetComponent<Monster>().m_currectLife / GetComponent<Monster>().GetActorAttribute(BuffType.Life);
             for (int index = 0; index < stepPercent.Length; index++)
             {
-                if (lefence > stepPercent[index])
+                if (lifePercent > stepPercent[index])
                 {
                     step = index;
                     break;
@@ -151,8 +151,8 @@ namespace AlbeVex
                 bu.GetComponent<AttackBase>().cridmg = this.gameObject.GetComponent<ActorBase>().GetActorAttribute(BuffType.CriDmg);
 
                 Vector3 vp = new Vector3();
-                vp.x = UnityEngine.Random.Range(-1f, 1f);
-                vp.z = UnityEngine.Random.Range(-1f, 1f);
+                vp.x = Random.Range(-1f, 1f);
+                vp.z = Random.Range(-1f, 1f);
                 vp.y = 0;
                 // A random horizontal unit direction. In the rare all-zero draw, Normalize leaves
                 // it as zero.

@@ -74,7 +74,7 @@ namespace AlbeVex
                         {
                             // Range(0, 2) with int arguments returns 0 or 1, so each skill has an
                             // even chance in phase 0.
-                            if (UnityEngine.Random.Range(0, 2) == 0)
+                            if (Random.Range(0, 2) == 0)
                                 animator.Play("attack1");
                             else
                                 animator.Play("attack4");
@@ -119,10 +119,10 @@ namespace AlbeVex
         private void Update()
         {
             int step = bossStep;
-            float lefence = GetComponent<Monster>().m_currectLife / GetComponent<Monster>().GetActorAttribute(BuffType.Life);
+            float lifePercent = GetComponent<Monster>().m_currectLife / GetComponent<Monster>().GetActorAttribute(BuffType.Life);
             for (int index = 0; index < stepPercent.Length; index++)
             {
-                if (lefence > stepPercent[index])
+                if (lifePercent > stepPercent[index])
                 {
                     step = index;
                     break;
