@@ -58,9 +58,9 @@ namespace AlbeVex
         }
         public float GetTargetDestance()
         {
-            Vector3 lenth = this.actor.transform.position - roundpos;
-            lenth.y = 0;
-            return lenth.magnitude;
+            Vector3 offset = this.actor.transform.position - roundpos;
+            offset.y = 0;
+            return offset.magnitude;
         }
 
         Vector3 GetRoundPos()
@@ -76,8 +76,8 @@ namespace AlbeVex
 
         Vector3 GetMoveCubePos()
         {
-            Vector3 tt = actor.transform.position;
-            Vector3 t = tt;
+            Vector3 actorPos = actor.transform.position;
+            Vector3 movePos = actorPos;
             NavMeshHit hit;
             // Up to 10 tries. If none succeeds, the actor's current spot is returned and it stays
             // put.
@@ -98,27 +98,27 @@ namespace AlbeVex
                         yLenth = lenth;
                 }
 
-                if (NavMesh.SamplePosition(tt + new Vector3(xLenth, 0, yLenth), out hit, 1,NavMesh.AllAreas))
+                if (NavMesh.SamplePosition(actorPos + new Vector3(xLenth, 0, yLenth), out hit, 1,NavMesh.AllAreas))
                 {
-                    NavMeshPath top = new NavMeshPath();
-                    NavMesh.CalculatePath(hit.position, tt, NavMesh.AllAreas, top);
+                    NavMeshPath path = new NavMeshPath();
+                    NavMesh.CalculatePath(hit.position, actorPos, NavMesh.AllAreas, path);
                     // Two corners or fewer means a straight NavMesh path, so MoveTowards won't cut
                     // through obstacles.
-                    if (top.corners.Length <= 2)
+                    if (path.corners.Length <= 2)
                     {
-                        t = hit.position;
+                        movePos = hit.position;
                         break;
                     }
                 }
             }
 
-            return t;
+            return movePos;
         }
         Vector3 GetTargetRoundPos()
         {
             Vector3 targetPos = aibase.target.transform.position;
             Vector3 subpos = actor.transform.position - targetPos;
-            Vector3 t = actor.transform.position;
+            Vector3 movePos = actor.transform.position;
             NavMeshHit hit;
             for (int i = 0; i < 10; i++)
             {
@@ -131,15 +131,15 @@ namespace AlbeVex
                 subpos = subpos * aibase.attackStopDistance *Random.Range(0.6f,0.99f);
                 if (NavMesh.SamplePosition(targetPos + subpos, out hit, 1,NavMesh.AllAreas))
                 {
-                    NavMeshPath top = new NavMeshPath();
-                    NavMesh.CalculatePath(hit.position, targetPos, NavMesh.AllAreas, top);
-                    t = hit.position;
+                    NavMeshPath path = new NavMeshPath();
+                    NavMesh.CalculatePath(hit.position, targetPos, NavMesh.AllAreas, path);
+                    movePos = hit.position;
                     break;
                 }
 
             }
 
-            return t;
+            return movePos;
         }
 
     }
