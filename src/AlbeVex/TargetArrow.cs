@@ -10,7 +10,7 @@ namespace AlbeVex
 	public class TargetArrow : MonoBehaviour
 	{
 		public float recheckTime;
-		private Transform obj;
+		private Transform sourcetrans;
 		private Transform targettrans;
 		private GameObject downarr;
 		private float stopdes;
@@ -21,7 +21,7 @@ namespace AlbeVex
 
 		// Use this for initialization
 		public void SetArrow (Transform sourse,Transform target,float removedes = 2) {
-			this.obj = sourse;
+			this.sourcetrans = sourse;
 			this.targettrans = target;
 			this.stopdes = removedes;
 			downarr = Instantiate (AutoMapConfig.GetIns().downArrow);
@@ -35,12 +35,12 @@ namespace AlbeVex
 
 		public void UpdatePath()
 		{
-			if (targettrans == null || obj == null) {
+			if (targettrans == null || sourcetrans == null) {
 				m_path = null;
 				return;
 			}
 			m_path = new NavMeshPath ();
-			NavMesh.CalculatePath (obj.position,targettrans.position, -1, m_path);
+			NavMesh.CalculatePath (sourcetrans.position,targettrans.position, -1, m_path);
 			// Corner 0 is the start point, so steering begins at corner 1. With one corner or
 			// none, a straight two-point line to the target is used.
 			if (m_path.corners.Length > 1) {
@@ -49,14 +49,14 @@ namespace AlbeVex
 			} else {
 				this.index = 1;
 				m_vectors = new Vector3[2];
-				m_vectors [0] = obj.transform.position;
+				m_vectors [0] = sourcetrans.transform.position;
 				m_vectors [1] = targettrans.position;
 			}
 		}
 
 		public void UpdatePosition(float rotatespeed)
 		{
-			if (targettrans == null || obj == null) {
+			if (targettrans == null || sourcetrans == null) {
 				Destroy (this.gameObject);
 				return;
 			}
@@ -64,22 +64,22 @@ namespace AlbeVex
 				return;
 			}
 
-			this.transform.position = obj.position;
+			this.transform.position = sourcetrans.position;
 			downarr.transform.position = targettrans.position;
 
 			if (index < m_vectors.Length) {
-				Vector3 v = m_vectors [index];
-				Vector3 v2 = v - this.transform.position;
+				Vector3 corner = m_vectors [index];
+				Vector3 toCorner = corner - this.transform.position;
 				// Moves on to the next corner once within stopdes of it. Passing the last corner
 				// counts as arrival.
-				if (v2.magnitude < stopdes) {
+				if (toCorner.magnitude < stopdes) {
 					index++;
 				}
 
 				if (index < m_vectors.Length) {
-					v2 = m_vectors [index] - this.transform.position;
-					Quaternion v3 = Quaternion.LookRotation (v2);
-					this.transform.rotation = Quaternion.RotateTowards (this.transform.rotation, v3, rotatespeed * Time.deltaTime);
+					toCorner = m_vectors [index] - this.transform.position;
+					Quaternion lookRotation = Quaternion.LookRotation (toCorner);
+					this.transform.rotation = Quaternion.RotateTowards (this.transform.rotation, lookRotation, rotatespeed * Time.deltaTime);
 				} else {
 					Destroy (this.gameObject);
 				}
