@@ -101,10 +101,10 @@ namespace AlbeVex
                 {
                     // Collected within 0.5 units of the target; the effect is parented to the
                     // target so it follows for 3 seconds.
-                    GameObject obj2 = Object.Instantiate<GameObject>(this.effect);
-                    obj2.transform.SetParent(this.m_target.transform);
-                    obj2.transform.position = this.m_target.transform.position + new Vector3(0f, 1f, 0f);
-                    Object.Destroy(obj2, 3f);
+                    GameObject eff = Object.Instantiate<GameObject>(this.effect);
+                    eff.transform.SetParent(this.m_target.transform);
+                    eff.transform.position = this.m_target.transform.position + new Vector3(0f, 1f, 0f);
+                    Object.Destroy(eff, 3f);
                     this.m_target.SendMessage("CollectEnergy", this.energyNum, SendMessageOptions.DontRequireReceiver);
                     Object.Destroy(base.gameObject);
                 }

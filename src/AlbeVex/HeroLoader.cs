@@ -29,11 +29,11 @@ namespace AlbeVex
             AutoGameControl.GetIns().heroCamera.SetMainTarget(this.hero, 1f);
             AutoGameControl.GetIns().heroCamera.SetCameraToActor();
             // The aiming and input object is created once here; ReloadHero only retargets it.
-            GameObject obj3 = UnityEngine.Object.Instantiate<GameObject>(this.aimingobj);
-            obj3.transform.position = this.hero.transform.position;
-            obj3.GetComponent<AssistantAiming>().target = this.hero;
-            obj3.GetComponent<InputControl>().heroCamera = AutoGameControl.GetIns().heroCamera.gameObject;
-            AutoGameControl.GetIns().autoInput = obj3;
+            GameObject aiming = UnityEngine.Object.Instantiate<GameObject>(this.aimingobj);
+            aiming.transform.position = this.hero.transform.position;
+            aiming.GetComponent<AssistantAiming>().target = this.hero;
+            aiming.GetComponent<InputControl>().heroCamera = AutoGameControl.GetIns().heroCamera.gameObject;
+            AutoGameControl.GetIns().autoInput = aiming;
             AutoGameControl.GetIns().currectHero = this.hero.GetComponent<Hero>();
             AutoGameControl.GetIns().uigame.SetHero(this.hero);
         }

@@ -27,9 +27,9 @@ namespace AlbeVex
             {
                 return;
             }
-            float curcentlifevalue = m_currectLife / GetActorAttribute(BuffType.Life, false);
+            float oldlifep = m_currectLife / GetActorAttribute(BuffType.Life, false);
             m_currectLife -= damagenum.calDamageValue;
-            float curcentlifevalue2 = m_currectLife / GetActorAttribute(BuffType.Life, false);
+            float lifep = m_currectLife / GetActorAttribute(BuffType.Life, false);
 
             if (m_currectLife <= 0)
             {
