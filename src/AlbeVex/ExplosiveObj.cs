@@ -50,10 +50,9 @@ namespace AlbeVex
             rg.GetComponent<CirclePlane>().radio = this.range;
             yield return new WaitForSeconds(this.explodelay);
             Object.Destroy(rg);
-            Collider[] colliders;
             // The overlap mask depends on this object's own layer, and the layer check below
             // narrows the hits further.
-            colliders = Physics.OverlapSphere(base.transform.position, this.range, this.GetLayerMask());
+            Collider[] colliders = Physics.OverlapSphere(base.transform.position, this.range, this.GetLayerMask());
             foreach (Collider collider in colliders)
             {
                 if (collider.gameObject.layer == LayerMask.NameToLayer("Hero") || collider.gameObject.layer == LayerMask.NameToLayer("Monster")
@@ -105,8 +104,8 @@ namespace AlbeVex
             // The attack vector points from the explosion to the victim, which gives the knockback
             // direction.
             data.attackVector = beattacker.transform.position - base.transform.position;
-            GameObject obj = UnityEngine.Object.Instantiate<GameObject>(this.damageObj, base.gameObject.transform.position, new Quaternion());
-            obj.GetComponent<DamageBase>().SetAttackData(data);
+            GameObject damage = Object.Instantiate<GameObject>(this.damageObj, base.gameObject.transform.position, new Quaternion());
+            damage.GetComponent<DamageBase>().SetAttackData(data);
         }
 
         private void Update()
