@@ -243,7 +243,7 @@ namespace AlbeVex
 				if(mb.effect!=null)
 				{
 					
-					GameObject eff =  GameObject.Instantiate(mb.effect,Vector3.zero,Quaternion.identity)as GameObject;
+					GameObject eff =  GameObject.Instantiate(mb.effect,Vector3.zero,Quaternion.identity);
 					
 					
 					
@@ -326,7 +326,7 @@ namespace AlbeVex
 				Vector3 p = transform.position;
 				Quaternion q = transform.rotation;
 
-				GameObject deadObject =  Object.Instantiate(deadAnim,p,q)as GameObject;
+				GameObject deadObject =  Object.Instantiate(deadAnim,p,q);
 
 				if(deadObject.GetComponent<DeadAnim>()!=null)
 				{
