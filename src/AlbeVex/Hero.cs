@@ -256,13 +256,13 @@ namespace AlbeVex
             WeaponAnchor type = weaponbase.GetComponent<GunAttribute>().firstAnchor;
             AddWeapon(type, weapon,false);
             gunType = (int)weapon.GetComponent<GunAttribute>().gunHoldType;
-            // Small guns (gunSize 0) are held in pairs when allowed: a second copy with the same
+            // Small guns (One_Hand) are held in pairs when allowed: a second copy with the same
             // levels goes to the second anchor as the off hand.
             if (canDoubleGun)
             {
                 // Size and anchors are read from the prefab, so the instance values do not change
                 // them.
-                if ((int)weaponbase.GetComponent<GunAttribute>().gunSize == 0)
+                if (weaponbase.GetComponent<GunAttribute>().gunSize == GunSize.One_Hand)
                 {
                     type = weaponbase.GetComponent<GunAttribute>().secondAnchor;
                     GameObject weapon2 = Instantiate(weaponbase);
@@ -306,15 +306,14 @@ namespace AlbeVex
             }
             if (parentoftf != null)
             {
-                GameObject weaponObj = weapon;
                 // Every mounted gun is named "weapon" because all lookups under the anchors find
                 // it by that name.
-                weaponObj.name = "weapon";
-                weaponObj.transform.SetParent(parentoftf);
-                weaponObj.transform.localPosition = new Vector3();
-                weaponObj.transform.localEulerAngles = new Vector3();
-                weaponObj.transform.localScale = new Vector3(1, 1, 1);
-                weaponObj.GetComponent<GunAttribute>().HandIndex = handindex;
+                weapon.name = "weapon";
+                weapon.transform.SetParent(parentoftf);
+                weapon.transform.localPosition = new Vector3();
+                weapon.transform.localEulerAngles = new Vector3();
+                weapon.transform.localScale = new Vector3(1, 1, 1);
+                weapon.GetComponent<GunAttribute>().HandIndex = handindex;
             }
         }
         public void ChangeSkill(Weapon wp,int cooldown)
