@@ -61,14 +61,12 @@ namespace AlbeVex
                 if (agent.remainingDistance > aibase.attackStopDistance)
                 {
                     agent.isStopped = false;
-                    Vector3 g = agent.desiredVelocity;
                     actor.SetMoveAnim(agent.desiredVelocity.magnitude);
                 }
                 else if (agent.path.corners.Length > 2 && agent.remainingDistance > 0.5f )
                 {
                     agent.isStopped = false;
                     agent.stoppingDistance = 0.5f;
-                    Vector3 g = agent.desiredVelocity;
                     actor.SetMoveAnim(agent.desiredVelocity.magnitude);
                 }
                 else
