@@ -70,12 +70,11 @@ namespace AlbeVex
             if (entershoot)
             {
                 int autoshoot = GameManager.GetGameManager().GetSettingFlag(SettingType.ShootJoy);
-                var aiming = m_aiming;
                 // A flag of 0 means auto-targeting: the shot points at the nearest target and
                 // ignores the shoot stick.
                 if (autoshoot == 0)
                 {
-                    var target = aiming.GetNerlyTarget();
+                    var target = m_aiming.GetNerlyTarget();
                     if (target != null)
                     {
                         Vector3 p = target.transform.position - m_character.transform.position;
@@ -120,7 +119,7 @@ namespace AlbeVex
                         // A target found along the stick direction replaces the raw stick vector
                         // with its unit direction. Without a target, the stick vector is used
                         // unnormalized.
-                        var target = aiming.GetDirTarget(shootInput);
+                        var target = m_aiming.GetDirTarget(shootInput);
                         if (target != null)
                         {
 
