@@ -9,10 +9,6 @@ namespace AlbeVex
     {
         Hero m_hero;
 
-        public HeroAnimMessage()
-        {
-        }
-
         void Start()
         {
             m_hero = transform.parent.GetComponent<Hero>();
