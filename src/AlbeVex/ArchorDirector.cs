@@ -96,14 +96,14 @@ namespace AlbeVex
         }
 
         /// <summary>
-        /// Spawns the hero at the origin with its model inactive. The shown code only ever reaches
-        /// the hero through AutoGameControl's currectHero.
+        /// Spawns the hero at the origin with its model inactive. From here on the hero is reached
+        /// only through AutoGameControl's currectHero.
         /// </summary>
         void LoadHero()
         {
             Vector3 firstpos = new Vector3();
-            HeroLoader obj = GameObject.Instantiate(heroLoader, firstpos, Quaternion.identity);
-            obj.hero.SetActive(false);
+            HeroLoader loader = GameObject.Instantiate(heroLoader, firstpos, Quaternion.identity);
+            loader.hero.SetActive(false);
 
             AutoGameControl.GetIns().currectHero.transform.SetParent(null);
             AutoGameControl.GetIns().currectHero.transform.position = firstpos;
@@ -348,9 +348,7 @@ namespace AlbeVex
         SwitchActionType GetSwitchType()
         {
             // The integer overload returns 1 to 12. The upper bound of 13 is exclusive.
-            int rd = Random.Range(1, 13);
-            SwitchActionType sw = (SwitchActionType)rd;
-            return sw;
+            return (SwitchActionType)Random.Range(1, 13);
         }
 
         /// <summary>
@@ -374,9 +372,7 @@ namespace AlbeVex
         Vector3[] GetPathByType(SwitchActionType swatype, bool iscamera)
         {
             Vector3 pos = acreaterList[mCurrectAcIndex].GetActorLoadPos(0f);
-            Vector3[] path = null;
-
-            path = new Vector3[2];
+            Vector3[] path = new Vector3[2];
             path[0] = AutoGameControl.GetIns().currectHero.transform.position;
             path[1] = pos;
 
