@@ -70,8 +70,7 @@ namespace AlbeVex
                 bu.GetComponent<AttackBase>().cri = gameObject.GetComponent<AttributeComponent>().GetActorAttribute(BuffType.Cri);
                 bu.GetComponent<AttackBase>().cridmg = gameObject.GetComponent<AttributeComponent>().GetActorAttribute(BuffType.CriDmg);
 
-                int la = LayerMask.NameToLayer("Bullet_Monstor");
-                bu.layer = la;
+                bu.layer = LayerMask.NameToLayer("Bullet_Monstor");
                 bu.transform.SetParent(transform);
                 m_damageline.Add(bu);
             }

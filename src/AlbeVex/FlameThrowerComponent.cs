@@ -57,8 +57,7 @@ namespace AlbeVex
             bu.GetComponent<AttackBase>().damageRate = 1;
             bu.GetComponent<AttackBase>().cri = gameObject.GetComponent<AttributeComponent>().GetActorAttribute(BuffType.Cri);
             bu.GetComponent<AttackBase>().cridmg = gameObject.GetComponent<AttributeComponent>().GetActorAttribute(BuffType.CriDmg);
-            int la = LayerMask.NameToLayer("Bullet_Monstor");
-            bu.layer = la;
+            bu.layer = LayerMask.NameToLayer("Bullet_Monstor");
             bu.transform.SetParent(anchor[index]);
             bu.transform.localPosition = Vector3.zero;
             bu.transform.localRotation = Quaternion.identity;
