@@ -118,15 +118,15 @@ namespace AlbeVex
         /// </summary>
         public void EnterCall()
         {
-            Vector3 vet = base.transform.position - AutoGameControl.GetIns().currectHero.transform.position;
-            vet.Normalize();
-            base.transform.LookAt(base.transform.position + vet);
+            Vector3 dir = base.transform.position - AutoGameControl.GetIns().currectHero.transform.position;
+            dir.Normalize();
+            base.transform.LookAt(base.transform.position + dir);
             // Rotated 90 degrees on z after LookAt, presumably to lay the body on its side so it
             // rolls.
             base.transform.Rotate(0, 0, 90);
             // Removing the constraints lets physics turn and move the object freely.
             base.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
-            base.GetComponent<Rigidbody>().AddForce(vet * 3f, ForceMode.VelocityChange);
+            base.GetComponent<Rigidbody>().AddForce(dir * 3f, ForceMode.VelocityChange);
             this.isRoll = true;
         }
 
