@@ -22,11 +22,11 @@ namespace AlbeVex
         {
             // Attack and life come from the config for this monster index and the current map
             // level, while move and crit come from inspector fields.
-            MonsterAttribute temp = ActorAttributeConfig.GetIns().GetMonsterAttr(monsterindex,AutoMapConfig.GetIns().MonsterLevel);
+            MonsterAttribute attr = ActorAttributeConfig.GetIns().GetMonsterAttr(monsterindex,AutoMapConfig.GetIns().MonsterLevel);
             m_attribute = new Dictionary<BuffType, float>();
             m_attribute.Clear();
-            m_attribute.Add(BuffType.Attack, temp.attack);//原始攻击力 技能效果*buff
-            m_attribute.Add(BuffType.Life, temp.hp);
+            m_attribute.Add(BuffType.Attack, attr.attack);//原始攻击力 技能效果*buff
+            m_attribute.Add(BuffType.Life, attr.hp);
             m_attribute.Add(BuffType.Move, moveSpeed);
             m_attribute.Add(BuffType.Cri, cri);
             m_attribute.Add(BuffType.CriDmg, criDmg);
@@ -38,16 +38,16 @@ namespace AlbeVex
         /// </summary>
         public float GetActorAttribute(BuffType type)
         {
-            float temp = 0;
+            float value = 0;
             if(m_attribute.ContainsKey(type))
             {
-                temp = m_attribute[type];
+                value = m_attribute[type];
             }
             else
             {
-                temp = 0;
+                value = 0;
             }
-            return temp;
+            return value;
         }
     }
 }
