@@ -26,10 +26,9 @@ namespace AlbeVex
         {
             // Moves at most moveSpeed units per second, so the camera never overshoots targetPos.
             m_lookpos = Vector3.MoveTowards(m_lookpos, targetPos, Time.deltaTime * moveSpeed);
-            // 0.017453292 converts degrees to radians. Example: distance 10 at 15 degrees gives an
-            // offset of y ≈ 2.59 and z ≈ -9.66.
-            transform.position = m_lookpos + new Vector3(0, camerades * Mathf.Sin(degree * 0.017453292f),
-                            -camerades * Mathf.Cos(degree * 0.017453292f));
+            // Example: distance 10 at 15 degrees gives an offset of y ≈ 2.59 and z ≈ -9.66.
+            transform.position = m_lookpos + new Vector3(0, camerades * Mathf.Sin(degree * Mathf.Deg2Rad),
+                            -camerades * Mathf.Cos(degree * Mathf.Deg2Rad));
             transform.LookAt(m_lookpos);
         }
         /// <summary>
@@ -38,8 +37,8 @@ namespace AlbeVex
         public void SetCameraToPos()
         {
             m_lookpos = targetPos;
-            transform.position = m_lookpos + new Vector3(0, camerades * Mathf.Sin(degree * 0.017453292f),
-                -camerades * Mathf.Cos(degree * 0.017453292f));
+            transform.position = m_lookpos + new Vector3(0, camerades * Mathf.Sin(degree * Mathf.Deg2Rad),
+                -camerades * Mathf.Cos(degree * Mathf.Deg2Rad));
             transform.LookAt(m_lookpos);
         }
         /// <summary>
