@@ -116,8 +116,7 @@ namespace AlbeVex
         public string GetHeroChooseGun(string heroID)
         {
             string key = "actor" + heroID + "chooseGun";
-            string guntypename = PlayerPrefs.GetString(key, "gun1");
-            return guntypename;
+            return PlayerPrefs.GetString(key, "gun1");
         }
 
         public int GetChooseSection()
@@ -148,8 +147,7 @@ namespace AlbeVex
 
         public int GetClearSection()
         {
-            int section = PlayerPrefs.GetInt("ClearSection", 0);
-            return section;
+            return PlayerPrefs.GetInt("ClearSection", 0);
         }
 
         public void SetClearLevel(int sectionindex, int levelindex)
@@ -160,14 +158,12 @@ namespace AlbeVex
 
         public int GetClearLevel(int sectionindex)
         {
-            int lvIndex = PlayerPrefs.GetInt("ClearLevel" + sectionindex, 0);
-            return lvIndex;
+            return PlayerPrefs.GetInt("ClearLevel" + sectionindex, 0);
         }
 
         public int GetLevelStars(int sectionindex, int level)
         {
-            int r = PlayerPrefs.GetInt("LevelStars_" + sectionindex + "_" + level, 0);
-            return r;
+            return PlayerPrefs.GetInt("LevelStars_" + sectionindex + "_" + level, 0);
         }
 
         public void SetLevelStars(int sectionindex, int level, int value)
@@ -207,8 +203,7 @@ namespace AlbeVex
 			if (m_tryHero != null && m_tryHero != string.Empty) {
 				return m_tryHero;
 			}
-            string heroID = PlayerPrefs.GetString("CurrectHero", "Actor_boy");
-            return heroID;
+            return PlayerPrefs.GetString("CurrectHero", "Actor_boy");
         }
 
 		public void SetTryHero(string heroid)
@@ -287,8 +282,7 @@ namespace AlbeVex
         public int GetHeroLevel(string heroid)
         {
             string key = "actor" + heroid + "level";
-            int herolv = PlayerPrefs.GetInt(key, 1);
-            return herolv;
+            return PlayerPrefs.GetInt(key, 1);
         }
 
         public void SetHeroLevel(string heroid, int level)
@@ -568,8 +562,7 @@ namespace AlbeVex
 		public int GetVideoGunPros()
 		{
 			string keyindex = "VideoGunPros";
-			int currectindex = PlayerPrefs.GetInt(keyindex, 0);
-			return currectindex;
+			return PlayerPrefs.GetInt(keyindex, 0);
 		}
 
 		public void SetVideoGunPros(int num){
