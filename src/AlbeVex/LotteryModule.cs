@@ -134,7 +134,7 @@ namespace AlbeVex
 				rowlist.Add (0);
 				rowlist.Add (2);
 			} else {
-				rowlist.Add (UnityEngine.Random.Range (0, 3));
+				rowlist.Add (Random.Range (0, 3));
 			}
 
 			//----------显示中奖奖励----------//
@@ -158,7 +158,7 @@ namespace AlbeVex
 				AutoGameControl.GetIns().uigame.textinfor.HideTextInfor();
 				// rowlist[0] points at a matched reel whenever two or three match, so its item
 				// type chooses the reward.
-				GameObject rui = ShowReward (rowlist.Count, toindex [rowlist [0]]);
+				ShowReward (rowlist.Count, toindex [rowlist [0]]);
 				// Holds the coroutine until the reward popup and any UI above it are closed.
 				while (AutoGameControl.GetIns ().uigame.GetTopUI () != null) {
 					yield return null;
@@ -172,7 +172,7 @@ namespace AlbeVex
 			GameManager.GetGameManager ().AddLotteryTime ();
 			// The lottery UI is pushed again and the reels go back to idle spinning, ready for
 			// another round.
-			GameObject ui = AutoGameControl.GetIns ().uigame.PushUI (lotteryui);
+			AutoGameControl.GetIns ().uigame.PushUI (lotteryui);
 			for (int i = 0; i < roundlist.Length; i++) {
 				roundlist [i].NormalRound ();
 			}
@@ -226,7 +226,7 @@ namespace AlbeVex
 			if (num == 3) {
 				GameObject gun = RewardConfig.GetIns ().gunList [Random.Range (0, RewardConfig.GetIns ().gunList.Length)];
 				// Star level is 0 to 3; the integer Random.Range excludes 4.
-				int level = UnityEngine.Random.Range (0, 4);
+				int level = Random.Range (0, 4);
 				int skill = SkillConfig.GetIns ().GetRandomSkillID ();
 
 				Weapon wg = new Weapon (gun.GetComponent<GunAttribute> ().GunID, GameManager.GetGameManager ().GetPlayerLevel (), level, 0, skill, -1);
