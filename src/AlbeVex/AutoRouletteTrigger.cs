@@ -1,4 +1,3 @@
-using AlbeVex;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -132,7 +131,7 @@ namespace AlbeVex {
             }
             // Shuffles the prizes so the spin order does not follow grid order.
             while (plist.Count>0) {
-                int rndlist = UnityEngine.Random.Range(0, plist.Count);
+                int rndlist = Random.Range(0, plist.Count);
                 this.lotteryList.Add(plist[rndlist]);
                 plist.RemoveAt(rndlist);
             }
@@ -154,11 +153,11 @@ namespace AlbeVex {
             List<GameObject> unlocklist = this.GetUnlockGunTypeList();
             GameObject droptmp = GameObject.Instantiate(config.gunLoot);
             int skillcount = SkillConfig.GetIns().skillList.Length;
-            Weapon wp = new Weapon(unlocklist[UnityEngine.Random.Range(0, unlocklist.Count)].GetComponent<GunAttribute>().GunID,
+            Weapon wp = new Weapon(unlocklist[Random.Range(0, unlocklist.Count)].GetComponent<GunAttribute>().GunID,
                     GameManager.GetGameManager().GetPlayerLevel(),
-                    UnityEngine.Random.Range(0, 3),
+                    Random.Range(0, 3),
                     0,
-                    UnityEngine.Random.Range(0, skillcount),-1);
+                    Random.Range(0, skillcount),-1);
             droptmp.GetComponent<AutoGunLoot>().weapon = wp;
             droptmp.GetComponent<SphereCollider>().enabled = false;
             return droptmp;
@@ -185,7 +184,7 @@ namespace AlbeVex {
             float dl = 0.5f;
             float add = 0.8f;
             // The winning index is chosen before the animation; the spin only displays it.
-            int lootindex = UnityEngine.Random.Range(0, this.lotteryList.Count);
+            int lootindex = Random.Range(0, this.lotteryList.Count);
             // Runs two full laps plus lootindex more steps, wrapping j back to 0 after the last
             // prize.
             for (int i =0, j = 0;i< this.lotteryList.Count*2+ lootindex; i++) {
