@@ -170,14 +170,12 @@ namespace AlbeVex
 
 			List<MapGird> girds = mapcreater.GetGirdListInActionByRect (actionInfor, rect);
 			for (int i = 0; i < girds.Count; i++) {
-				// The names are crossed on purpose: hindex holds the column offset and wIndex the
-				// row offset, matching the x/y order of the picture rect.
-				float hindex = girds [i].wIndex - actionInfor.rect.x;
-				float wIndex = girds [i].hIndex - actionInfor.rect.y;
-				if (rect.Contains(new Vector2(hindex, wIndex))) {
+				float pixx = girds [i].wIndex - actionInfor.rect.x;
+				float pixy = girds [i].hIndex - actionInfor.rect.y;
+				if (rect.Contains(new Vector2(pixx, pixy))) {
 
-					int widx = (int)(hindex - rect.x);
-					int hidx = (int)(wIndex - rect.y);
+					int widx = (int)(pixx - rect.x);
+					int hidx = (int)(pixy - rect.y);
 					Color cl = picdemo.GetPixel (widx, hidx);
 					// Pixel colour picks the cell role: white places the machine, red a flat
 					// plate, green a raised corner, blue just clears the cube; white must be
@@ -222,11 +220,11 @@ namespace AlbeVex
 			int idx = 0;
 			List<MapGird> girds = mapcreater.GetGirdListInActionByRect (actionInfor, rect);
 			for (int i = 0; i < girds.Count; i++) {
-				float hindex = girds [i].wIndex - actionInfor.rect.x;
-				float wIndex = girds [i].hIndex - actionInfor.rect.y;
-				if (rect.Contains(new Vector2(hindex, wIndex))) {
-					int widx = (int)(hindex - rect.x);
-					int hidx = (int)(wIndex - rect.y);
+				float pixx = girds [i].wIndex - actionInfor.rect.x;
+				float pixy = girds [i].hIndex - actionInfor.rect.y;
+				if (rect.Contains(new Vector2(pixx, pixy))) {
+					int widx = (int)(pixx - rect.x);
+					int hidx = (int)(pixy - rect.y);
 					Color cl = picdemo.GetPixel (widx, hidx);
 					// White pixels in the second picture mark where chests drop, one per win in
 					// scan order.
@@ -264,8 +262,8 @@ namespace AlbeVex
 				// same test so the prompt matches.
 				if (GameManager.GetGameManager ().GetCurrencyByType (CurrencyType.Gold) > GetLotteryCost ()) {
 
-					int cost = GameManager.GetGameManager ().GetCurrencyByType (CurrencyType.Gold);
-					GameManager.GetGameManager ().SetCurrencyByType (CurrencyType.Gold, cost - GetLotteryCost ());
+					int gold = GameManager.GetGameManager ().GetCurrencyByType (CurrencyType.Gold);
+					GameManager.GetGameManager ().SetCurrencyByType (CurrencyType.Gold, gold - GetLotteryCost ());
 					AutoGameControl.GetIns ().uigame.RefreshGold ();
 
 					RollLottery ();
@@ -382,12 +380,12 @@ namespace AlbeVex
 		public int GetLotteryCost ()
 		{
 			int basecost = 500;
-			int lotterylevel = basecost + basecost * GameManager.GetGameManager().GetAutoLevel();
+			int cost = basecost + basecost * GameManager.GetGameManager().GetAutoLevel();
 
 			// Each win adds the base again; at auto level 2 the first pull costs 1500, after one
 			// win 3000, after two 4500.
-			lotterylevel += lotterylevel*rewardIndex;
-			return lotterylevel;
+			cost += cost*rewardIndex;
+			return cost;
 		}
 	}
 }
