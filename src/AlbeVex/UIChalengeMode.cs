@@ -70,7 +70,7 @@ namespace AlbeVex
 
         void DateResetCheck()
         {
-            System.DateTime dt = GameManager.GetGameManager().GetTimeByType(TimeType.ChallengeMode);
+            DateTime dt = GameManager.GetGameManager().GetTimeByType(TimeType.ChallengeMode);
             // Compared by calendar date only, so progress resets on the first open of any later
             // day, not at a fixed elapsed time.
             if (DateTime.Now.Date != dt.Date)
@@ -197,8 +197,8 @@ namespace AlbeVex
 
             if (m_chooseGroup >= ChallengeConfig.GetIns().maxRound - 1)
             {
-                rightBtn.gameObject.SetActive(false)
-;            }
+                rightBtn.gameObject.SetActive(false);
+            }
             // While a reward waits to be claimed, moving to the next group is hidden so it is
             // taken first.
             if (rewardBtn.interactable)
