@@ -63,7 +63,7 @@ namespace AlbeVex
             spdBar.GetComponent<RectTransform>().sizeDelta = new Vector2(0, attBarValue.y);
             actorBtnList = new List<Image>();
             actorBtnList.Clear();
-            basestate = (int)(UISTATE.ACTOR);
+            basestate = (int)UISTATE.ACTOR;
             uianimator = GetComponent<Animator>();
             // InitCharactorList may call ChangeActor, so actorlist, attBarValue and actorBtnList
             // must be set before this call.
@@ -178,11 +178,11 @@ namespace AlbeVex
         /// </summary>
         private void InitCharactorList()
         {
-            actorbtnContent.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, actorbtnModue.GetComponent<RectTransform>().rect.height * (float)actorlist.actorlist.Length);
+            actorbtnContent.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, actorbtnModue.GetComponent<RectTransform>().rect.height * actorlist.actorlist.Length);
             actorbtnModue.transform.SetParent(null);
             for(int i = 0; i < actorlist.actorlist.Length; i++)
             {
-                Image actorbtn = Instantiate(actorbtnModue) as Image;
+                Image actorbtn = Instantiate(actorbtnModue);
                 actorbtn.sprite = actorlist.actorlist[i].GetComponent<Hero>().slashIcon;
                 actorbtn.transform.SetParent(actorbtnContent);
                 // Reparenting under a scaled canvas can change the clone's scale, so it is reset
