@@ -40,8 +40,7 @@ namespace AlbeVex
                 {
                     this.strength[i].gameObject.SetActive(true);
                     this.strength[i].transform.GetChild(0).GetComponent<Image>().sprite = skill.icon;
-                    // This compares against the raw player level, with no +1 as in UIActorPossive,
-                    // so the two panels can disagree by one level.
+                    // This compares against the raw player level, as UIActorPossive does.
                     if(skill.unlockLevel <= GameManager.GetGameManager().GetPlayerLevel())
                     {
                         // The lock overlay is hidden once the level is reached. The icon stays
@@ -136,14 +135,14 @@ namespace AlbeVex
                 {
                     if (GameManager.GetGameManager().GetPossiveSkillState(skill.ID) == 0)
                     {
-                        int currectcost = GameManager.GetGameManager().GetCurrencyByType(skill.ctype);
+                        int currency = GameManager.GetGameManager().GetCurrencyByType(skill.ctype);
                         // With too little of the skill's currency, the shop opens instead, and
                         // nothing is deducted.
-                        if (currectcost >= skill.unlockPrice)
+                        if (currency >= skill.unlockPrice)
                         {
                             // The currency is deducted before the state is set. Both happen
                             // together, with no rollback if either step fails.
-                            GameManager.GetGameManager().SetCurrencyByType(skill.ctype,currectcost - skill.unlockPrice);
+                            GameManager.GetGameManager().SetCurrencyByType(skill.ctype,currency - skill.unlockPrice);
                             GameManager.GetGameManager().SetPossiveSkillState(skill.ID, 1);
                             this.strength[m_index].transform.GetChild(0).GetComponent<Image>().color = Color.white;
                             // The detail view is refreshed, which hides the level-up button
