@@ -584,8 +584,8 @@ namespace AlbeVex
             yield return new WaitForSeconds(1);
             AutoGameControl.GetIns().uigame.HideUITransition();
             topui = AutoGameControl.GetIns().uigame.GetTopUI();
-            RectTransform playbtn = topui.GetComponent<UIGunShop>().GetTutorialBuyButton().GetComponent<RectTransform>();
-            AutoGameControl.GetIns().uigame.tutorialui.SetLightTarget(playbtn);
+            RectTransform buybtn = topui.GetComponent<UIGunShop>().GetTutorialBuyButton().GetComponent<RectTransform>();
+            AutoGameControl.GetIns().uigame.tutorialui.SetLightTarget(buybtn);
             AutoGameControl.GetIns().uigame.tutorialui.PressHand();
             while (true)
             {
@@ -756,8 +756,8 @@ namespace AlbeVex
             topui = AutoGameControl.GetIns().uigame.GetTopUI();
             // Here the upgrade button is highlighted. UnlockLevel highlights startgameBtn on the
             // same panel.
-            RectTransform playbtn = topui.GetComponent<UIChooseLevel>().upgradeBtn.GetComponent<RectTransform>();
-            AutoGameControl.GetIns().uigame.tutorialui.SetLightTarget(playbtn);
+            RectTransform upgradebtn = topui.GetComponent<UIChooseLevel>().upgradeBtn.GetComponent<RectTransform>();
+            AutoGameControl.GetIns().uigame.tutorialui.SetLightTarget(upgradebtn);
             AutoGameControl.GetIns().uigame.tutorialui.PressHand();
             while (true)
             {
@@ -1103,8 +1103,8 @@ namespace AlbeVex
             // meanwhile.
             if (topui != null)
             {
-                RectTransform playbtn = topui.GetComponent<UIGunUpgrade>().upgrade.GetComponent<RectTransform>();
-                AutoGameControl.GetIns().uigame.tutorialui.SetLightTarget(playbtn);
+                RectTransform upgradebtn = topui.GetComponent<UIGunUpgrade>().upgrade.GetComponent<RectTransform>();
+                AutoGameControl.GetIns().uigame.tutorialui.SetLightTarget(upgradebtn);
                 AutoGameControl.GetIns().uigame.tutorialui.PressHand();
             }
             while (true)
@@ -1228,8 +1228,8 @@ namespace AlbeVex
             // Attribute index 0 is what the completion check below watches.
             if (topui != null)
             {
-                RectTransform playbtn = topui.GetComponent<UIAttribute>().GetTutorialButton().GetComponent<RectTransform>();
-                AutoGameControl.GetIns().uigame.tutorialui.SetLightTarget(playbtn);
+                RectTransform levelupbtn = topui.GetComponent<UIAttribute>().GetTutorialButton().GetComponent<RectTransform>();
+                AutoGameControl.GetIns().uigame.tutorialui.SetLightTarget(levelupbtn);
                 AutoGameControl.GetIns().uigame.tutorialui.PressHand();
             }
             // The 10 gems and the step advance are applied before the wait. They take effect even
