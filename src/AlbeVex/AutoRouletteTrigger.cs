@@ -120,10 +120,10 @@ namespace AlbeVex {
                         plan.transform.position = mlist[i].transform.position + new Vector3(0, -0.5f, 0);
                     } else if (color.g > 0.9f) {
                         mlist[i].RemoveCube(1);
-                        GameObject reangun = GameObject.Instantiate(this.mapcreater.config.cubeConfig.yellowConer);
-                        reangun.name = "1";
-                        reangun.transform.SetParent(mlist[i].transform);
-                        reangun.transform.position = mlist[i].transform.position + new Vector3(0, 0.5f, 0);
+                        GameObject coner = GameObject.Instantiate(this.mapcreater.config.cubeConfig.yellowConer);
+                        coner.name = "1";
+                        coner.transform.SetParent(mlist[i].transform);
+                        coner.transform.position = mlist[i].transform.position + new Vector3(0, 0.5f, 0);
                     } else if (color.b > 0.9f) {
 
                     }
@@ -131,9 +131,9 @@ namespace AlbeVex {
             }
             // Shuffles the prizes so the spin order does not follow grid order.
             while (plist.Count>0) {
-                int rndlist = Random.Range(0, plist.Count);
-                this.lotteryList.Add(plist[rndlist]);
-                plist.RemoveAt(rndlist);
+                int rndindex = Random.Range(0, plist.Count);
+                this.lotteryList.Add(plist[rndindex]);
+                plist.RemoveAt(rndindex);
             }
             
         }
