@@ -38,9 +38,9 @@ namespace AlbeVex
             // Waits a frame so the hidden copy's preferredHeight reflects the new text before
             // sizing the scroll content.
             yield return null;
-            float hitght = test.preferredHeight;
+            float height = test.preferredHeight;
             test.gameObject.SetActive(false);
-            content.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, hitght);
+            content.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
             // A state above zero means the hero is owned; m_price is only set on the unowned path.
             if (GameManager.GetGameManager().GetActorState(m_actor.GetComponent<Hero>().actorID) > 0)
             {
