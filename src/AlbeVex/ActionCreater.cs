@@ -64,10 +64,10 @@ namespace AlbeVex
 			switch (roominfor.roomtype)
 			{
 				case RoomType.Test:
-					actmap = ((GameObject)Instantiate(AutoGameControl.GetIns().actDirector.GetComponent<GameDirector>().testmodulelist[roominfor.index])).GetComponent<MapModule>();
+					actmap = Instantiate(AutoGameControl.GetIns().actDirector.GetComponent<GameDirector>().testmodulelist[roominfor.index]).GetComponent<MapModule>();
 				break;
 				default:
-					actmap = ((GameObject)Instantiate(AutoMapConfig.GetIns().GetRoomObj(roominfor))).GetComponent<MapModule>();
+					actmap = Instantiate(AutoMapConfig.GetIns().GetRoomObj(roominfor)).GetComponent<MapModule>();
 					break;
 			}
 			actmap.transform.SetParent(transform);
@@ -319,7 +319,7 @@ namespace AlbeVex
             {
                 // Every chest uses the first normal chest prefab and gives a MiddleChest reward at
                 // the current monster level.
-                GameObject chest = (GameObject)Instantiate(RewardConfig.GetIns().normalChestList[0]);
+                GameObject chest = Instantiate(RewardConfig.GetIns().normalChestList[0]);
                 GameObject tgobj = new GameObject("ChestTrigger");
                 chest.transform.localPosition=new Vector3(0,0,0);
                 tgobj.layer = LayerMask.NameToLayer("Trigger");
@@ -383,7 +383,7 @@ namespace AlbeVex
                 mtrigger.layer = LayerMask.NameToLayer("Trigger");
                 mtrigger.AddComponent<BoxCollider>().isTrigger = true;
                 mtrigger.GetComponent<BoxCollider>().center = new Vector3(0, 0, 0);
-                mtrigger.GetComponent<BoxCollider>().size = (triggerlist[i]).GetSize();
+                mtrigger.GetComponent<BoxCollider>().size = triggerlist[i].GetSize();
                 mtrigger.AddComponent<ActionMonsterTrigger>().loadlist.Clear();
                 mtrigger.GetComponent<ActionMonsterTrigger>().triggerTurnOn = 9;
                 mtrigger.GetComponent<ActionMonsterTrigger>().triggerDestroy = 144;
@@ -419,7 +419,7 @@ namespace AlbeVex
                 mtrigger.layer = LayerMask.NameToLayer("Trigger");
                 mtrigger.AddComponent<BoxCollider>().isTrigger = true;
                 mtrigger.GetComponent<BoxCollider>().center = new Vector3(0, 0, 0);
-                mtrigger.GetComponent<BoxCollider>().size = (triggerlist[i]).GetSize();
+                mtrigger.GetComponent<BoxCollider>().size = triggerlist[i].GetSize();
                 mtrigger.AddComponent<ActionWallTrigger>().triggerwall = triggerlist[i];
                 mtrigger.GetComponent<ActionWallTrigger>().triggerTurnOn = 1;
                 // Wall triggers live under triggerwall and are not part of the wave or finish
@@ -501,7 +501,7 @@ namespace AlbeVex
 			if (!hasclear)
 			{
 				hasclear= true;
-				GameObject clear= AutoGameControl.GetIns().uigame.ShowClearUI();
+				AutoGameControl.GetIns().uigame.ShowClearUI();
 			}
 		}
 
@@ -546,7 +546,7 @@ namespace AlbeVex
                                 // box gives 5.
                                 float dis = rec.width/2;
                                 if (dis < rec.height / 2) { dis = rec.height / 2; }
-                                arrow = (GameObject)Instantiate(AutoMapConfig.GetIns().targetArrow);
+                                arrow = Instantiate(AutoMapConfig.GetIns().targetArrow);
                                 arrow.GetComponent<TargetArrow>().SetArrow(AutoGameControl.GetIns().currectHero.transform,maretran, dis);
                                 m_showarrowdelay = 0;
                             }
@@ -555,7 +555,7 @@ namespace AlbeVex
                 }
                 else if (enttrigger != null)
                 {
-                    arrow = (GameObject)Instantiate(AutoMapConfig.GetIns().targetArrow);
+                    arrow = Instantiate(AutoMapConfig.GetIns().targetArrow);
                     arrow.GetComponent<TargetArrow>().SetArrow(AutoGameControl.GetIns().currectHero.transform, enttrigger, 3);
                     m_showarrowdelay = 0;
                 }
