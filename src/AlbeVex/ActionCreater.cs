@@ -122,7 +122,7 @@ namespace AlbeVex
             }
             else
             {
-                actmap.SetCubeShowType(2);
+                actmap.SetCubeShowType((int)MapCubeShowType.MCST_MOVE);
                 ShowPoint sp = new ShowPoint();
                 sp.pos = GetActorLoadPos(0);
                 sp.st = MapShowType.RoundBig;
@@ -144,7 +144,7 @@ namespace AlbeVex
             if (actmap != null)
             {
                 actmap.ClearShowPointList();
-                actmap.SetCubeShowType(2);
+                actmap.SetCubeShowType((int)MapCubeShowType.MCST_MOVE);
                 ShowPoint sp = new ShowPoint();
                 sp.pos = GetActorLoadPos(0);
                 sp.st = MapShowType.RoundSmall;
