@@ -590,7 +590,7 @@ namespace AlbeVex
 			AutoGameControl.GetIns().currectHero.Move(new Vector3(),Time.fixedDeltaTime);
 			AutoGameControl.GetIns().currectHero.Shoot(new Vector3(),false);
 
-			GameObject tempeff = Instantiate (transEff) as GameObject;
+			GameObject tempeff = Instantiate (transEff);
 
 			tempeff.transform.position = AutoGameControl.GetIns ().currectHero.transform.position;
 			tempeff.transform.localRotation = new Quaternion ();
@@ -824,8 +824,7 @@ namespace AlbeVex
 		SwitchActionType GetSwitchType()
 		{
 			// Range(1, 13) gives 1..12, so NullMove is never chosen, assuming it is 0.
-			int a = Random.Range(1, 13);
-			return (SwitchActionType)a;
+			return (SwitchActionType)Random.Range(1, 13);
 		}
 
 		/// <summary>
@@ -1166,7 +1165,7 @@ namespace AlbeVex
 			Destroy (endef, 2.0f);
 			// The agent is disabled before the hub is moved away, so it does not hold onto the old
 			// mesh; it is enabled again only after the rebuild finishes.
-			AutoGameControl.GetIns ().currectHero.GetComponent<UnityEngine.AI.NavMeshAgent> ().enabled = false;
+			AutoGameControl.GetIns ().currectHero.GetComponent<NavMeshAgent> ().enabled = false;
 			AutoGameControl.GetIns ().currectHero.gameObject.SetActive (false);
 			yield return new WaitForSeconds (0.5f);
 
