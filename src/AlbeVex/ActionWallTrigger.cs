@@ -36,7 +36,7 @@ namespace AlbeVex
                 {
                     // Cleared zones show as null entries; destruction starts once none remain, or
                     // at once if there are no zones.
-                    if ((triggerwall.triggerareas[i] != null))
+                    if (triggerwall.triggerareas[i] != null)
                         t++;
                 }
                 if (t == 0)
