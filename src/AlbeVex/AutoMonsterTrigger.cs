@@ -48,7 +48,7 @@ namespace AlbeVex
                 {
                     // Total spawned is the sum of number over all entries, e.g. entries of 3 and 2
                     // give 5 monsters.
-                    GameObject obj = GameObject.Instantiate(loadlist[i].monster, transform.position, new Quaternion()) as GameObject;
+                    GameObject obj = GameObject.Instantiate(loadlist[i].monster, transform.position, new Quaternion());
 
                     //重新计算怪物属性值
                     obj.GetComponent<ActorBase>().ResetAttribute((int)loadlist[i].mtype, loadlist[i].level);
@@ -93,7 +93,7 @@ namespace AlbeVex
                     mlist[i].transform.position = poseList[roldNum].transform.position;
                     poseList.RemoveAt(roldNum);
 
-                    GameObject eff = GameObject.Instantiate(AutoMapConfig.GetIns().loadmonsterEff, mlist[i].transform.position, new Quaternion()) as GameObject;
+                    GameObject eff = GameObject.Instantiate(AutoMapConfig.GetIns().loadmonsterEff, mlist[i].transform.position, new Quaternion());
                     GameObject.Destroy(eff, 3f);
                 }
             }
@@ -109,7 +109,7 @@ namespace AlbeVex
                     mlist[i].transform.position = poseList[roldNum].transform.position;
                     poseList.RemoveAt(roldNum);
 
-                    GameObject eff = GameObject.Instantiate(AutoMapConfig.GetIns().loadmonsterEff, mlist[i].transform.position, new Quaternion()) as GameObject;
+                    GameObject eff = GameObject.Instantiate(AutoMapConfig.GetIns().loadmonsterEff, mlist[i].transform.position, new Quaternion());
                     GameObject.Destroy(eff, 3f);
                 }
             }
@@ -125,7 +125,7 @@ namespace AlbeVex
                     mlist[i].transform.position = poseList[roldNum].transform.position;
                     poseList.RemoveAt(roldNum);
 
-                    GameObject eff = GameObject.Instantiate(AutoMapConfig.GetIns().loadmonsterEff, mlist[i].transform.position, new Quaternion()) as GameObject;
+                    GameObject eff = GameObject.Instantiate(AutoMapConfig.GetIns().loadmonsterEff, mlist[i].transform.position, new Quaternion());
                     GameObject.Destroy(eff, 3f);
                 }
             }
@@ -139,7 +139,7 @@ namespace AlbeVex
                     mlist[i].transform.position = poseList[roldNum].transform.position;
                     poseList.RemoveAt(roldNum);
 
-                    GameObject eff = GameObject.Instantiate(AutoMapConfig.GetIns().loadmonsterEff, mlist[i].transform.position, new Quaternion()) as GameObject;
+                    GameObject eff = GameObject.Instantiate(AutoMapConfig.GetIns().loadmonsterEff, mlist[i].transform.position, new Quaternion());
                     GameObject.Destroy(eff, 3f);
                 }
 
