@@ -1,4 +1,3 @@
-using AlbeVex;
 using System.Collections.Generic;
 using UnityEngine;
 
