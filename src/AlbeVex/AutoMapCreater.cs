@@ -405,7 +405,7 @@ namespace AlbeVex
             bg.GetComponent<BoxCollider>().size = new Vector3(3, 1, 3);
             bg.AddComponent<AutoEndLevel>().uigame = AutoGameControl.GetIns().uigame;
             bg.transform.position = new Vector3(actend.rect.center.x, 0, actend.rect.center.y);
-            GameObject endef=Instantiate(endPointEffect) as GameObject;
+            GameObject endef=Instantiate(endPointEffect);
             endef.transform.SetParent(bg.transform);
             endef.transform.localPosition = new Vector3();
             endef.transform.localRotation=new Quaternion();
@@ -913,8 +913,7 @@ namespace AlbeVex
 
         public List<ActionInforBase> GetCanLoadMonsterActionList()
         {
-            List<ActionInforBase> monsterlist = m_actionList.GetActionList(15, 4);
-            return monsterlist;
+            return m_actionList.GetActionList(15, 4);
         }
         public List<MapGird> GetDoorGirdListInAction(ActionInforBase action)
         {
