@@ -511,27 +511,27 @@ namespace AlbeVex
         }
         public void InitPushCubeTrigger()
         {
-            List<ActionInforBase> lightcubelist = m_actionList.GetActionList(15, 256);
-            for (int i = 0; i < lightcubelist.Count; i++)
+            List<ActionInforBase> pushcubelist = m_actionList.GetActionList(15, 256);
+            for (int i = 0; i < pushcubelist.Count; i++)
             {
                 GameObject ag = new GameObject("PushCubeRoom");
                 ag.layer = LayerMask.NameToLayer("Trigger");
                 ag.AddComponent<BoxCollider>().isTrigger = true;
                 ag.GetComponent<BoxCollider>().center = new Vector3();
-                ag.GetComponent<BoxCollider>().size = new Vector3(lightcubelist[i].planeRect.width, 1, lightcubelist[i].planeRect.height);
+                ag.GetComponent<BoxCollider>().size = new Vector3(pushcubelist[i].planeRect.width, 1, pushcubelist[i].planeRect.height);
 
-                ag.AddComponent<AutoPushCubeTrigger>().actioninfor = lightcubelist[i];
+                ag.AddComponent<AutoPushCubeTrigger>().actioninfor = pushcubelist[i];
                 ag.GetComponent<AutoPushCubeTrigger>().mapcreater = this;
-                ag.transform.SetParent(lightcubelist[i].triggerPare, true);
-                ag.transform.position = new Vector3(lightcubelist[i].rect.center.x, 0, lightcubelist[i].rect.center.y);
+                ag.transform.SetParent(pushcubelist[i].triggerPare, true);
+                ag.transform.position = new Vector3(pushcubelist[i].rect.center.x, 0, pushcubelist[i].rect.center.y);
                 ag.AddComponent<DeadReward>().SetRewardInfor(RewardType.MiniGame, 0, AutoMapConfig.GetIns().MonsterLevel);
             }
         }
 
         public void InitRouletteTrigger()
         {
-            List<ActionInforBase> lightcubelist = m_actionList.GetActionList(15,512);
-            for (int i = 0; i < lightcubelist.Count; i++)
+            List<ActionInforBase> roulettelist = m_actionList.GetActionList(15,512);
+            for (int i = 0; i < roulettelist.Count; i++)
             {
                 GameObject ag = new GameObject("RouletteRoom");
                 ag.layer = LayerMask.NameToLayer("Trigger");
@@ -539,10 +539,10 @@ namespace AlbeVex
                 ag.GetComponent<BoxCollider>().center = new Vector3();
                 ag.GetComponent<BoxCollider>().size = new Vector3(3, 1, 3);
                 
-                ag.AddComponent<AutoRouletteTrigger>().actionInfor = lightcubelist[i];
+                ag.AddComponent<AutoRouletteTrigger>().actionInfor = roulettelist[i];
                 ag.GetComponent<AutoRouletteTrigger>().mapcreater = this;
-                ag.transform.SetParent(lightcubelist[i].triggerPare,true);
-                ag.transform.position = new Vector3(lightcubelist[i].rect.center.x, 0, lightcubelist[i].rect.center.y);
+                ag.transform.SetParent(roulettelist[i].triggerPare,true);
+                ag.transform.position = new Vector3(roulettelist[i].rect.center.x, 0, roulettelist[i].rect.center.y);
                 // The lottery items are loaded only after the trigger has its action, map creator
                 // and final position.
                 ag.GetComponent<AutoRouletteTrigger>().LoadLotteryItem();
@@ -551,19 +551,19 @@ namespace AlbeVex
 
         public void InitLotteryTrigger()
         {
-            List<ActionInforBase> lightcubelist = m_actionList.GetActionList(15,16);
-            for (int i = 0; i < lightcubelist.Count; i++)
+            List<ActionInforBase> lotterylist = m_actionList.GetActionList(15,16);
+            for (int i = 0; i < lotterylist.Count; i++)
             {
                 GameObject ag = new GameObject("LotteryRoom");
                 ag.layer = LayerMask.NameToLayer("Trigger");
                 ag.AddComponent<BoxCollider>().isTrigger = true;
                 ag.GetComponent<BoxCollider>().center = new Vector3();
                 ag.GetComponent<BoxCollider>().size = new Vector3(3, 1, 3);
-                ag.AddComponent<AutoLotteryTrigger>().actionInfor = lightcubelist[i];
+                ag.AddComponent<AutoLotteryTrigger>().actionInfor = lotterylist[i];
                 ag.GetComponent<AutoLotteryTrigger>().mapcreater = this;
 
-                ag.transform.SetParent(lightcubelist[i].triggerPare, true);
-                ag.transform.position = new Vector3(lightcubelist[i].rect.center.x, 0, lightcubelist[i].rect.center.y);
+                ag.transform.SetParent(lotterylist[i].triggerPare, true);
+                ag.transform.position = new Vector3(lotterylist[i].rect.center.x, 0, lotterylist[i].rect.center.y);
             }
         }
         public void InitChestsTrigger()
