@@ -218,7 +218,7 @@ namespace AlbeVex
             InitGameEndTrigger(m_actionList.GetEndAction());
             InitTutorialTrigger();
 
-            List<ActionInforBase> shortaction = m_actionList.ShortActionListByCross(1, 4);
+            List<ActionInforBase> shortaction = m_actionList.ShortActionListByCross(1, (int)ActionType.Action);
             InitRouletteTrigger();
             InitLotteryTrigger();
             InitShopTigger();
@@ -245,7 +245,7 @@ namespace AlbeVex
             AutoGameControl.GetIns().uigame.skillbar3.gameObject.SetActive(false);
             AutoGameControl.GetIns().uigame.swapBtn.gameObject.SetActive(false);
 
-            List<ActionInforBase> actionlist = m_actionList.GetActionList(15, 2);
+            List<ActionInforBase> actionlist = m_actionList.GetActionList(15, (int)ActionType.Start);
             GameObject tgg = new GameObject("tutorialTrigger");
             tgg.layer = LayerMask.NameToLayer("Trigger");
             tgg.AddComponent<BoxCollider>().isTrigger = true;
@@ -268,7 +268,7 @@ namespace AlbeVex
             actionlist.Clear();
 
             //swap gun
-            actionlist = m_actionList.GetActionList(15, 1);
+            actionlist = m_actionList.GetActionList(15, (int)ActionType.Road);
             tgg = new GameObject("tutorialTrigger");
             tgg.layer = LayerMask.NameToLayer("Trigger");
             tgg.AddComponent<BoxCollider>().isTrigger = true;
@@ -285,7 +285,7 @@ namespace AlbeVex
 
             // swap skill
 
-            actionlist = m_actionList.GetActionList(15,2048);
+            actionlist = m_actionList.GetActionList(15,(int)ActionType.Tutorial);
             
             GameObject ag = new GameObject("actionTrigger");
             ag.layer = LayerMask.NameToLayer("Trigger");
@@ -326,7 +326,7 @@ namespace AlbeVex
             actionlist[0].triggerPare = tgg.GetComponent<AutoTutorialTrigger>().child;
 
 
-            actionlist = m_actionList.GetActionList(15, 8);
+            actionlist = m_actionList.GetActionList(15, (int)ActionType.End);
             tgg = new GameObject("tutorialTrigger");
             tgg.layer = LayerMask.NameToLayer("Trigger");
             tgg.AddComponent<BoxCollider>().isTrigger = true;
@@ -354,7 +354,7 @@ namespace AlbeVex
         }
         public void InitAllAction()
         {
-            List<ActionInforBase> roomlist = m_actionList.GetActionList(15, 4095);
+            List<ActionInforBase> roomlist = m_actionList.GetActionList(15, (int)ActionType.All);
             for (int i = 0; i < roomlist.Count; i++)
             {
                 GameObject ag = new GameObject("roomTrigger");
@@ -413,7 +413,7 @@ namespace AlbeVex
 
         public void InitBossTrigger()
         {
-            List<ActionInforBase> bossactionlist= m_actionList.GetActionList(15, 1024);
+            List<ActionInforBase> bossactionlist= m_actionList.GetActionList(15, (int)ActionType.Boss);
             
             for (int i = 0;i< bossactionlist.Count;i++)
             {
@@ -474,7 +474,7 @@ namespace AlbeVex
 
         public void InitShopTigger()
         {
-            List<ActionInforBase> shoplist= m_actionList.GetActionList(15, 64);
+            List<ActionInforBase> shoplist= m_actionList.GetActionList(15, (int)ActionType.Shop);
             for (int i=0;i< shoplist.Count;i++)
             {
                 GameObject ag = new GameObject("ShopRoom");
@@ -493,7 +493,7 @@ namespace AlbeVex
         }
         public void InitLightCubeTrigger()
         {
-            List<ActionInforBase> lightcubelist = m_actionList.GetActionList(15, 128);
+            List<ActionInforBase> lightcubelist = m_actionList.GetActionList(15, (int)ActionType.LightCube);
             for (int i = 0; i < lightcubelist.Count; i++)
             {
                 GameObject ag = new GameObject("LightCubeRoom");
@@ -530,7 +530,7 @@ namespace AlbeVex
 
         public void InitRouletteTrigger()
         {
-            List<ActionInforBase> roulettelist = m_actionList.GetActionList(15,512);
+            List<ActionInforBase> roulettelist = m_actionList.GetActionList(15,(int)ActionType.Roulette);
             for (int i = 0; i < roulettelist.Count; i++)
             {
                 GameObject ag = new GameObject("RouletteRoom");
@@ -551,7 +551,7 @@ namespace AlbeVex
 
         public void InitLotteryTrigger()
         {
-            List<ActionInforBase> lotterylist = m_actionList.GetActionList(15,16);
+            List<ActionInforBase> lotterylist = m_actionList.GetActionList(15,(int)ActionType.Lottery);
             for (int i = 0; i < lotterylist.Count; i++)
             {
                 GameObject ag = new GameObject("LotteryRoom");
@@ -568,7 +568,7 @@ namespace AlbeVex
         }
         public void InitChestsTrigger()
         {
-            List<ActionInforBase> chestlist = m_actionList.GetActionList(15, 32);
+            List<ActionInforBase> chestlist = m_actionList.GetActionList(15, (int)ActionType.Chests);
             Debug.Log("Chest number=0!");
         }
         public void InitMonsterTrigger(List<ActionInforBase> actionlist)
@@ -913,7 +913,7 @@ namespace AlbeVex
 
         public List<ActionInforBase> GetCanLoadMonsterActionList()
         {
-            return m_actionList.GetActionList(15, 4);
+            return m_actionList.GetActionList(15, (int)ActionType.Action);
         }
         public List<MapGird> GetDoorGirdListInAction(ActionInforBase action)
         {
