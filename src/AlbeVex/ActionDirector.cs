@@ -337,7 +337,7 @@ namespace AlbeVex
 					element = new RoomInfor();
 					element.roomtype = RoomType.Test;
 					element.index = i;
-					element.index = (element.index) % this.testmodulelist.Length;
+					element.index = element.index % this.testmodulelist.Length;
 					m_roomList.Add(element);
 				}
 			}
