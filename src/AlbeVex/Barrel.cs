@@ -33,13 +33,13 @@ namespace AlbeVex
 
         public void Boom()
         {
-            GameObject obj2 = Object.Instantiate<GameObject>(this.boomeffect);
+            GameObject effect = Object.Instantiate<GameObject>(this.boomeffect);
             Vector3 position = base.transform.position;
             // Lifts the effect to half the capsule height so it sits at the barrel's middle rather
             // than its base; requires a CapsuleCollider.
             position.y += base.GetComponent<CapsuleCollider>().height / 2f;
-            obj2.transform.position = position;
-            Object.Destroy(obj2, 2f);
+            effect.transform.position = position;
+            Object.Destroy(effect, 2f);
             // The effect is a separate object, so it outlives the barrel and is cleaned up by its
             // own 2 second timer.
             Object.Destroy(base.gameObject);

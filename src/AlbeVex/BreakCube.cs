@@ -25,8 +25,8 @@ namespace AlbeVex
             {
                 Vector3 position = base.transform.position;
                 Quaternion rotation = base.transform.rotation;
-                GameObject obj2 = Object.Instantiate<GameObject>(this.deadAnim, position, rotation);
-                Object.Destroy(obj2, 5.1f);
+                GameObject deadEffect = Object.Instantiate<GameObject>(this.deadAnim, position, rotation);
+                Object.Destroy(deadEffect, 5.1f);
             }
             // Each child scales up to 1.5 over 0.1 seconds, then back to 1 over 0.2 seconds, and
             // is destroyed at 0.3 seconds, right as the second tween ends.

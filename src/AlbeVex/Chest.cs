@@ -19,11 +19,11 @@ namespace AlbeVex
             {
                 for (int i = 0; i < this.lootList.Length; i++)
                 {
-                    GameObject obj2 = Object.Instantiate<GameObject>(this.lootList[i]);
-                    obj2.transform.position = base.transform.position;
+                    GameObject loot = Object.Instantiate<GameObject>(this.lootList[i]);
+                    loot.transform.position = base.transform.position;
                     // Every loot prefab must carry GunEnergy; the offset makes it drift along +x
                     // for its first second.
-                    obj2.GetComponent<GunEnergy>().startMovePos = new Vector3(1f, 0f, 0f);
+                    loot.GetComponent<GunEnergy>().startMovePos = new Vector3(1f, 0f, 0f);
                 }
                 Object.Destroy(base.gameObject);
             }

@@ -26,23 +26,23 @@ namespace AlbeVex
         private List<GameObject> m_triggerObjList;
         private List<float> m_objDamageDelayList;
 
-        private void CreatDamage(GameObject obj)
+        private void CreatDamage(GameObject victim)
         {
             if (this.damagehit != null)
             {
                 // The hit effect is parented to the victim so it follows them; the victim needs a
                 // CapsuleCollider to place it at head height.
-                GameObject obj2 = Object.Instantiate<GameObject>(this.damagehit, obj.transform);
-                obj2.transform.position = obj.transform.position + new Vector3(0f, obj.GetComponent<CapsuleCollider>().height, 0f);
-                Object.Destroy(obj2, 2f);
+                GameObject hitEffect = Object.Instantiate<GameObject>(this.damagehit, victim.transform);
+                hitEffect.transform.position = victim.transform.position + new Vector3(0f, victim.GetComponent<CapsuleCollider>().height, 0f);
+                Object.Destroy(hitEffect, 2f);
             }
             AttackData data;
             data.attacker = base.gameObject;
             data.attackLayer = base.gameObject.layer;
-            data.beAttacker = obj;
+            data.beAttacker = victim;
             // Damage scales with the victim's own life plus their defense, presumably so defense
             // cancels out; for example, 100 life, 0.1 damageValue and 5 defense gives 15.
-            data.damageValue = obj.GetComponent<ActorBase>().GetActorAttribute(BuffType.Life, false) * this.damageValue+ obj.GetComponent<ActorBase>().GetActorAttribute(BuffType.Defense, false);
+            data.damageValue = victim.GetComponent<ActorBase>().GetActorAttribute(BuffType.Life, false) * this.damageValue+ victim.GetComponent<ActorBase>().GetActorAttribute(BuffType.Defense, false);
             data.damageRate = 1f;
             data.cri = 0f;
             data.cridmg = 0f;
@@ -50,8 +50,8 @@ namespace AlbeVex
             data.attackVector = new Vector3();
             // Damage is delivered by spawning a damage object that carries the attack data rather
             // than by hurting the victim directly.
-            GameObject obj3 = Object.Instantiate<GameObject>(this.damage, base.gameObject.transform.position, new Quaternion());
-            obj3.GetComponent<DamageBase>().SetAttackData(data);
+            GameObject damageObj = Object.Instantiate<GameObject>(this.damage, base.gameObject.transform.position, new Quaternion());
+            damageObj.GetComponent<DamageBase>().SetAttackData(data);
         }
 
         private IEnumerator DestroySelf(float staytime)
