@@ -36,7 +36,7 @@ namespace AlbeVex
             {
                 // Moves at speed units per second and stops once the step lands on the target;
                 // that last step is applied too.
-                Vector3 newpos = Vector3.MoveTowards(this.loadOBJ.transform.position, this.m_basepos, (float) (this.speed * Time.deltaTime));
+                Vector3 newpos = Vector3.MoveTowards(this.loadOBJ.transform.position, this.m_basepos, this.speed * Time.deltaTime);
                 if (newpos == this.m_basepos)
                 {
                     this.loadOBJ.transform.position = newpos;

@@ -14,7 +14,7 @@ namespace AlbeVex
             if (other.attachedRigidbody != null)
             {
                 // AddForce with its default mode, so heavier bodies are pushed more slowly.
-                other.attachedRigidbody.AddForce((Vector3) (-base.transform.right * this.forcePower));
+                other.attachedRigidbody.AddForce(-base.transform.right * this.forcePower);
             }
         }
     }
