@@ -26,7 +26,7 @@ namespace AlbeVex
 
         public override void StartLoad()
         {
-            GameObject obj = GameObject.Instantiate(AutoMapConfig.GetIns().cubeConfig.pushCube) as GameObject;
+            GameObject obj = GameObject.Instantiate(AutoMapConfig.GetIns().cubeConfig.pushCube);
             obj.transform.SetParent(this.transform);
             obj.transform.localPosition = new Vector3();
         }

@@ -121,7 +121,7 @@ namespace AlbeVex
                     if (pos.r > 0.9f & pos.g > 0.9f & pos.b > 0.9f)
                     {
                         //生成普通方块
-                        GameObject obj = GameObject.Instantiate(mapcreater.config.cubeConfig.Enclos) as GameObject;
+                        GameObject obj = GameObject.Instantiate(mapcreater.config.cubeConfig.Enclos);
                         // Grid list is read as column-major: pixel (x, z) sits at x * height + z,
                         // so mapcreater must return cells in that order.
                         obj.transform.SetParent(mapgirdlist[(int)(x * picRect.height + z)].transform);
@@ -131,7 +131,7 @@ namespace AlbeVex
                     else if (pos.r > 0.9f)
                     {
                         //生成侦测器
-                        GameObject obj = GameObject.Instantiate(mapcreater.config.cubeConfig.pushEndEffect) as GameObject;
+                        GameObject obj = GameObject.Instantiate(mapcreater.config.cubeConfig.pushEndEffect);
                         obj.transform.SetParent(staticObj);
                         obj.transform.position = mapgirdlist[(int)(x * picRect.height + z)].transform.position + new Vector3(0, 0.5f, 0);
                         toPoseList.Add(obj);
@@ -139,7 +139,7 @@ namespace AlbeVex
                     else if (pos.g > 0.9f)
                     {
                         //生成可移动方块
-                        GameObject obj = GameObject.Instantiate(mapcreater.config.pushCube) as GameObject;
+                        GameObject obj = GameObject.Instantiate(mapcreater.config.pushCube);
                         obj.transform.SetParent(hold);
                         obj.transform.position = mapgirdlist[(int)(x * picRect.height + z)].transform.position + new Vector3(0, 0.5f, 0);
                         // Link and start position set here, before any push or reset can read

@@ -18,7 +18,7 @@ namespace AlbeVex
         public override void StartLoad()
         {
             // The marker is made a child of staticObj, with a zero local position.
-            GameObject obj = GameObject.Instantiate(AutoMapConfig.GetIns().cubeConfig.resetCube) as GameObject;
+            GameObject obj = GameObject.Instantiate(AutoMapConfig.GetIns().cubeConfig.resetCube);
             obj.transform.SetParent(staticObj);
             obj.transform.localPosition = new Vector3();    
         }

@@ -157,7 +157,7 @@ namespace AlbeVex
                     {
                         if (rewardEffect != null)
                         {
-                            GameObject obj = GameObject.Instantiate(rewardEffect) as GameObject;
+                            GameObject obj = GameObject.Instantiate(rewardEffect);
                             obj.transform.SetParent(triggerObj.transform);
                             obj.transform.position = triggerObj.transform.position + new Vector3(0, 1.5f, 0);
                             GameObject.Destroy(obj, 3f);

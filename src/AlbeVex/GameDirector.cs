@@ -104,7 +104,7 @@ public class GameDirector: MonoBehaviour
 		GetComponent<LocalNavMeshBuilder>().m_Tracked = transform;
 		yield return new WaitForSeconds(shoroomtime);
 
-		GameObject eff = GameObject.Instantiate(AutoMapConfig.GetIns().transIn,herpos+new Vector3(0,0.1f,0),new Quaternion()) as GameObject;
+		GameObject eff = GameObject.Instantiate(AutoMapConfig.GetIns().transIn,herpos+new Vector3(0,0.1f,0),new Quaternion());
 		Destroy(eff,2.0f);
 		yield return new WaitForSeconds(0.5f);
 		while(true)
@@ -268,7 +268,7 @@ public class GameDirector: MonoBehaviour
 		acreaterList.Clear();
 		if(AutoGameControl.GetIns().currectHero.gameObject.activeInHierarchy)
 		{
-			GameObject eff = GameObject.Instantiate(AutoMapConfig.GetIns().transOut,AutoGameControl.GetIns().currectHero.transform.position+new Vector3(0,0.1f,0),new Quaternion()) as GameObject;
+			GameObject eff = GameObject.Instantiate(AutoMapConfig.GetIns().transOut,AutoGameControl.GetIns().currectHero.transform.position+new Vector3(0,0.1f,0),new Quaternion());
 			Destroy(eff,2.0f);
 			AutoGameControl.GetIns().currectHero.gameObject.SetActive(false);
 			yield return new WaitForSeconds(2.0f);
@@ -296,7 +296,7 @@ public class GameDirector: MonoBehaviour
 		acreaterList.Clear();
 		if(AutoGameControl.GetIns().currectHero.gameObject.activeInHierarchy)
 		{
-			GameObject eff = GameObject.Instantiate(AutoMapConfig.GetIns().transOut,AutoGameControl.GetIns().currectHero.transform.position+new Vector3(0,0.1f,0),new Quaternion()) as GameObject;
+			GameObject eff = GameObject.Instantiate(AutoMapConfig.GetIns().transOut,AutoGameControl.GetIns().currectHero.transform.position+new Vector3(0,0.1f,0),new Quaternion());
 			Destroy(eff,2.0f);
 			AutoGameControl.GetIns().currectHero.gameObject.SetActive(false);
 			yield return new WaitForSeconds(2.0f);
@@ -315,7 +315,7 @@ public class GameDirector: MonoBehaviour
         AutoGameControl.GetIns().uigame.virualjoy.StopJoy(3);
         AutoGameControl.GetIns().uigame.bosslifeBar.gameObject.SetActive(false);
         yield return new WaitForSeconds(0.3f);
-        GameObject eff = GameObject.Instantiate(AutoMapConfig.GetIns().transOut, AutoGameControl.GetIns().currectHero.transform.position + new Vector3(0, 0.1f, 0), new Quaternion()) as GameObject;
+        GameObject eff = GameObject.Instantiate(AutoMapConfig.GetIns().transOut, AutoGameControl.GetIns().currectHero.transform.position + new Vector3(0, 0.1f, 0), new Quaternion());
         Destroy(eff, 2.0f);
         yield return new WaitForSeconds(0.5f);
         AutoGameControl.GetIns().currectHero.gameObject.SetActive(false);
@@ -342,7 +342,7 @@ public class GameDirector: MonoBehaviour
 			}
 			yield return null;
 		}
-		GameObject ef = GameObject.Instantiate(AutoMapConfig.GetIns().transOut) as GameObject;
+		GameObject ef = GameObject.Instantiate(AutoMapConfig.GetIns().transOut);
 		ef.transform.position = AutoGameControl.GetIns().currectHero.transform.position;
 		ef.transform.localRotation = new Quaternion();
 		ClearLoot();
@@ -387,7 +387,7 @@ public class GameDirector: MonoBehaviour
 	{
 		Vector3 nherpos = acreaterList[mCurrectAcIndex].GetActorLoadPos(0);
 		AutoGameControl.GetIns().currectHero.transform.position = nherpos;
-		GameObject eff = GameObject.Instantiate(AutoMapConfig.GetIns().transIn,nherpos+new Vector3(0,0.1f,0),new Quaternion()) as GameObject;
+		GameObject eff = GameObject.Instantiate(AutoMapConfig.GetIns().transIn,nherpos+new Vector3(0,0.1f,0),new Quaternion());
 		Destroy(eff,2.0f);
 		yield return new WaitForSeconds(0.5f);
 		while(true)
@@ -828,7 +828,7 @@ public class GameDirector: MonoBehaviour
     {
         AutoGameControl.GetIns().uigame.virualjoy.HideVirualJoy();
         yield return new WaitForSeconds(0.9f);
-        GameObject eff = GameObject.Instantiate(AutoMapConfig.GetIns().transOut, AutoGameControl.GetIns().currectHero.transform.position + new Vector3(0, 0.1f, 0), new Quaternion()) as GameObject;
+        GameObject eff = GameObject.Instantiate(AutoMapConfig.GetIns().transOut, AutoGameControl.GetIns().currectHero.transform.position + new Vector3(0, 0.1f, 0), new Quaternion());
         Destroy(eff, 2.0f);
         AutoGameControl.GetIns().currectHero.gameObject.SetActive(false);
         yield return new WaitForSeconds(0.5f);
@@ -844,7 +844,7 @@ public class GameDirector: MonoBehaviour
     {
         AutoGameControl.GetIns().uigame.virualjoy.HideVirualJoy();
         yield return new WaitForSeconds(0.9f);
-        GameObject eff = GameObject.Instantiate(AutoMapConfig.GetIns().transOut, AutoGameControl.GetIns().currectHero.transform.position + new Vector3(0, 0.1f, 0), new Quaternion()) as GameObject;
+        GameObject eff = GameObject.Instantiate(AutoMapConfig.GetIns().transOut, AutoGameControl.GetIns().currectHero.transform.position + new Vector3(0, 0.1f, 0), new Quaternion());
         Destroy(eff, 2.0f);
         AutoGameControl.GetIns().currectHero.GetComponent<NavMeshAgent>().enabled = false;
         AutoGameControl.GetIns().currectHero.gameObject.SetActive(false);
@@ -861,7 +861,7 @@ public class GameDirector: MonoBehaviour
         GetComponent<LocalNavMeshBuilder>().m_Tracked = transform;
         yield return new WaitForSeconds(shoroomtime);
 
-        eff = GameObject.Instantiate(AutoMapConfig.GetIns().transIn, herpos + new Vector3(0, 0.1f, 0), new Quaternion()) as GameObject;
+        eff = GameObject.Instantiate(AutoMapConfig.GetIns().transIn, herpos + new Vector3(0, 0.1f, 0), new Quaternion());
         Destroy(eff, 2.0f);
         yield return new WaitForSeconds(0.5f);
         while (true)

@@ -40,7 +40,7 @@ namespace AlbeVex
         {
             // The actor starts hidden and without gravity so it can be moved straight down;
             // gravity comes back on once it lands.
-            m_actor = GameObject.Instantiate(playerActor) as GameObject;
+            m_actor = GameObject.Instantiate(playerActor);
             m_actor.SetActive(false);
             m_actor.GetComponent<Rigidbody>().useGravity = false;
 
@@ -91,7 +91,7 @@ namespace AlbeVex
                         m_delay = 0;
                         m_stateDelay = 2f;
 
-                        GameObject mapObj = (GameObject)GameObject.Instantiate(mapLoader, loadActorPos.position, new Quaternion());
+                        GameObject mapObj = GameObject.Instantiate(mapLoader, loadActorPos.position, new Quaternion());
                     }
                     break;
                 case GameState.GameStart:
