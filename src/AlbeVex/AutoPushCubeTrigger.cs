@@ -57,14 +57,14 @@ namespace AlbeVex
             {
                 // Walls and boxes sink 1.1 units over 0.5 to 1.5 seconds but are destroyed at 1.1
                 // seconds, so slower sinks are cut short.
-                DG.Tweening.ShortcutExtensions.DOBlendableMoveBy(wallList[i].transform, new Vector3(0, -1.1f, 0), 1f + UnityEngine.Random.Range(-0.5f, 0.5f)).SetEase(Ease.InOutBack);
+                wallList[i].transform.DOBlendableMoveBy(new Vector3(0, -1.1f, 0), 1f + UnityEngine.Random.Range(-0.5f, 0.5f)).SetEase(Ease.InOutBack);
                 Destroy(wallList[i], 1.1f);
             }
             wallList.Clear();
 
             for (int i = 0; i < pushCubeList.Count; i++)
             {
-                DG.Tweening.ShortcutExtensions.DOBlendableMoveBy(pushCubeList[i].transform, new Vector3(0, -1.1f, 0), 1f + UnityEngine.Random.Range(-0.5f, 0.5f)).SetEase(Ease.InOutBack);
+                pushCubeList[i].transform.DOBlendableMoveBy(new Vector3(0, -1.1f, 0), 1f + UnityEngine.Random.Range(-0.5f, 0.5f)).SetEase(Ease.InOutBack);
                 Destroy(pushCubeList[i].gameObject, 1.1f);
             }
             pushCubeList.Clear();
@@ -115,49 +115,49 @@ namespace AlbeVex
                 for (int z = 0; z < picRect.height; z++)
                 {
                     //取得坐标的颜色
-                    Color pos = pushtxture.GetPixel(x, z);
+                    Color color = pushtxture.GetPixel(x, z);
                     // White is tested first, because white also passes each single-channel test
                     // below.
-                    if (pos.r > 0.9f & pos.g > 0.9f & pos.b > 0.9f)
+                    if (color.r > 0.9f & color.g > 0.9f & color.b > 0.9f)
                     {
                         //生成普通方块
-                        GameObject obj = GameObject.Instantiate(mapcreater.config.cubeConfig.Enclos);
+                        GameObject wall = GameObject.Instantiate(mapcreater.config.cubeConfig.Enclos);
                         // Grid list is read as column-major: pixel (x, z) sits at x * height + z,
                         // so mapcreater must return cells in that order.
-                        obj.transform.SetParent(mapgirdlist[(int)(x * picRect.height + z)].transform);
-                        obj.transform.localPosition = new Vector3(0, 0.5f, 0);
-                        wallList.Add(obj);
+                        wall.transform.SetParent(mapgirdlist[(int)(x * picRect.height + z)].transform);
+                        wall.transform.localPosition = new Vector3(0, 0.5f, 0);
+                        wallList.Add(wall);
                     }
-                    else if (pos.r > 0.9f)
+                    else if (color.r > 0.9f)
                     {
                         //生成侦测器
-                        GameObject obj = GameObject.Instantiate(mapcreater.config.cubeConfig.pushEndEffect);
-                        obj.transform.SetParent(staticObj);
-                        obj.transform.position = mapgirdlist[(int)(x * picRect.height + z)].transform.position + new Vector3(0, 0.5f, 0);
-                        toPoseList.Add(obj);
+                        GameObject target = GameObject.Instantiate(mapcreater.config.cubeConfig.pushEndEffect);
+                        target.transform.SetParent(staticObj);
+                        target.transform.position = mapgirdlist[(int)(x * picRect.height + z)].transform.position + new Vector3(0, 0.5f, 0);
+                        toPoseList.Add(target);
                     }
-                    else if (pos.g > 0.9f)
+                    else if (color.g > 0.9f)
                     {
                         //生成可移动方块
-                        GameObject obj = GameObject.Instantiate(mapcreater.config.pushCube);
-                        obj.transform.SetParent(hold);
-                        obj.transform.position = mapgirdlist[(int)(x * picRect.height + z)].transform.position + new Vector3(0, 0.5f, 0);
+                        GameObject box = GameObject.Instantiate(mapcreater.config.pushCube);
+                        box.transform.SetParent(hold);
+                        box.transform.position = mapgirdlist[(int)(x * picRect.height + z)].transform.position + new Vector3(0, 0.5f, 0);
                         // Link and start position set here, before any push or reset can read
                         // them.
-                        obj.GetComponent<AutoPushCube>().pushtrigger = this;
-                        obj.GetComponent<AutoPushCube>().basepos = obj.transform.position;
-                        pushCubeList.Add(obj.GetComponent<AutoPushCube>());
+                        box.GetComponent<AutoPushCube>().pushtrigger = this;
+                        box.GetComponent<AutoPushCube>().basepos = box.transform.position;
+                        pushCubeList.Add(box.GetComponent<AutoPushCube>());
                     }
-                    else if (pos.b > 0.9f)
+                    else if (color.b > 0.9f)
                     {
-                        GameObject obj = new GameObject();
-                        obj.name = "resetRoom";
-                        obj.transform.SetParent(staticObj);
-                        obj.transform.position = mapgirdlist[(int)(x * picRect.height + z)].transform.position;
+                        GameObject resetPoint = new GameObject();
+                        resetPoint.name = "resetRoom";
+                        resetPoint.transform.SetParent(staticObj);
+                        resetPoint.transform.position = mapgirdlist[(int)(x * picRect.height + z)].transform.position;
                         // Radius 1 sphere trigger marks where the hero can ask for a reset.
-                        obj.AddComponent<SphereCollider>().isTrigger = true;
-                        obj.GetComponent<SphereCollider>().radius = 1f;
-                        obj.AddComponent<AutoResetRoom>().roomObj = this.gameObject;
+                        resetPoint.AddComponent<SphereCollider>().isTrigger = true;
+                        resetPoint.GetComponent<SphereCollider>().radius = 1f;
+                        resetPoint.AddComponent<AutoResetRoom>().roomObj = this.gameObject;
                         //生成重製點
                     }
                 }
@@ -182,11 +182,11 @@ namespace AlbeVex
 
         public bool CanPushToPos(Vector3 topos)
         {
-            Rect wfrect = picRect;
+            Rect worldRect = picRect;
             // picRect is room-relative; shifting by the room origin makes it world space for the
             // test.
-            wfrect.position = actioninfor.rect.position + picRect.position;
-            if (wfrect.Contains(new Vector2(topos.x, topos.z)))
+            worldRect.position = actioninfor.rect.position + picRect.position;
+            if (worldRect.Contains(new Vector2(topos.x, topos.z)))
             {
                 for (int i = 0; i < wallList.Count; i++)
                 {
