@@ -18,17 +18,16 @@ namespace AlbeVex
 
         public override void InitData()
         {
-            // These trigger codes decide when TriggerTurnOn and TriggerTurnOff fire; the shown
-            // code gives no more about them.
+            // These trigger codes decide when TriggerTurnOn and TriggerTurnOff fire.
             triggerTurnOn = 1;
             triggerTurnOff = 130;
         }
 
         public override void StartLoad()
         {
-            GameObject obj = GameObject.Instantiate(AutoMapConfig.GetIns().cubeConfig.pushCube);
-            obj.transform.SetParent(this.transform);
-            obj.transform.localPosition = new Vector3();
+            GameObject cube = GameObject.Instantiate(AutoMapConfig.GetIns().cubeConfig.pushCube);
+            cube.transform.SetParent(this.transform);
+            cube.transform.localPosition = new Vector3();
         }
         #region 触发器开关逻辑
         public override void TriggerTurnOn()

@@ -18,9 +18,9 @@ namespace AlbeVex
         public override void StartLoad()
         {
             // The marker is made a child of staticObj, with a zero local position.
-            GameObject obj = GameObject.Instantiate(AutoMapConfig.GetIns().cubeConfig.resetCube);
-            obj.transform.SetParent(staticObj);
-            obj.transform.localPosition = new Vector3();    
+            GameObject marker = GameObject.Instantiate(AutoMapConfig.GetIns().cubeConfig.resetCube);
+            marker.transform.SetParent(staticObj);
+            marker.transform.localPosition = new Vector3();    
         }
         #region 触发器开关逻辑
         public override void TriggerTurnOn()
