@@ -119,9 +119,9 @@ namespace AlbeVex
 
         void HideTurnOnMode()
         {
-            Vector3 mangevec = transform.position - triggerObj.transform.position;
-            startlenth = mangevec.magnitude;
-            mangevec.Normalize();
+            Vector3 rangeVec = transform.position - triggerObj.transform.position;
+            startlenth = rangeVec.magnitude;
+            rangeVec.Normalize();
 
             transform.DOKill();
             // Empty move used as a 0.6 second timer; HideUpdate destroys the object once it ends.
@@ -139,14 +139,14 @@ namespace AlbeVex
                 {
                     // Flight starts only after the lift tween ends, and collection happens within
                     // 2 units.
-                    float mangel = (transform.position - triggerObj.transform.position).magnitude;
-                    if (mangel > 2f)
+                    float distance = (transform.position - triggerObj.transform.position).magnitude;
+                    if (distance > 2f)
                     {
                         Vector3 endpose = Vector3.MoveTowards(transform.position, triggerObj.transform.position + new Vector3(0, 1.5f, 0), flyspeed * Time.deltaTime);
                         transform.position = endpose;
                         // Shrinks as it closes in: half size at the start distance, capped at 1,
                         // e.g. starting 4 units away and now 3 gives 0.375.
-                        float scalevalue = 0.5f * mangel / startlenth;
+                        float scalevalue = 0.5f * distance / startlenth;
                         if (scalevalue > 1)
                         {
                             scalevalue = 1f;
@@ -157,10 +157,10 @@ namespace AlbeVex
                     {
                         if (rewardEffect != null)
                         {
-                            GameObject obj = GameObject.Instantiate(rewardEffect);
-                            obj.transform.SetParent(triggerObj.transform);
-                            obj.transform.position = triggerObj.transform.position + new Vector3(0, 1.5f, 0);
-                            GameObject.Destroy(obj, 3f);
+                            GameObject effect = GameObject.Instantiate(rewardEffect);
+                            effect.transform.SetParent(triggerObj.transform);
+                            effect.transform.position = triggerObj.transform.position + new Vector3(0, 1.5f, 0);
+                            GameObject.Destroy(effect, 3f);
                         }
                         CollectItem();
                         Destroy(this.gameObject);
