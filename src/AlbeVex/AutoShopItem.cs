@@ -81,8 +81,8 @@ namespace AlbeVex {
                 AutoGameControl.GetIns().uigame.textinfor.HideTextInfor();
                 AutoGameControl.GetIns().uigame.textinfor.ShowTextInfor(null, needstr);
             } else {
-                int num = GameManager.GetGameManager().GetCurrencyByType(this.ctp);
-                GameManager.GetGameManager().SetCurrencyByType(this.ctp, num - this.price);
+                int owned = GameManager.GetGameManager().GetCurrencyByType(this.ctp);
+                GameManager.GetGameManager().SetCurrencyByType(this.ctp, owned - this.price);
                 AutoGameControl.GetIns().uigame.enterBar.RemoveEnterObject(gameObject);
                 switch (this.itemType){
                     case ItemType.Gold:

@@ -79,10 +79,10 @@ namespace AlbeVex {
                         gunshop.GetComponent<AutoShopItem>().itemType = ItemType.Gun;
                     } else if (c.b>0.9f) {
                         mlist[(int)(i * this.picRect.height + j)].RemoveCube(1);
-                        GameObject reangun = GameObject.Instantiate(this.mapcreater.config.cubeConfig.perpleConer);
-                        reangun.name = "1";
-                        reangun.transform.SetParent(staticObj);
-                        reangun.transform.position = mlist[(int)(i * this.picRect.height + j)].transform.position + new Vector3(0, 0.5f, 0);
+                        GameObject corner = GameObject.Instantiate(this.mapcreater.config.cubeConfig.perpleConer);
+                        corner.name = "1";
+                        corner.transform.SetParent(staticObj);
+                        corner.transform.position = mlist[(int)(i * this.picRect.height + j)].transform.position + new Vector3(0, 0.5f, 0);
                     }
 
                     
