@@ -53,7 +53,7 @@ namespace AlbeVex
         {
             // Tracks the longest delay so the caller knows when the last piece has finished
             // popping in.
-            float outfloat = 0f;
+            float maxDelay = 0f;
             float flyspeed = 8f;
             gameObject.SetActive(true);
             for (int i = 0; i < transform.childCount; i++)
@@ -79,9 +79,9 @@ namespace AlbeVex
                         transform.GetChild(i).GetChild(j).DOScale(orgscale, 0.4f).SetEase(Ease.OutBack).SetDelay(flytime).OnStart(() => {
                             child.gameObject.SetActive(true);
                     });
-                        if (flytime > outfloat)
+                        if (flytime > maxDelay)
                         {
-                            outfloat = flytime;
+                            maxDelay = flytime;
                         }
                     }
                 }
@@ -95,14 +95,14 @@ namespace AlbeVex
                     transform.GetChild(i).DOScale(orgscale, 0.4f).SetEase(Ease.OutBack).SetDelay(flytime).OnStart(() => {
                         child.gameObject.SetActive(true);
                 });
-                    if (flytime > outfloat)
+                    if (flytime > maxDelay)
                     {
-                        outfloat = flytime;
+                        maxDelay = flytime;
                     }
                 }
             }
             // Adds the 0.4 s scale tween so the total covers the last piece's full animation.
-            return outfloat + 0.4f;
+            return maxDelay + 0.4f;
         }
         /// <summary>
         /// 播放NPC出现动画
