@@ -115,37 +115,37 @@ public class MapModule : MonoBehaviour
 
     private void LoadAirWall()
     {
-        GameObject tempgo = Object.Instantiate(AutoMapConfig.GetIns().cubeConfig.empty);
-        tempgo.transform.SetParent(airwall);
+        GameObject wall = Object.Instantiate(AutoMapConfig.GetIns().cubeConfig.empty);
+        wall.transform.SetParent(airwall);
         // Each border wall is 2.99 wide and centred 1.5 outside the edge, so it covers just under
         // three cells beyond the map.
-        tempgo.transform.position = new Vector3(MapRect.xMin - 1.5f,0,MapRect.center.y);
-        Vector3 lhs = tempgo.GetComponent<BoxCollider>().size;
+        wall.transform.position = new Vector3(MapRect.xMin - 1.5f,0,MapRect.center.y);
+        Vector3 size = wall.GetComponent<BoxCollider>().size;
         // Lengths are shortened by 0.01 so adjacent walls do not exactly touch at the corners.
-        lhs.z = MapRect.height - 0.01f;
-        lhs.x = 2.99f;
-        tempgo.GetComponent<BoxCollider>().size = lhs;
-        tempgo = Object.Instantiate(AutoMapConfig.GetIns().cubeConfig.empty);
-        tempgo.transform.SetParent(airwall);
-        tempgo.transform.position = new Vector3(MapRect.xMax + 1.5f,0,MapRect.center.y);
-        lhs = tempgo.GetComponent<BoxCollider>().size;
-        lhs.z = MapRect.height - 0.01f;
-        lhs.x = 2.99f;
-        tempgo.GetComponent<BoxCollider>().size = lhs;
-        tempgo = Object.Instantiate(AutoMapConfig.GetIns().cubeConfig.empty);
-        tempgo.transform.SetParent(airwall);
-        tempgo.transform.position = new Vector3(MapRect.center.x,0,MapRect.yMin - 1.5f);
-        lhs = tempgo.GetComponent<BoxCollider>().size;
-        lhs.x = MapRect.width - 0.01f;
-        lhs.z = 2.99f;
-        tempgo.GetComponent<BoxCollider>().size = lhs;
-        tempgo = Object.Instantiate(AutoMapConfig.GetIns().cubeConfig.empty);
-        tempgo.transform.SetParent(airwall);
-        tempgo.transform.position = new Vector3(MapRect.center.x,0,MapRect.yMax + 1.5f);
-        lhs = tempgo.GetComponent<BoxCollider>().size;
-        lhs.x = MapRect.width - 0.01f;
-        lhs.z = 2.99f;
-        tempgo.GetComponent<BoxCollider>().size = lhs;
+        size.z = MapRect.height - 0.01f;
+        size.x = 2.99f;
+        wall.GetComponent<BoxCollider>().size = size;
+        wall = Object.Instantiate(AutoMapConfig.GetIns().cubeConfig.empty);
+        wall.transform.SetParent(airwall);
+        wall.transform.position = new Vector3(MapRect.xMax + 1.5f,0,MapRect.center.y);
+        size = wall.GetComponent<BoxCollider>().size;
+        size.z = MapRect.height - 0.01f;
+        size.x = 2.99f;
+        wall.GetComponent<BoxCollider>().size = size;
+        wall = Object.Instantiate(AutoMapConfig.GetIns().cubeConfig.empty);
+        wall.transform.SetParent(airwall);
+        wall.transform.position = new Vector3(MapRect.center.x,0,MapRect.yMin - 1.5f);
+        size = wall.GetComponent<BoxCollider>().size;
+        size.x = MapRect.width - 0.01f;
+        size.z = 2.99f;
+        wall.GetComponent<BoxCollider>().size = size;
+        wall = Object.Instantiate(AutoMapConfig.GetIns().cubeConfig.empty);
+        wall.transform.SetParent(airwall);
+        wall.transform.position = new Vector3(MapRect.center.x,0,MapRect.yMax + 1.5f);
+        size = wall.GetComponent<BoxCollider>().size;
+        size.x = MapRect.width - 0.01f;
+        size.z = 2.99f;
+        wall.GetComponent<BoxCollider>().size = size;
 
         //剩余空格子
         List<int> cubehole = new List<int>();
