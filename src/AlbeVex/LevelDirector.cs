@@ -241,51 +241,51 @@ namespace AlbeVex
         {
             Vector3[] camerapath = GetPathByType(swtype, true);
             float camemovetime = GetFlyTime(camerapath);
-            GameObject cmobj = new GameObject();
-            cmobj.transform.position = AutoGameControl.GetIns().currectHero.transform.position;
-            cmobj.transform.rotation = AutoGameControl.GetIns().currectHero.transform.rotation;
-            heroCamera.SetMainTarget(cmobj, 1);
+            GameObject cameraTarget = new GameObject();
+            cameraTarget.transform.position = AutoGameControl.GetIns().currectHero.transform.position;
+            cameraTarget.transform.rotation = AutoGameControl.GetIns().currectHero.transform.rotation;
+            heroCamera.SetMainTarget(cameraTarget, 1);
             heroCamera.cameraType = CameraType.ScreenMove;
-            cmobj.transform.DOMove(camerapath[1], camemovetime);
-            float dl = 0;
-            float rocamera = camemovetime;
-            float tempyde = 0;
+            cameraTarget.transform.DOMove(camerapath[1], camemovetime);
+            float elapsed = 0;
+            float turnTime = camemovetime;
+            float turned = 0;
             float baseydegree = heroCamera.yDegree;
             // Picks a turn of -90, 0 or +90 degrees, applied linearly over the flight.
-            float adddegreen = UnityEngine.Random.Range(0, 3) * 90 - 90;
-            float viewfloat = camemovetime * 1.0f;
+            float addDegree = UnityEngine.Random.Range(0, 3) * 90 - 90;
+            float viewTime = camemovetime * 1.0f;
             float viewbase = heroCamera.mycamera.fieldOfView;
-            while (dl < camemovetime)
+            while (elapsed < camemovetime)
             {
                 yield return null;
-                dl += Time.deltaTime;
-                if (dl < rocamera)
+                elapsed += Time.deltaTime;
+                if (elapsed < turnTime)
                 {
-                    tempyde = adddegreen * dl / rocamera;
-                    heroCamera.yDegree = baseydegree + tempyde;
+                    turned = addDegree * elapsed / turnTime;
+                    heroCamera.yDegree = baseydegree + turned;
                 }
                 else
                 {
-                    heroCamera.yDegree = baseydegree + adddegreen;
+                    heroCamera.yDegree = baseydegree + addDegree;
                 }
-                if (dl < viewfloat)
+                if (elapsed < viewTime)
                 {
                     // The curve is a multiplier on the starting FOV, sampled over normalised time
                     // 0..1.
-                    float vl = viewcurve.Evaluate(dl / viewfloat) * viewbase;
-                    heroCamera.mycamera.fieldOfView = vl;
+                    float fov = viewcurve.Evaluate(elapsed / viewTime) * viewbase;
+                    heroCamera.mycamera.fieldOfView = fov;
                 }
                 else
                 {
                     heroCamera.mycamera.fieldOfView = viewbase;
                 }
             }
-            heroCamera.yDegree = baseydegree + adddegreen;
+            heroCamera.yDegree = baseydegree + addDegree;
             heroCamera.mycamera.fieldOfView = viewbase;
             // Turns the lights against the camera's new yaw so lighting stays fixed on screen
             // after the turn.
             lightgroup.transform.localEulerAngles = new Vector3(0, -heroCamera.yDegree, 0);
-            GameObject.Destroy(cmobj);
+            GameObject.Destroy(cameraTarget);
         }
         SwitchActionType GetSwitchType()
         {
