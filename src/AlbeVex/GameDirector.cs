@@ -178,12 +178,12 @@ public class GameDirector: MonoBehaviour
         acreaterList.Clear();
         for (int i = 0; i < m_roomList.Count; i++)
         {
-            var actell = new GameObject("actionCreater").AddComponent<ActionCreater>();
-            actell.transform.SetParent(transform);
-            actell.transform.localPosition = new Vector3();
-            actell.transform.localRotation = new Quaternion();
-            actell.transform.localScale = new Vector3(1, 1, 1);
-            acreaterList.Add(actell);
+            var creater = new GameObject("actionCreater").AddComponent<ActionCreater>();
+            creater.transform.SetParent(transform);
+            creater.transform.localPosition = new Vector3();
+            creater.transform.localRotation = new Quaternion();
+            creater.transform.localScale = new Vector3(1, 1, 1);
+            acreaterList.Add(creater);
         }
         mCurrectAcIndex = 0;
     }
@@ -420,15 +420,15 @@ public class GameDirector: MonoBehaviour
 		Tweener tweener = AutoGameControl.GetIns().currectHero.transform.DOLocalPath(path,movetime ,PathType.CatmullRom,PathMode.Ignore,5,Color.red).SetEase(Ease.InSine);
 		pathMove.Append(tweener);
 
-		float dl = 0;
-		while(dl < movetime){
+		float elapsed = 0;
+		while(elapsed < movetime){
 			Vector3 cactorpos = AutoGameControl.GetIns().currectHero.transform.localPosition;
 			yield return null;
 			Vector3 nactorpos = AutoGameControl.GetIns().currectHero.transform.localPosition;
 			nactorpos -= cactorpos;
 			if(nactorpos.magnitude>0)
 				AutoGameControl.GetIns().currectHero.transform.localRotation = Quaternion.LookRotation(nactorpos);
-			dl+=Time.deltaTime;
+			elapsed+=Time.deltaTime;
 		}
 		
 		AutoGameControl.GetIns().currectHero.transform.SetParent(null,true);
@@ -438,13 +438,13 @@ public class GameDirector: MonoBehaviour
 		
 		Vector3 movedir = AutoGameControl.GetIns().currectHero.transform.forward;
 		movedir.y = 0;
-		Quaternion toro = Quaternion.LookRotation(movedir);
-		dl = 0;
-		while(dl < 0.5f){
+		Quaternion toRotation = Quaternion.LookRotation(movedir);
+		elapsed = 0;
+		while(elapsed < 0.5f){
 			yield return null;
-			Quaternion cr = Quaternion.RotateTowards(AutoGameControl.GetIns().currectHero.transform.rotation,toro,Time.deltaTime*90);
-			AutoGameControl.GetIns().currectHero.transform.rotation = cr;
-			dl+=Time.deltaTime;
+			Quaternion rotation = Quaternion.RotateTowards(AutoGameControl.GetIns().currectHero.transform.rotation,toRotation,Time.deltaTime*90);
+			AutoGameControl.GetIns().currectHero.transform.rotation = rotation;
+			elapsed+=Time.deltaTime;
 		}
 		movedir = AutoGameControl.GetIns().currectHero.transform.forward;
 		movedir.y = 0;
@@ -465,13 +465,13 @@ public class GameDirector: MonoBehaviour
 		float camemovetime = GetFlyTime(camerapath);
 		// A throwaway target is used for the camera to follow while it flies, so the hero is not
 		// moved by the camera tween. It is destroyed at the end.
-		GameObject cmobj = new GameObject();
-		cmobj.transform.SetParent(centTrans,true);
-		cmobj.transform.position = AutoGameControl.GetIns().currectHero.transform.position;
-		cmobj.transform.rotation = AutoGameControl.GetIns().currectHero.transform.rotation;
-		heroCamera.SetMainTarget(cmobj,1);
+		GameObject cameraTarget = new GameObject();
+		cameraTarget.transform.SetParent(centTrans,true);
+		cameraTarget.transform.position = AutoGameControl.GetIns().currectHero.transform.position;
+		cameraTarget.transform.rotation = AutoGameControl.GetIns().currectHero.transform.rotation;
+		heroCamera.SetMainTarget(cameraTarget,1);
 		heroCamera.cameraType = CameraType.ScreenMove;
-		cmobj.transform.DOBlendableLocalMoveBy(camerapath[1]-cmobj.transform.localPosition ,camemovetime);
+		cameraTarget.transform.DOBlendableLocalMoveBy(camerapath[1]-cameraTarget.transform.localPosition ,camemovetime);
 		// The pivot settles in 80% of the flight time, capped at 1 second. A 3-second flight
 		// rotates and moves centTrans over 1 second.
 		float transtime = camemovetime*0.8f;
@@ -482,49 +482,49 @@ public class GameDirector: MonoBehaviour
 		centTrans.DORotate(new Vector3(),transtime);
 		centTrans.DOMove(topos,transtime);
 		
-		float dl=0;
+		float elapsed=0;
 		
-		float rocamera = camemovetime*0.8f;
-		float tempyde = 0;
+		float turnTime = camemovetime*0.8f;
+		float turned = 0;
 		float baseydegree = heroCamera.yDegree;
 		// The yaw change is picked from -90, 0 or 90 degrees, because Random.Range with int bounds
 		// excludes 3.
-		float adddegreen = (Random.Range(0,3))*90-90;
-		float viewfloat = camemovetime*1.0f;
+		float addDegree = (Random.Range(0,3))*90-90;
+		float viewTime = camemovetime*1.0f;
 		float viewbase = heroCamera.mycamera.fieldOfView;
-		while(dl < camemovetime){
+		while(elapsed < camemovetime){
 			
 			yield return null;
-			dl+=Time.deltaTime;
-			if(dl < rocamera){
+			elapsed+=Time.deltaTime;
+			if(elapsed < turnTime){
 				// The yaw is ramped linearly over the first 80% of the flight. After that it holds
 				// the full offset.
-				tempyde = adddegreen*dl/rocamera;
-				heroCamera.yDegree = baseydegree + tempyde;
+				turned = addDegree*elapsed/turnTime;
+				heroCamera.yDegree = baseydegree + turned;
 			}
 			else
 			{
-				heroCamera.yDegree = baseydegree + adddegreen;
+				heroCamera.yDegree = baseydegree + addDegree;
 			}
-			if(dl < viewfloat){
+			if(elapsed < viewTime){
 				// The field of view is scaled by the curve value at normalised time, so the curve
 				// should return 1 at both ends. Otherwise the view jumps when it is reset below.
-				float vf = viewcurve.Evaluate(dl/viewfloat)*viewbase;
-				heroCamera.mycamera.fieldOfView = vf;
+				float fov = viewcurve.Evaluate(elapsed/viewTime)*viewbase;
+				heroCamera.mycamera.fieldOfView = fov;
 			}
 			else
 			{
 				heroCamera.mycamera.fieldOfView = viewbase;
 			}
 		}
-		// Final values are forced because the per-frame loop can stop short of dl equal to the
+		// Final values are forced because the per-frame loop can stop short of elapsed equal to the
 		// flight time.
-		heroCamera.yDegree = baseydegree + adddegreen;
+		heroCamera.yDegree = baseydegree + addDegree;
 		heroCamera.mycamera.fieldOfView = viewbase;
 		// The lights are counter-rotated by the camera yaw, so lighting stays the same relative to
 		// the view.
 		lightgroup.transform.localEulerAngles = new Vector3(0,-heroCamera.yDegree,0);
-		GameObject.Destroy(cmobj);
+		GameObject.Destroy(cameraTarget);
 	}
 	
 	SwitchActionType GetSwitchType()
@@ -1053,12 +1053,12 @@ public class GameDirector: MonoBehaviour
     }
     public void AddActionCreater()
     {
-        var actell = new GameObject("actionCreater").AddComponent<ActionCreater>();
-        actell.transform.SetParent(transform);
-        actell.transform.localPosition = new Vector3();
-        actell.transform.localRotation = new Quaternion();
-        actell.transform.localScale = new Vector3(1, 1, 1);
-        acreaterList.Add(actell);
+        var creater = new GameObject("actionCreater").AddComponent<ActionCreater>();
+        creater.transform.SetParent(transform);
+        creater.transform.localPosition = new Vector3();
+        creater.transform.localRotation = new Quaternion();
+        creater.transform.localScale = new Vector3(1, 1, 1);
+        acreaterList.Add(creater);
     }
 	
 	/// <summary>
