@@ -311,8 +311,7 @@ namespace AlbeVex
             // Only the straight line from hero to spawn is used; neither argument changes the
             // path.
             Vector3 endpos = acreaterList[mCurrectAcIndex].GetActorLoadPos(0);
-            Vector3[] retArr = null;
-            retArr = new Vector3[2];
+            Vector3[] retArr = new Vector3[2];
             retArr[0] = AutoGameControl.GetIns().currectHero.transform.position;
             retArr[1] = endpos;
 
