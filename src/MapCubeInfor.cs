@@ -22,7 +22,6 @@ public class MapCubeInfor : MonoBehaviour
 
     public GameObject CreatShowCube()
     {
-        GameObject obj = null;
-        return obj;
+        return null;
     }
 }
