@@ -120,10 +120,10 @@ namespace AlbeVex {
                         plan.transform.position = mlist[i].transform.position + new Vector3(0, -0.5f, 0);
                     } else if (color.g > 0.9f) {
                         mlist[i].RemoveCube(1);
-                        GameObject coner = GameObject.Instantiate(this.mapcreater.config.cubeConfig.yellowConer);
-                        coner.name = "1";
-                        coner.transform.SetParent(mlist[i].transform);
-                        coner.transform.position = mlist[i].transform.position + new Vector3(0, 0.5f, 0);
+                        GameObject corner = GameObject.Instantiate(this.mapcreater.config.cubeConfig.yellowConer);
+                        corner.name = "1";
+                        corner.transform.SetParent(mlist[i].transform);
+                        corner.transform.position = mlist[i].transform.position + new Vector3(0, 0.5f, 0);
                     } else if (color.b > 0.9f) {
 
                     }
